@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty, so this component has no effect.
+/// </summary>
+public class AudioContainerRandom : MonoBehaviour {
+
+	
+	void Start () {
+		
+	}
+	
+	void Update () {
+	
+	}
+}

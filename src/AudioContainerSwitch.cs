@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Start and Update are empty, so this component has no effect.
+/// </summary>
+public class AudioContainerSwitch : MonoBehaviour {
+
+	void Start () {
+		
+	}
+	
+	void Update () {
+	
+	}
+}
