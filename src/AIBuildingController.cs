@@ -542,7 +542,7 @@ public class AIBuildingController
     // Process the AI cards and buildings
     public void process()
     {
-        if (aiReference.getAIType() >= AIController.AIType.BALANCED)
+        if (aiReference.getAIType() >= ButtonLevel.AIType.BALANCED)
         {
             if (!upgradeMode)
             {

@@ -3,6 +3,29 @@ using UnityEngine;
 
 public abstract class AICardSolver
 {
+    /// <summary>
+    /// Rows of the trap solver's coverage table: which kind of player unit a trap would catch.
+    /// </summary>
+    public enum Counter
+    {
+        TRAP_MELEE = 0,
+        TRAP_ARCHER,
+        TRAP_CAVALRY
+    };
+
+    /// <summary>
+    /// Values of WindowGame.lane_collision: 0 for a free slot, 1 for a slot held by a trap or tower.
+    /// </summary>
+    public enum LaneCollisionType
+    {
+        COLLISION_NONE = 0,
+        COLLISION_UNIT
+    };
+
+    protected const int NUM_OF_LANES = WindowGame.LANE_COUNT;
+    /// <summary>Index of the last of the 8 slots of a lane.</summary>
+    protected const int LAST_SLOT = 7;
+
     protected AIController AIReference;
 
     /// <summary>

@@ -273,11 +273,11 @@ public class AICardSolver_Artillery: AICardSolver
 				laneEfficiency[i] *= factor;
 			}
 			
-			if(Global.window_game.getBuildingSlot(i) == (int)WindowGame.Buildings.FORGE_BUILD)
+			if(Global.window_game.getBuildingSlot(i) == (int)WindowGame.Buildings.BANNER)
 			{
 				laneEfficiency[i] *= 0.7f;
 			}
-			else if(Global.window_game.getAIBuildingSlot(i) == (int)WindowGame.Buildings.FORGE_BUILD)
+			else if(Global.window_game.getAIBuildingSlot(i) == (int)WindowGame.Buildings.BANNER)
 			{
 				// Unlike the unit solvers, a lane with an own forge is cut hardest here, to 0.1 of
 				// its value.

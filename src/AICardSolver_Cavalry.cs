@@ -273,11 +273,11 @@ public class AICardSolver_Cavalry: AICardSolver
 				laneEfficiency[i] *= factor;
 			}
 			
-			if(Global.window_game.getBuildingSlot(i) == (int)WindowGame.Buildings.FORGE_BUILD)
+			if(Global.window_game.getBuildingSlot(i) == (int)WindowGame.Buildings.BANNER)
 			{
 				laneEfficiency[i] *= 0.1f;
 			}
-			else if(Global.window_game.getAIBuildingSlot(i) == (int)WindowGame.Buildings.FORGE_BUILD)
+			else if(Global.window_game.getAIBuildingSlot(i) == (int)WindowGame.Buildings.BANNER)
 			{
 				laneEfficiency[i] *= 1.1f;
 			}

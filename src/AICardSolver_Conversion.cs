@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Rates each lane for a conversion card by the best-placed AI_CLONE unit in it, then picks the
+/// Rates each lane for a conversion card by the best-placed player unit in it, then picks the
 /// lane and the x position of that unit as the target.
 /// </summary>
 public class AICardSolver_Conversion: AICardSolver
@@ -98,17 +98,17 @@ public class AICardSolver_Conversion: AICardSolver
                         // SPIRIT units below reuse the infantry row; the row is chosen by casting
                         // the card enum to an index, so the order of the enum values must match
                         // the row order here.
-                        mod = baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section];
+                        mod = baseModifier[(int)WindowGame.Units.INFANTRY][section];
                         // In the last section there is no next entry, so delta is the value
                         // itself. Example: section 2 of the infantry row at part 0.5 gives 90 +
                         // 0.5*(70-90) = 80.
-                        if (section == baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY].Length-1)
+                        if (section == baseModifier[(int)WindowGame.Units.INFANTRY].Length-1)
                             delta = mod;
                         else
-                            delta = baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section+1] - baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section];
-                        // Only AI_CLONE units count toward the score and are tallied in
+                            delta = baseModifier[(int)WindowGame.Units.INFANTRY][section+1] - baseModifier[(int)WindowGame.Units.INFANTRY][section];
+                        // Only player units count toward the score and are tallied in
                         // player_pop; every other unit is tallied in ai_pop.
-                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.AI_CLONE)
+                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.PLAYER)
                         {
                             eff = mod;
                             eff += part * delta;
@@ -130,12 +130,12 @@ public class AICardSolver_Conversion: AICardSolver
                             ai_pop[i]++;
                         break;
                     case WindowGame.Units.SPIRIT:
-                        mod = baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section];
-                        if (section == baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY].Length-1)
+                        mod = baseModifier[(int)WindowGame.Units.INFANTRY][section];
+                        if (section == baseModifier[(int)WindowGame.Units.INFANTRY].Length-1)
                             delta = mod;
                         else
-                            delta = baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section+1] - baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section];
-                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.AI_CLONE)
+                            delta = baseModifier[(int)WindowGame.Units.INFANTRY][section+1] - baseModifier[(int)WindowGame.Units.INFANTRY][section];
+                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.PLAYER)
                         {
                             // Base Calculations
                             eff = mod;
@@ -161,12 +161,12 @@ public class AICardSolver_Conversion: AICardSolver
                             ai_pop[i]++;
                         break;
                     case WindowGame.Units.ARCHER:
-                        mod = baseModifier[(int)WindowGame.Cards.CONVERT_ARCHER][section];
-                        if (section == baseModifier[(int)WindowGame.Cards.CONVERT_ARCHER].Length-1)
+                        mod = baseModifier[(int)WindowGame.Units.ARCHER][section];
+                        if (section == baseModifier[(int)WindowGame.Units.ARCHER].Length-1)
                             delta = mod;
                         else
-                            delta = baseModifier[(int)WindowGame.Cards.CONVERT_ARCHER][section+1] - baseModifier[(int)WindowGame.Cards.CONVERT_ARCHER][section];
-                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.AI_CLONE)
+                            delta = baseModifier[(int)WindowGame.Units.ARCHER][section+1] - baseModifier[(int)WindowGame.Units.ARCHER][section];
+                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.PLAYER)
                         {
                             eff = mod;
                             eff += part * delta;
@@ -188,12 +188,12 @@ public class AICardSolver_Conversion: AICardSolver
                             ai_pop[i]++;
                         break;
                     case WindowGame.Units.CAVALRY:
-                        mod = baseModifier[(int)WindowGame.Cards.CONVERT_MOUNTED][section];
-                        if (section == baseModifier[(int)WindowGame.Cards.CONVERT_MOUNTED].Length-1)
+                        mod = baseModifier[(int)WindowGame.Units.CAVALRY][section];
+                        if (section == baseModifier[(int)WindowGame.Units.CAVALRY].Length-1)
                             delta = mod;
                         else
-                            delta = baseModifier[(int)WindowGame.Cards.CONVERT_MOUNTED][section+1] - baseModifier[(int)WindowGame.Cards.CONVERT_MOUNTED][section];
-                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.AI_CLONE)
+                            delta = baseModifier[(int)WindowGame.Units.CAVALRY][section+1] - baseModifier[(int)WindowGame.Units.CAVALRY][section];
+                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.PLAYER)
                         {
                             eff = mod;
                             eff += part * delta;
@@ -237,7 +237,7 @@ public class AICardSolver_Conversion: AICardSolver
             }
 
             // Enemy has more row
-            if (Global.window_game.getBuildingSlot(i) == (int)WindowGame.BuildingCards.HIGH_GROUND)
+            if (Global.window_game.getBuildingSlot(i) == (int)WindowGame.Buildings.BANNER)
                 laneEfficiency[i] *= 1.1f;
 
             // AI has more row

@@ -79,12 +79,12 @@ public class AICardSolver_Infantry: AICardSolver
                 switch(unitRef.getType())
                 {
                     case WindowGame.Units.INFANTRY:
-                        mod = baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section];
-                        if (section == baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY].Length-1)
+                        mod = baseModifier[(int)WindowGame.Units.INFANTRY][section];
+                        if (section == baseModifier[(int)WindowGame.Units.INFANTRY].Length-1)
                             delta = mod;
                         else
-                            delta = baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section+1] - baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section];
-                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.AI_CLONE)
+                            delta = baseModifier[(int)WindowGame.Units.INFANTRY][section+1] - baseModifier[(int)WindowGame.Units.INFANTRY][section];
+                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.PLAYER)
                         {
                             eff = mod;
                             eff += part * delta;
@@ -103,12 +103,12 @@ public class AICardSolver_Infantry: AICardSolver
                             ai_pop[i]++;
                         break;
                     case WindowGame.Units.SPIRIT:
-                        mod = baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section];
-                        if (section == baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY].Length-1)
+                        mod = baseModifier[(int)WindowGame.Units.INFANTRY][section];
+                        if (section == baseModifier[(int)WindowGame.Units.INFANTRY].Length-1)
                             delta = mod;
                         else
-                            delta = baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section+1] - baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section];
-                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.AI_CLONE)
+                            delta = baseModifier[(int)WindowGame.Units.INFANTRY][section+1] - baseModifier[(int)WindowGame.Units.INFANTRY][section];
+                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.PLAYER)
                         {
                             // Base Calculations
                             eff = mod;
@@ -129,12 +129,12 @@ public class AICardSolver_Infantry: AICardSolver
                             ai_pop[i]++;
                         break;
                     case WindowGame.Units.ARCHER:
-                        mod = baseModifier[(int)WindowGame.Cards.CONVERT_ARCHER][section];
-                        if (section == baseModifier[(int)WindowGame.Cards.CONVERT_ARCHER].Length-1)
+                        mod = baseModifier[(int)WindowGame.Units.ARCHER][section];
+                        if (section == baseModifier[(int)WindowGame.Units.ARCHER].Length-1)
                             delta = mod;
                         else
-                            delta = baseModifier[(int)WindowGame.Cards.CONVERT_ARCHER][section+1] - baseModifier[(int)WindowGame.Cards.CONVERT_ARCHER][section];
-                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.AI_CLONE)
+                            delta = baseModifier[(int)WindowGame.Units.ARCHER][section+1] - baseModifier[(int)WindowGame.Units.ARCHER][section];
+                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.PLAYER)
                         {
                             eff = mod;
                             eff += part * delta;
@@ -160,12 +160,12 @@ public class AICardSolver_Infantry: AICardSolver
                         }
                         break;
                     case WindowGame.Units.CAVALRY:
-                        mod = baseModifier[(int)WindowGame.Cards.CONVERT_MOUNTED][section];
-                        if (section == baseModifier[(int)WindowGame.Cards.CONVERT_MOUNTED].Length-1)
+                        mod = baseModifier[(int)WindowGame.Units.CAVALRY][section];
+                        if (section == baseModifier[(int)WindowGame.Units.CAVALRY].Length-1)
                             delta = mod;
                         else
-                            delta = baseModifier[(int)WindowGame.Cards.CONVERT_MOUNTED][section+1] - baseModifier[(int)WindowGame.Cards.CONVERT_MOUNTED][section];
-                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.AI_CLONE)
+                            delta = baseModifier[(int)WindowGame.Units.CAVALRY][section+1] - baseModifier[(int)WindowGame.Units.CAVALRY][section];
+                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.PLAYER)
                         {
                             eff = mod;
                             eff += part * delta;
@@ -185,9 +185,9 @@ public class AICardSolver_Infantry: AICardSolver
                         break;
                     case WindowGame.Units.TOWER:
                         // Avoid player towers at all cost
-                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.AI_CLONE)
+                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.PLAYER)
                         {
-                            // Each AI_CLONE tower takes 25 from the lane, which can push the lane
+                            // Each player tower takes 25 from the lane, which can push the lane
                             // total below the base score.
                             eff -= 25;
                         }
@@ -239,10 +239,10 @@ public class AICardSolver_Infantry: AICardSolver
             }
 
             // Row Modifier
-            if (Global.window_game.getBuildingSlot(i) == (int)WindowGame.BuildingCards.HIGH_GROUND) {
+            if (Global.window_game.getBuildingSlot(i) == (int)WindowGame.Buildings.BANNER) {
                 laneEfficiency[i] *= 0.1f;   // Its foolish to even consider!
             }
-            else if (Global.window_game.getAIBuildingSlot(i) == (int)WindowGame.BuildingCards.HIGH_GROUND) {
+            else if (Global.window_game.getAIBuildingSlot(i) == (int)WindowGame.Buildings.BANNER) {
                 laneEfficiency[i] *= 1.1f;   // We know this from practice
             }
 

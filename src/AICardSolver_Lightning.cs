@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 
 /// <summary>
-/// Aims a lightning card at the lane and x position of the single best-scoring AI_CLONE unit or
+/// Aims a lightning card at the lane and x position of the single best-scoring player unit or
 /// tower. Clustered units and manned towers are preferred.
 /// </summary>
 public class AICardSolver_Lightning: AICardSolver
@@ -84,12 +84,12 @@ public class AICardSolver_Lightning: AICardSolver
                 switch(unitRef.getType())
                 {
                     case WindowGame.Units.INFANTRY:
-                        mod = baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section];
-                        if (section == baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY].Length-1)
+                        mod = baseModifier[(int)WindowGame.Units.INFANTRY][section];
+                        if (section == baseModifier[(int)WindowGame.Units.INFANTRY].Length-1)
                             delta = mod;
                         else
-                            delta = baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section+1] - baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section];
-                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.AI_CLONE)
+                            delta = baseModifier[(int)WindowGame.Units.INFANTRY][section+1] - baseModifier[(int)WindowGame.Units.INFANTRY][section];
+                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.PLAYER)
                         {
                             eff = mod;
                             eff += part * delta;
@@ -120,12 +120,12 @@ public class AICardSolver_Lightning: AICardSolver
                             ai_pop[i]++;
                         break;
                     case WindowGame.Units.SPIRIT:
-                        mod = baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section];
-                        if (section == baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY].Length-1)
+                        mod = baseModifier[(int)WindowGame.Units.INFANTRY][section];
+                        if (section == baseModifier[(int)WindowGame.Units.INFANTRY].Length-1)
                             delta = mod;
                         else
-                            delta = baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section+1] - baseModifier[(int)WindowGame.Cards.CONVERT_INFANTRY][section];
-                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.AI_CLONE)
+                            delta = baseModifier[(int)WindowGame.Units.INFANTRY][section+1] - baseModifier[(int)WindowGame.Units.INFANTRY][section];
+                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.PLAYER)
                         {
                             // Base Calculations
                             eff = mod;
@@ -159,12 +159,12 @@ public class AICardSolver_Lightning: AICardSolver
                             ai_pop[i]++;
                         break;
                     case WindowGame.Units.ARCHER:
-                        mod = baseModifier[(int)WindowGame.Cards.CONVERT_ARCHER][section];
-                        if (section == baseModifier[(int)WindowGame.Cards.CONVERT_ARCHER].Length-1)
+                        mod = baseModifier[(int)WindowGame.Units.ARCHER][section];
+                        if (section == baseModifier[(int)WindowGame.Units.ARCHER].Length-1)
                             delta = mod;
                         else
-                            delta = baseModifier[(int)WindowGame.Cards.CONVERT_ARCHER][section+1] - baseModifier[(int)WindowGame.Cards.CONVERT_ARCHER][section];
-                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.AI_CLONE)
+                            delta = baseModifier[(int)WindowGame.Units.ARCHER][section+1] - baseModifier[(int)WindowGame.Units.ARCHER][section];
+                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.PLAYER)
                         {
                             eff = mod;
                             eff += part * delta;
@@ -194,12 +194,12 @@ public class AICardSolver_Lightning: AICardSolver
                             ai_pop[i]++;
                         break;
                     case WindowGame.Units.CAVALRY:
-                        mod = baseModifier[(int)WindowGame.Cards.CONVERT_MOUNTED][section];
-                        if (section == baseModifier[(int)WindowGame.Cards.CONVERT_MOUNTED].Length-1)
+                        mod = baseModifier[(int)WindowGame.Units.CAVALRY][section];
+                        if (section == baseModifier[(int)WindowGame.Units.CAVALRY].Length-1)
                             delta = mod;
                         else
-                            delta = baseModifier[(int)WindowGame.Cards.CONVERT_MOUNTED][section+1] - baseModifier[(int)WindowGame.Cards.CONVERT_MOUNTED][section];
-                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.AI_CLONE)
+                            delta = baseModifier[(int)WindowGame.Units.CAVALRY][section+1] - baseModifier[(int)WindowGame.Units.CAVALRY][section];
+                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.PLAYER)
                         {
                             eff = mod;
                             eff += part * delta;
@@ -232,7 +232,7 @@ public class AICardSolver_Lightning: AICardSolver
                     // 50 + 50 + 100 = 250.
                     case WindowGame.Units.TOWER:
                         // MANY *GRILLS* FOR THE TOWERS!!
-                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.AI_CLONE)
+                        if ((int)unitRef.getPlayer() == (int)WindowGame.Players.PLAYER)
                         {
                             eff += 50;
                             if (((UnitTower)unitRef).manned)
@@ -276,9 +276,9 @@ public class AICardSolver_Lightning: AICardSolver
             }
 
             // Enemy has more row
-            if (Global.window_game.getBuildingSlot(i) == (int)WindowGame.BuildingCards.HIGH_GROUND)
+            if (Global.window_game.getBuildingSlot(i) == (int)WindowGame.Buildings.BANNER)
                 laneEfficiency[i] *= 0.7f;
-            else if (Global.window_game.getAIBuildingSlot(i) == (int)WindowGame.BuildingCards.HIGH_GROUND)
+            else if (Global.window_game.getAIBuildingSlot(i) == (int)WindowGame.Buildings.BANNER)
                 laneEfficiency[i] *= 0.1f;
 
         }

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using WindowGame;
+using static WindowGame;
 
 /// <summary>
 /// Rates each lane for a regeneration card by how badly its most hurt unit needs healing, and

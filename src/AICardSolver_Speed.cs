@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using WindowGame;
+using static WindowGame;
 
 /// <summary>
 /// An upgrade card that is combined into another card already in hand, instead of being deployed on

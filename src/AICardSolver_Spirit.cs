@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using WindowGame;
+using static WindowGame;
 
 /// <summary>
 /// Chooses a lane for a spirit unit by summing the threat from player units, weighted by how far

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using WindowGame;
+using static WindowGame;
 
 /// <summary>
 /// Chooses a lane and a slot for a tower near the furthest-advanced player unit, preferring lanes

@@ -216,11 +216,11 @@ public class AICardSolver_Trap : AICardSolver {
 			// Find the building of the lane
 			// Cannon - enemy cannon will kill the target
 			// The rate is fixed.
-            if (Global.window_game.getBuildingSlot(lane) == (int) WindowGame.Buildings.CANNON) {
+            if (Global.window_game.getBuildingSlot(lane) == (int) WindowGame.Buildings.BANNER) {
                 // A cannon on either side cuts the lane to 10%. Because of the else-if, it is
                 // applied once even if both sides have one.
                 laneEfficiency[lane] *= 0.1f;
-            } else if (Global.window_game.getAIBuildingSlot(lane) == (int) WindowGame.Buildings.CANNON) {
+            } else if (Global.window_game.getAIBuildingSlot(lane) == (int) WindowGame.Buildings.BANNER) {
                 laneEfficiency[lane] *= 0.1f;
             }
 

@@ -371,7 +371,7 @@ public class AIController
 	public void registerUnit(Unit u)
 	{
 		AIUnitData item = new AIUnitData(u);
-		if (u.getPlayer() == WindowGame.Players.FRIENDLY)
+		if (u.getPlayer() == WindowGame.Players.PLAYER)
 		{
 			// Friendly units go to the front of the lane list and others to the back. The order
 			// only holds until sortLanes re-sorts that lane.

@@ -40,7 +40,7 @@ public class AnimationControllerTowerArcher : AnimationController
 		// default facing.
 		if (bTempReverse)
 		{
-			if (faction == Player.Factions.GREEN)
+			if (faction == Player.Factions.SAMURAI_DOGS)
 			{
 				OpenGLUtils.translate(-60f * Global.INTERFACE_SCALE_RATIO * (float)defaultOrientation,0.0f,0.0f);
 			}

@@ -341,7 +341,7 @@ public class AnimationControllerUnit : AnimationController
 					{
 						// An attacker is drawn in front of its target unless either one is on the
 						// bottom layer.
-						if (unit.renderLayer != Unit.Layer.BELOW && opp.renderLayer != Unit.Layer.BELOW)
+						if (unit.renderLayer != Unit.Layer.BACK && opp.renderLayer != Unit.Layer.BACK)
 						{
 							unit.renderLayer = Unit.Layer.FRONT;
 							opp.renderLayer = Unit.Layer.MIDDLE;
@@ -479,7 +479,7 @@ public class AnimationControllerUnit : AnimationController
 	{
 		TextController.instance.enableCustomScale(0.5f);
 		
-		if (unit.getPlayer() == Player.Factions.GREEN)
+		if (unit.getPlayer() == WindowGame.Players.PLAYER)
 		{
 			TextController.instance.print(unit.getFullPos().x - 80.0f * Global.INTERFACE_SCALE_RATIO,unit.getFullPos().y - 50.0f * Global.INTERFACE_SCALE_RATIO,currentAnimState.ToString());
 			TextController.instance.print(unit.getFullPos().x - 80.0f * Global.INTERFACE_SCALE_RATIO,unit.getFullPos().y - 60.0f * Global.INTERFACE_SCALE_RATIO,nextAnimState.ToString());

@@ -1,11 +1,13 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Echo17.EndGame;
 
 /// <summary>
 /// Pools m_instanceLimit AudioSource children. Active sources are kept newest first at index 0,
 /// free ones at the front of the inactive list.
+/// Listens on AudioController for the events named like its GameObject.
 /// </summary>
-public class AudioComponent : MonoBehaviour 
+public class AudioComponent : MonoBehaviour, IEventListener
 {
 	//Database
     public AudioClip[] 				m_audioClips;
@@ -165,6 +167,11 @@ public class AudioComponent : MonoBehaviour
 				m_inactiveAudioSources.Insert(0, obj);
             }
         }
+		//listen for the events named after this object
+		if(AudioController.instance != null)
+		{
+			AudioController.instance.RegisterListener(this, name);
+		}
 		//play on awake
 		if(m_playOnAwake)
 		{
@@ -172,15 +179,65 @@ public class AudioComponent : MonoBehaviour
 		}
 	}
 	
+	/// <summary>
+	/// Runs the queued event's action. With a parent GameObject, Play, Stop and Pause act on the
+	/// instances that follow it; without one, on the global instances. StopALL stops every instance.
+	/// </summary>
+	public bool HandleEvent(IEvent evt)
+	{
+		GameObject parent = evt.GetParentGameObject();
+		switch((AUDIOEVENTACTION)evt.GetAudioEventAction())
+		{
+		case AUDIOEVENTACTION.Play:
+			if(parent != null)
+			{
+				AudioComponentPlay3D(parent);
+			}else{
+				AudioComponentPlay();
+			}
+			return true;
+		case AUDIOEVENTACTION.Stop:
+			if(parent != null)
+			{
+				AudioComponentStop3D(parent);
+			}else{
+				AudioComponentStop();
+			}
+			return true;
+		case AUDIOEVENTACTION.Pause:
+			if(parent != null)
+			{
+				AudioComponentPause3D(parent);
+			}else{
+				AudioComponentPause();
+			}
+			return true;
+		case AUDIOEVENTACTION.StopALL:
+			AudioComponentStopAllImmediate();
+			return true;
+		}
+		// The clips are held by m_audioClips, so there is nothing to load or unload here.
+		return false;
+	}
+	
 	void OnDisable()
 	{
+		if(AudioController.instance != null)
+		{
+			AudioController.instance.UnregisterListener(this, name);
+		}
 	}
 	
 	/// <summary>
-	/// Destroys the pooled objects from all three lists, since they are owned here.
+	/// Destroys the pooled objects from all three lists, since they are owned here, and stops
+	/// listening.
 	/// </summary>
 	void OnDestroy()
 	{
+		if(AudioController.instance != null)
+		{
+			AudioController.instance.UnregisterListener(this, name);
+		}
 		foreach( AudioComponent.AudioObject obj in m_inactiveAudioSources )
 		{
 			Destroy(obj.gmeObj);

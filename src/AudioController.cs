@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using Echo17.EndGame;
 
 /// <summary>
 /// Singleton that routes named events to listeners, drives listener volume and applies player

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Echo17.EndGame;
 
 /// <summary>
 /// Turns the state written by AudioParticleGameObject.changeAudioEvent into audio events for one

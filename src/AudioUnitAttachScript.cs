@@ -1,4 +1,5 @@
 using UnityEngine;
+using Echo17.EndGame;
 
 /* AudioUnitAttachScript.cs: defines a script
 	to be attached to a new array of gameObjects
@@ -106,7 +107,7 @@ public class AudioUnitAttachScript : MonoBehaviour {
 				Gizmos.color = Color.blue;
 	        	Gizmos.DrawSphere(this.transform.position, 10);
 			}
-			if(this.m_unit.getFaction() == Player.Factions.AGRICULTURAL)
+			if(this.m_unit.getFaction() == Player.Factions.SAMURAI_DOGS)
 			{
 				Gizmos.color = Color.red;
 	        	Gizmos.DrawSphere(this.transform.position, 10);

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Echo17.EndGame;
 
 /// <summary>
 /// Base for a building in one lane slot of one side. It holds level, cost resource, card production
@@ -77,7 +78,7 @@ public abstract class Building
 
         // The top side always gets the faction the local player did not pick. Any faction other
         // than SAMURAI_DOGS yields SAMURAI_DOGS for the opponent.
-        if (player == WindowGame.Players.BOTTOM)
+        if (player == WindowGame.Players.PLAYER)
             faction = Global.player.getFaction();
         else
             faction = Global.player.getFaction() == Player.Factions.SAMURAI_DOGS ? Player.Factions.NINJA_CATS : Player.Factions.SAMURAI_DOGS;
@@ -91,7 +92,7 @@ public abstract class Building
             case Player.Factions.NINJA_CATS:   texName += "_ninja_";   factionPrefix = "ninja_";   break;
             default:                           texName += "_samurai_"; factionPrefix = "samurai_"; break;
         }
-        orientation = player == WindowGame.Players.BOTTOM ? 1f : -1f;
+        orientation = player == WindowGame.Players.PLAYER ? 1f : -1f;
 
         slot = _slot;
         ready = false;
@@ -167,7 +168,7 @@ public abstract class Building
     //Builds and upgrades stuff
     public bool enoughResources() 
     {
-        if (player == WindowGame.Players.BOTTOM)
+        if (player == WindowGame.Players.PLAYER)
         {
             switch (resType)
             {
@@ -228,7 +229,7 @@ public abstract class Building
     /// </summary>
     public void processPayment()
     {
-        if (player == WindowGame.Players.BOTTOM)
+        if (player == WindowGame.Players.PLAYER)
         {
             switch (resType)
             {
@@ -504,7 +505,7 @@ public abstract class Building
 
             // Tutorial hooks fire once, on the first completed monastery or first barracks, while
             // their flags are set.
-            if (bFirstBell && type == WindowGame.Buildings.MONASTARY)
+            if (bFirstBell && type == WindowGame.Buildings.SHRINE)
             {
                 bFirstBell = false;
                 Global.window_game.getTutorialSystem().nextSlide();

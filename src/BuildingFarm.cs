@@ -23,7 +23,7 @@ public class BuildingFarm : Building
 
         // The tutorial shortens only the first payout to 2 seconds; later cycles reset to
         // buildTime.
-        if (Global.currentChapter.getLevel() == Chapter.Levels.TUTORIAL)
+        if (Global.currentChapter.getLevel() == Player.CampaignLevels.TUTORIAL1)
             currentTime = 2;
 			
 		fullTexName = texName + type.ToString().ToLower();

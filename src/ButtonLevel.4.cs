@@ -3525,35 +3525,35 @@ public partial class ButtonLevel
 		// flag icon, while survival and battle use a katana icon. In every mode the warrior
 		// faction gets the red texture and every other faction gets the blue one.
 		if (gameType == WindowGame.GameMode.TUTORIAL) {
-			if (Global.player.getFaction() == SpellCastFaction.FACTION_WARRIOR) {
+			if (Global.player.getFaction() == Player.Factions.SAMURAI_DOGS) {
 				iconTexture = "flag_red";
 			} else {
 				iconTexture = "flag_blue";
 			}
 		}
 		else if (gameType == WindowGame.GameMode.VERSUS) {
-			if (Global.player.getFaction() == SpellCastFaction.FACTION_WARRIOR) {
+			if (Global.player.getFaction() == Player.Factions.SAMURAI_DOGS) {
 				iconTexture = "flag_red";
 			} else {
 				iconTexture = "flag_blue";
 			}
 		}
 		else if (gameType == WindowGame.GameMode.SURVIVAL) {
-			if (Global.player.getFaction() == SpellCastFaction.FACTION_WARRIOR) {
+			if (Global.player.getFaction() == Player.Factions.SAMURAI_DOGS) {
 				iconTexture = "katana_red";
 			} else {
 				iconTexture = "katana_blue";
 			}
 		}
 		else if (gameType == WindowGame.GameMode.BATTLE) {
-			if (Global.player.getFaction() == SpellCastFaction.FACTION_WARRIOR) {
+			if (Global.player.getFaction() == Player.Factions.SAMURAI_DOGS) {
 				iconTexture = "katana_red";
 			} else {
 				iconTexture = "katana_blue";
 			}
 		}
 		else {
-			if (Global.player.getFaction() == SpellCastFaction.FACTION_WARRIOR) {
+			if (Global.player.getFaction() == Player.Factions.SAMURAI_DOGS) {
 				iconTexture = "flag_red";
 			} else {
 				iconTexture = "flag_blue";

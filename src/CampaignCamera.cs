@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Echo17.EndGame;
 
 public class CampaignCamera{
     Vector2 cameraTranslate;
@@ -112,9 +113,9 @@ public class CampaignCamera{
                 }
             }
 
-            // Only chapters that are AVAILABLE or later receive input.
+            // Only chapters that are UNLOCKED or later receive input.
             for(int i = 0; i < chapters.Count;i ++){
-                if(chapters[i].getState() >= ButtonLevel.LevelState.AVAILABLE){
+                if(chapters[i].getState() >= ButtonLevel.LevelState.UNLOCKED){
                     chapters[i].processInput(cameraTranslate.x, cameraTranslate.y, cameraZoom);
                 }
             }

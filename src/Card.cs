@@ -83,7 +83,7 @@ public abstract class Card{
             || cardType == WindowGame.Cards.W_TOWER || cardType == WindowGame.Cards.W_TOWER2
             || cardType == WindowGame.Cards.M_SPIRIT)
         {
-            if(ownerFaction == Player.Factions.SAMURAI){
+            if(ownerFaction == Player.Factions.SAMURAI_DOGS){
                 texture = texture + "_samurai";
             }
             else{
@@ -101,7 +101,7 @@ public abstract class Card{
         if(cardType >= WindowGame.Cards.W_INFANTRY && cardType < WindowGame.Cards.W_TOWER){
             return "card_might";
         }
-        else if(cardType >= WindowGame.Cards.M_FIREBALL && cardType < WindowGame.Cards.K_ASSASSINATE){
+        else if(cardType >= WindowGame.Cards.K_TRAINING_INFANTRY && cardType < WindowGame.Cards.M_ABSORPTION){
             return "card_martial";
         }
         else{

@@ -71,7 +71,7 @@ public class CardButton {
         int numSlots = 7;   //max number of slots for displaying cards
         scale = 25f*Global.INTERFACE_SCALE_RATIO;
 
-        if (buildingType == WindowGame.Buildings.MIGHT || buildingType == WindowGame.Buildings.MARTIAL || buildingType == WindowGame.Buildings.MAGIC) {
+        if (buildingType == WindowGame.Buildings.BARRACKS1 || buildingType == WindowGame.Buildings.BARRACKS2 || buildingType == WindowGame.Buildings.BARRACKS3) {
             numSlots = 6;   //one of the slots is taken by the placeholder random card
             scale = 30f*Global.INTERFACE_SCALE_RATIO;
         }

@@ -83,7 +83,7 @@ public class CardOdds
     /// </summary>
     public void update(int mode, WindowGame.Players player)
     {
-        if (player == WindowGame.Players.BOTTOM)
+        if (player == WindowGame.Players.PLAYER)
         {
             if (mode == 1)
                 actualPercentage = Utilities.constrain(actualPercentage - basePercentage * 0.5f, 0, basePercentage);

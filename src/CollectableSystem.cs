@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Echo17.EndGame;
 
 /* ***********************************
  Class name:    CollectableSystem
@@ -75,7 +76,7 @@ public class CollectableSystem
     public CollectableSystem()
     {
         treasures = new List<Treasure>();
-        if (Global.currentChapter.getGameType() == WindowGame.GameMode.VERSUS || Global.currentChapter.getGameType() == WindowGame.GameMode.ARENA)
+        if (Global.currentChapter.getGameType() == WindowGame.GameMode.VERSUS || Global.currentChapter.getGameType() == WindowGame.GameMode.SIEGE)
         {
             threshold = versusPercentage;
             categoryBonus = 0;
@@ -255,9 +256,9 @@ public class CollectableSystem
         }
 
         //don't generate loot in survival mode
-        Player.CampaignLevels temp = Global.currentChapter.getLevel();
+        WindowGame.GameMode temp = Global.currentChapter.getGameType();
         // This runs after the switch, so it overrides every pick, banner drops included.
-        if (temp == Player.CampaignLevels.SURVIVAL)
+        if (temp == WindowGame.GameMode.SURVIVAL)
         {
             treasure = ECollectables.NONE;
             orb = ECollectables.NONE;

@@ -41,7 +41,7 @@ public class HelpSystem
 		this.helpWindow = WindowUtilities.createHelpWindow(this.windowType);
 		string value;
 		// These four types use the type name unchanged, uppercase, with no level in the key.
-		if (this.buildingRef.getType() == WindowGame.Buildings.BANNER || this.buildingRef.getType() == WindowGame.Buildings.EMPTY || this.buildingRef.getType() == WindowGame.Buildings.SHRINE || this.buildingRef.getType() == WindowGame.Buildings.MARKET)
+		if (this.buildingRef.getType() == WindowGame.Buildings.BANNER || this.buildingRef.getType() == WindowGame.Buildings.FARM || this.buildingRef.getType() == WindowGame.Buildings.SHRINE || this.buildingRef.getType() == WindowGame.Buildings.MARKET)
 		{
 			value = "BUILDING_" + this.buildingRef.getType() + "_DESCRIPTION";
 		}

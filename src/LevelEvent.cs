@@ -11,6 +11,10 @@ public class EventCard{
         lane = _lane;
         pos = _pos;
     }
+
+    public EventCard(WindowGame.Cards _card, int _lane) : this(_card, _lane, new Vector2())
+    {
+    }
 }
 
 public class LevelBuilding{

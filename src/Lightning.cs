@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Echo17.EndGame;
 
 /// <summary>
 /// A strike that runs through a list of points, emitting one Bolt per consecutive pair at FORK_TIME
@@ -231,12 +232,12 @@ public class Lightning {
                                 }
                                 entity.activateLightningCooldown();
 
-                                if (entity.getPlayer() == Unit.PLAYERS.ME)
+                                if (entity.getPlayer() == WindowGame.Players.PLAYER)
                                 {
                                     attackedAllies++;
                                     // Upper bound is +1 because Random.Range with ints excludes
                                     // the maximum.
-                                    int emotion = Random.Range((int)SpeechBubble.EmotionType.LIGHTNINGPLAYER_0, (int)SpeechBubble.EmotionType.LIGHTNINGPLAYER_2 + 1);
+                                    int emotion = Random.Range((int)SpeechBubble.EmotionType.E_PLAYER_MISTAKE01, (int)SpeechBubble.EmotionType.E_PLAYER_MISTAKE03 + 1);
                                     entity.activateSpeechBubble((SpeechBubble.EmotionType)emotion, 0.3f);
                                 } else {
                                     attackedEnemies++;

@@ -98,7 +98,7 @@ public class MovieController
         movieAnimations.Add( new MoveAnimation( start, _points, _time, _text, _font, _scale, _alpha, _alphaGain, _timeDelay, _bPauseGame ) );
     }
 
-    public void addMoveAnimation( Vector2 start, List<Vector2> _points, List<float> _time, string _texture, float _scale, float _rotation, float _alpha, float _alphaGain, float _timeDelay, bool _bPauseGame ){
+    public void addMoveAnimation( Vector2 start, List<Vector2> _points, List<float> _time, string _texture, float _scale, float _rotation, float _alpha, float _alphaGain, float _timeDelay, bool _bPauseGame = false ){
         movieAnimations.Add( new MoveAnimation( start, _points, _time, _texture, _scale, _rotation, _alpha, _alphaGain, _timeDelay, _bPauseGame ) );
     }
 
@@ -110,15 +110,15 @@ public class MovieController
         movieAnimations.Add( new ScaleAnimation( _scaleList, _timeData, _texture, _start, _alpha, _alphaGain, _timeDelay, _bPauseGame ) );
     }
 
-    public void addGlowAnimation( string _texture, Vector2 _start, float _scale, Vector3 _RGB, float _alpha, float _alphaGain, int _repeatCount, float _timeDelay, bool _bPauseGame ){
+    public void addGlowAnimation( string _texture, Vector2 _start, float _scale, Vector3 _RGB, float _alpha, float _alphaGain, int _repeatCount = 0, float _timeDelay = 0.0f, bool _bPauseGame = false ){
         movieAnimations.Add( new GlowAnimation( _texture, _start, _scale, _RGB, _alpha, _alphaGain, _repeatCount, _timeDelay, _bPauseGame ) );
     }
 
-    public void addGlowAnimation( string _text, TextController.FontType _font, Vector2 _start, float _scale, Vector3 _RGB, float _alpha, float _alphaGain, int _repeatCount, float _timeDelay, bool _bPauseGame ){
+    public void addGlowAnimation( string _text, TextController.FontType _font, Vector2 _start, float _scale, Vector3 _RGB, float _alpha, float _alphaGain, int _repeatCount = 0, float _timeDelay = 0.0f, bool _bPauseGame = false ){
         movieAnimations.Add( new GlowAnimation( _text, _font, _start, _scale, _RGB, _alpha, _alphaGain, _repeatCount, _timeDelay, _bPauseGame ) );
     }
 
-    public void addGlowAnimation( string _texture, Vector2 _start, float _scale, float _rotation, Vector3 _RGB, float _alpha, float _alphaGain, int _repeatCount, float _timeDelay, bool _bPauseGame ){
+    public void addGlowAnimation( string _texture, Vector2 _start, float _scale, float _rotation, Vector3 _RGB, float _alpha, float _alphaGain, int _repeatCount = 0, float _timeDelay = 0.0f, bool _bPauseGame = false ){
         movieAnimations.Add( new GlowAnimation( _texture, _start, _scale, _rotation, _RGB, _alpha, _alphaGain, _repeatCount, _timeDelay, _bPauseGame ) );
     }
 

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Echo17.EndGame;
 
 /// <summary>
 /// Enemy siege cannon for one lane: counts down a randomized reload, picks a target near the
@@ -80,7 +81,7 @@ public class SiegeCannon
                             // spot is accepted when the player's units at least equal the rest.
                             if (Mathf.Abs(selPos.x - u[j].getPosX()) <= Global.BATTLE_CELL_WIDTH)
                             {
-                                if (u[j].getPlayer() == WindowGame.Players.CLIENT)
+                                if (u[j].getPlayer() == WindowGame.Players.PLAYER)
                                 {
                                     euCount++;
                                 }

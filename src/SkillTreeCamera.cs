@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using Echo17.EndGame;
 
 /// <summary>
 /// Pan and zoom camera for the skill tree. Taps on the fixed screen buttons are handled first; any

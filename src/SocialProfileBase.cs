@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Analytics;
+using static Analytics;
 using UnityEngine.SocialPlatforms.GameCenter;
 using ManagedSteam;
 

@@ -2,11 +2,18 @@ using UnityEngine;
 using System;
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;
+using Echo17.EndGame;
 
 public class Unit
 {
 
 	protected static readonly float regenInterval = 2.5f;
+
+	/// <summary>
+	/// Bonus of one morale point: addMorale adds twice the morale to attack and defence, and
+	/// archers take this many seconds per point off their reload.
+	/// </summary>
+	public static readonly float MORALE_ATK = 2f;
 
 	public bool needsAILaneUpdate;
 	public static float CAPTURE_TIME = 20f;

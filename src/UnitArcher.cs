@@ -75,8 +75,8 @@ public class UnitArcher : UnitRanged
 		rangedAttack = 11;
 		projectileDefence = 1;
 
-		atk_modifier[(int)Unit.Type.T_KNIGHT] = 0.7f;
-		atk_modifier[(int)Unit.Type.T_FOOTSOLDIER] = 0.5f;
+		atk_modifier[(int)WindowGame.Units.CAVALRY] = 0.7f;
+		atk_modifier[(int)WindowGame.Units.INFANTRY] = 0.5f;
 
 		battlePriority = 2;
 		reloadTime = RELOAD_TIME;
@@ -188,7 +188,7 @@ public class UnitArcher : UnitRanged
  		bool mirror = false;
  		// Red faces the other way from the enemy, so the shot is mirrored when the target lies
  		// behind the archer's facing.
- 		if((player == WindowGame.Players.RED && (target.getFullPos().x - pos.x) < 0) || (player == WindowGame.Players.ENEMY && (target.getFullPos().x - pos.x) > 0))
+ 		if((player == WindowGame.Players.PLAYER && (target.getFullPos().x - pos.x) < 0) || (player == WindowGame.Players.ENEMY && (target.getFullPos().x - pos.x) > 0))
  			mirror = true;
 
 		if(target.getLane() < lane)

@@ -35,8 +35,8 @@ public class UnitCavalry : Unit
 		projectileDefence = 7;
 
 		battlePriority = 3;
-		atk_modifier[(int)Unit.Type.T_KNIGHT] = 0.9f;
-		atk_modifier[(int)Unit.Type.T_HORSE] = 1.5f;
+		atk_modifier[(int)WindowGame.Units.CAVALRY] = 0.9f;
+		atk_modifier[(int)WindowGame.Units.ARCHER] = 1.5f;
 		
 
 		activateAbilites();
@@ -250,7 +250,7 @@ public class UnitCavalry : Unit
 				u.upgrades[i] = upgrades[i];
 			u.upgrades[2] = false;
 			
-			if(player == WindowGame.Players.RED)
+			if(player == WindowGame.Players.PLAYER)
 				Global.window_game.addPlayerUnit(u);
 			else
 				Global.window_game.addOpponentUnit(u);

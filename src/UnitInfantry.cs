@@ -20,12 +20,12 @@ public class UnitInfantry : Unit
 		projectileDefence = 1;
 		
 		battlePriority = 4;
-		atk_modifier[(int)Unit.Type.T_HORSE] = 1.3f;
-		atk_modifier[(int)Unit.Type.T_FOOTSOLDIER] = 1.1f;
+		atk_modifier[(int)WindowGame.Units.ARCHER] = 1.3f;
+		atk_modifier[(int)WindowGame.Units.INFANTRY] = 1.1f;
 
 		//[OPPONENT-PARAM]
 		if (Global.currentChapter.getLevel() == Player.CampaignLevels.SKIRMISH_CAVALRY)
-			atk_modifier[(int)Unit.Type.T_FOOTSOLDIER] = 2.5f;
+			atk_modifier[(int)WindowGame.Units.INFANTRY] = 2.5f;
 
 		activateAbilites();
 
@@ -101,7 +101,7 @@ public class UnitInfantry : Unit
 	{
 		bool approachingEnemyBase = false;
 		// Traps are recharged only in the half of the field toward the enemy base.
-		if((player == WindowGame.Players.RED && pos.x < Global.SCREEN_HALF_WIDTH) || (player == WindowGame.Players.ENEMY && pos.x > Global.SCREEN_HALF_WIDTH))
+		if((player == WindowGame.Players.PLAYER && pos.x < Global.SCREEN_HALF_WIDTH) || (player == WindowGame.Players.ENEMY && pos.x > Global.SCREEN_HALF_WIDTH))
 			approachingEnemyBase = true;
 		
 		if(approachingEnemyBase)

@@ -124,7 +124,7 @@ public abstract class UnitRanged : Unit
 								opponentNth++;
 
 							// defence distance adjustment
-							if (player == WindowGame.Players.RED && o.getFullPos().x < 200 * Global.INTERFACE_SCALE_RATIO)
+							if (player == WindowGame.Players.PLAYER && o.getFullPos().x < 200 * Global.INTERFACE_SCALE_RATIO)
 							{
 								opponentNth += 2;
 							}

@@ -69,7 +69,7 @@ public class UnitTower : UnitRanged
 
 		bOrganic = false;
 		
-		if(faction==WindowGame.Factions.SAMURAI)
+		if(faction==Player.Factions.SAMURAI_DOGS)
 		{
 			backLayerName = "samurai_tower_back";
 		}
@@ -78,7 +78,7 @@ public class UnitTower : UnitRanged
 			backLayerName = "ninja_tower_back";
 		}
 
-		size_modifier = Global.animationData[(int)faction, (int)AnimationController.EnemyType.TOWER].unitHeight;
+		size_modifier = Global.animationData[(int)faction, (int)AnimationController.AnimatedEntities.UNIT_TOWER].unitHeight;
 
 		renderLayer = Layer.FRONT;
 		
@@ -117,7 +117,7 @@ public class UnitTower : UnitRanged
 		if(archer == null)
 		{
 			archerPos = new Vector2( pos.x, pos.y );
-			if(faction == WindowGame.Factions.SAMURAI)
+			if(faction == Player.Factions.SAMURAI_DOGS)
 			{
 				archerPos.x += 25f * Global.INTERFACE_SCALE_RATIO * default_direction;
 			}

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Echo17.EndGame;
 
 public class WindowCampaign
 {
@@ -526,7 +527,7 @@ public class WindowCampaign
 		for (int i = 0; i < this.chapters.Count; i++)
 		{
 			ButtonLevel buttonLevel = this.chapters[i];
-			if (buttonLevel.getLevel() == Player.CampaignLevels.FINAL_SECRET && buttonLevel.getState() == ButtonLevel.State.LOCKED)
+			if (buttonLevel.getLevel() == Player.CampaignLevels.FINAL_SECRET && buttonLevel.getState() == ButtonLevel.LevelState.HIDDEN)
 			{
 				this.activateStoryEvent("EventHidden");
 				buttonLevel.unlock(false);
@@ -558,7 +559,7 @@ public class WindowCampaign
 		for (int i = 0; i < this.chapters.Count; i++)
 		{
 			ButtonLevel buttonLevel = this.chapters[i];
-			if (buttonLevel.getState() >= ButtonLevel.State.UNLOCKED && (int)buttonLevel.getLevel() == _chapter)
+			if (buttonLevel.getState() >= ButtonLevel.LevelState.UNLOCKED && (int)buttonLevel.getLevel() == _chapter)
 			{
 				// Nodes left of x 1250 (scaled) get the briefing panel on the right so it does not
 				// cover them; nodes further right get it on the left.
@@ -591,7 +592,7 @@ public class WindowCampaign
 		for (int i = 0; i < this.chapters.Count; i++)
 		{
 			ButtonLevel buttonLevel = this.chapters[i];
-			if (buttonLevel.getState() >= ButtonLevel.State.UNLOCKED && buttonLevel.getLevel() == _chapter)
+			if (buttonLevel.getState() >= ButtonLevel.LevelState.UNLOCKED && buttonLevel.getLevel() == _chapter)
 			{
 				Global.currentChapter = buttonLevel;
 				if (buttonLevel.getPos().x < 1250f * Global.INTERFACE_SCALE_RATIO)

@@ -487,7 +487,7 @@ public partial class WindowGame
         }
         else
         {
-            if(gameType == GameMode.VERSUS || gameType == GameMode.SIEGE || gameType == GameMode.LEARNING)
+            if(gameType == GameMode.VERSUS || gameType == GameMode.SIEGE || gameType == GameMode.TUTORIAL)
             {
                 if(buildingSlots[1, slot] != (int)Buildings.BANNER)
                 {

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using Echo17.EndGame;
 
 public partial class WindowGame
 {
@@ -122,7 +123,7 @@ public partial class WindowGame
 			}
 			else
 			{
-				this.tacticsWindow.linkHeaderText(Global.miscText["building "].ToUpper());
+				this.tacticsWindow.linkHeaderText(Global.miscText["building"].ToUpper());
 			}
 			// The card and resource tabs need a valid slot. If none is selected, the last
 			// card-generator building in slots 0..4 is picked, because later matches overwrite
@@ -235,7 +236,7 @@ public partial class WindowGame
 				// Placing replaces whatever occupies the slot, unless it is already the same
 				// building type. The price is checked here, but this method takes no gold. The
 				// buildingSlots code and the created class must stay in step.
-				if (this.gold >= WindowGame.BUILDING_PRICE && (building == null || building.getType() != WindowGame.Buildings.FEEDER))
+				if (this.gold >= WindowGame.BUILDING_PRICE && (building == null || building.getType() != WindowGame.Buildings.FARM))
 				{
 					this.buildingSlots[0, this.selectedBuildingSlot] = 0;
 					this.buildings[0, this.selectedBuildingSlot] = new BuildingFarm(WindowGame.Players.PLAYER, this.selectedBuildingSlot);

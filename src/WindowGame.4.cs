@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using Echo17.EndGame;
 
 public partial class WindowGame
 {
@@ -519,7 +520,7 @@ public partial class WindowGame
                 for (int j = 0; j < cell.Count; j++)
                 {
                     Unit u = cell[j];
-                    if (Mathf.Abs(u.getActualCenterEstimate().x - posX) < 40f * Global.INTERFACE_SCALE_RATIO && u.getPlayer() == Unit.Player.HUMAN)
+                    if (Mathf.Abs(u.getActualCenterEstimate().x - posX) < 40f * Global.INTERFACE_SCALE_RATIO && u.getPlayer() == WindowGame.Players.PLAYER)
                     {
                         ret.Add(u);
                     }

@@ -346,7 +346,7 @@ public partial class WindowGame
                     position.y - 45 * Global.INTERFACE_SCALE_RATIO, Global.miscText["survivor"] + " - 400 XP");
             else
             {
-                if (levelName == Player.CampaignLevels.LV1)
+                if (levelName == Player.CampaignLevels.TUTORIAL1)
                     TextController.instance.print(position.x + descriptionsWindow.getWindowSize().x * 0.2f,
                         position.y - 45 * Global.INTERFACE_SCALE_RATIO, Global.miscText["survivor"] + " - 900 XP");
                 else
@@ -464,7 +464,7 @@ public partial class WindowGame
         }
 
         // render appropright strategy portion window
-        if (selectedStrategyTab == StrategyTab.MAIN)
+        if (selectedStrategyTab == StrategyTab.SUBMENU_BUILD)
             renderBuildMenu();
         else if (selectedStrategyTab == StrategyTab.SUBMENU_CARDS)
             renderCardsMenu();

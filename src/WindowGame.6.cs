@@ -28,7 +28,7 @@ public partial class WindowGame
 		string strBuildingName 	= string.Empty;	
 		Player.SkillTypes buildingAbility = Player.SkillTypes.W_BARRACKS1;
 		
-		if ( Global.player.getFaction() == Player.Faction.SAMURAI ) {
+		if ( Global.player.getFaction() == Player.Factions.SAMURAI_DOGS ) {
 			strGroup += "samurai";
 		}
 		else {
@@ -48,7 +48,7 @@ public partial class WindowGame
 		OpenGLUtils.scale(50f*Global.INTERFACE_SCALE_RATIO, 50f*Global.INTERFACE_SCALE_RATIO, 1);
 		// An unlocked farm gets a faint blue additive glow on its frame. A locked one gets no
 		// glow.
-		if ( Global.player.getAbility((int)Player.SkillTypes.RESOURCE_FARMS) == 1 ) {
+		if ( Global.player.getAbility((int)Player.SkillTypes.W_BARRACKS1) == 1 ) {
 			OpenGLUtils.blendModeAdditive( 0, 0, 0.1f, 1 );
 		}
 		else {
@@ -62,7 +62,7 @@ public partial class WindowGame
 		OpenGLUtils.scale(75*Global.INTERFACE_SCALE_RATIO, 75*Global.INTERFACE_SCALE_RATIO, 1);
 		// Modulating by black draws a locked building as a dark silhouette. Modulating by white
 		// leaves an unlocked one at full colour.
-		if ( Global.player.getAbility((int)Player.SkillTypes.RESOURCE_FARMS) == 1 ) {
+		if ( Global.player.getAbility((int)Player.SkillTypes.W_BARRACKS1) == 1 ) {
 			OpenGLUtils.blendModeModulate( 1, 1, 1, 1 );
 		}
 		else {
@@ -170,7 +170,7 @@ public partial class WindowGame
 		OpenGLUtils.push();
 		OpenGLUtils.translate(400*Global.INTERFACE_SCALE_RATIO, 290*Global.INTERFACE_SCALE_RATIO, 0 );
 		OpenGLUtils.scale(50*Global.INTERFACE_SCALE_RATIO, 50*Global.INTERFACE_SCALE_RATIO, 1 );
-		if ( Global.player.getAbility( (int)Player.SkillTypes.RESOURCE_SHRINES ) == 1 ) {
+		if ( Global.player.getAbility( (int)Player.SkillTypes.M_ARCANE1 ) == 1 ) {
 			// Shrines glow red where farms glow blue. Each column uses one colour channel for its
 			// tint.
 			OpenGLUtils.blendModeAdditive( 0.1f, 0, 0, 1 );
@@ -184,7 +184,7 @@ public partial class WindowGame
 		OpenGLUtils.push();
 		OpenGLUtils.translate(400*Global.INTERFACE_SCALE_RATIO, 325*Global.INTERFACE_SCALE_RATIO, 0 );
 		OpenGLUtils.scale(70*Global.INTERFACE_SCALE_RATIO, 70*Global.INTERFACE_SCALE_RATIO, 1 );
-		if ( Global.player.getAbility( (int)Player.SkillTypes.RESOURCE_SHRINES ) == 1 ) {
+		if ( Global.player.getAbility( (int)Player.SkillTypes.M_ARCANE1 ) == 1 ) {
 			OpenGLUtils.blendModeModulate( 1, 1, 1, 1 );
 		}
 		else {
@@ -283,7 +283,7 @@ public partial class WindowGame
 		OpenGLUtils.push();
 		OpenGLUtils.translate(550*Global.INTERFACE_SCALE_RATIO, 290*Global.INTERFACE_SCALE_RATIO, 0 );
 		OpenGLUtils.scale(50*Global.INTERFACE_SCALE_RATIO, 50*Global.INTERFACE_SCALE_RATIO, 1 );
-		if ( Global.player.getAbility( (int)Player.SkillTypes.RESOURCE_MARKET ) == 1 ) {
+		if ( Global.player.getAbility( (int)Player.SkillTypes.K_MILITARY_ACADEMY1 ) == 1 ) {
 			OpenGLUtils.blendModeAdditive( 0, 0.1f, 0, 1 );
 		}
 		else {
@@ -295,7 +295,7 @@ public partial class WindowGame
 		OpenGLUtils.push();
 		OpenGLUtils.translate(550*Global.INTERFACE_SCALE_RATIO, 325*Global.INTERFACE_SCALE_RATIO, 0 );
 		OpenGLUtils.scale(70*Global.INTERFACE_SCALE_RATIO, 70*Global.INTERFACE_SCALE_RATIO, 1 );
-		if ( Global.player.getAbility( (int)Player.SkillTypes.RESOURCE_MARKET ) == 1 ) {
+		if ( Global.player.getAbility( (int)Player.SkillTypes.K_MILITARY_ACADEMY1 ) == 1 ) {
 			OpenGLUtils.blendModeModulate( 1, 1, 1, 1 );
 		}
 		else {
@@ -450,7 +450,7 @@ public partial class WindowGame
 		
 		
 		string strBuildingSprite = "building_";
-		if ( Global.player.getFaction() == Player.Faction.SAMURAI ) {
+		if ( Global.player.getFaction() == Player.Factions.SAMURAI_DOGS ) {
 			strBuildingSprite += "samurai";
 		}
 		else {
@@ -467,7 +467,7 @@ public partial class WindowGame
 		
 		// Farms and shrines are matched explicitly. Any other resource building falls through to
 		// the market sprite.
-		if ( buildings[0, selectedBuildingSlot].getType() == Buildings.FARMS ) {
+		if ( buildings[0, selectedBuildingSlot].getType() == Buildings.FARM ) {
 			Global.graphics.renderObject(strBuildingSprite + "_farm");
 		}
 		else if ( buildings[0, selectedBuildingSlot].getType() == Buildings.SHRINE ) {
@@ -556,9 +556,9 @@ public partial class WindowGame
 					// qualifies when any resource is at or above BUILDING_PRICE and the matching
 					// resource building is unlocked.
 					if ( t == 0 && buildings[t, i] == null ) {
-						if ( ( ( gold >= BUILDING_PRICE ) && Global.player.getAbility( (int)Player.SkillTypes.RESOURCE_FARMS ) == 1 ) ||
-							 ( ( mana >= BUILDING_PRICE ) && Global.player.getAbility( (int)Player.SkillTypes.RESOURCE_SHRINES ) == 1 ) ||
-							( ( research >= BUILDING_PRICE ) && Global.player.getAbility( (int)Player.SkillTypes.RESOURCE_MARKET ) == 1 ) )
+						if ( ( ( gold >= BUILDING_PRICE ) && Global.player.getAbility( (int)Player.SkillTypes.W_BARRACKS1 ) == 1 ) ||
+							 ( ( mana >= BUILDING_PRICE ) && Global.player.getAbility( (int)Player.SkillTypes.M_ARCANE1 ) == 1 ) ||
+							( ( research >= BUILDING_PRICE ) && Global.player.getAbility( (int)Player.SkillTypes.K_MILITARY_ACADEMY1 ) == 1 ) )
 						{
 							bBuildIcon = true;
 							renderBuildIcon( i, false );
@@ -620,7 +620,7 @@ public partial class WindowGame
 		// The card row always has 10 slots. The slot background is skipped for empty cards, but
 		// render() is still called on every card.
 		for( int i = 0; i < 10; i++ ) {
-			if ( cards[i].getType() != Card.CardType.NONE ) {
+			if ( cards[i].getType() != WindowGame.Cards.EMPTY ) {
 				OpenGLUtils.push();
 				OpenGLUtils.translate(Global.BATTLE_CELL_WIDTH*i+Global.BATTLE_CELL_HALF_WIDTH, 18.75f*Global.INTERFACE_SCALE_RATIO, 0);
 				OpenGLUtils.scale(41f*Global.INTERFACE_SCALE_RATIO, 41f*Global.INTERFACE_SCALE_RATIO, 1);

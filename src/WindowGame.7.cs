@@ -592,7 +592,7 @@ public partial class WindowGame {
 	{
 		 // Both branches kill the unit and remove it from its owner's list and from the render
 		 // layers. This is the same cleanup processUnits does for fully dead units.
-		 if ((int)u.getPlayer() == (int)Players.PLAYER_USER)
+		 if ((int)u.getPlayer() == (int)Players.PLAYER)
         {
             u.kill();
 			player_units.Remove(u);

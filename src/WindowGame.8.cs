@@ -1,8 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
+using Echo17.EndGame;
 
 public partial class WindowGame  {
 	
+	/// <summary>Number of lanes of the battlefield.</summary>
+	public const int LANE_COUNT = 5;
+
 	//=================
 	//PUBLIC ENUM
 	//=================

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Echo17.EndGame;
 
 /// <summary>
 /// Main menu screen. Exactly one of bMainMenu, bOptionsWindow, bProfileWindow and bNewGameWindow is
@@ -1050,7 +1051,7 @@ public class WindowMainMenu
             movieController.addGlowAnimation("checkbox_unticked", new Vector2(330.0f, 50.0f), 40f, new Vector3(0f, 0f, 0f), 0f, 5f); 
 
         movieController.addGlowAnimation("btn_skip_tut", new Vector2(420.0f, 55f), 80f, new Vector3(0f, 0f, 0f), 0.0f, 5f); 
-        movieController.addGlowAnimation(Global.miscText["back"], TextController.FontType.MENU_FONT, new Vector2(650.0f, 50.0f), 70f, new Vector3(0f, 0f, 0f), 1f); 
+        movieController.addGlowAnimation(Global.miscText["back"], TextController.FontType.MENU_FONT, new Vector2(650.0f, 50.0f), 70f, new Vector3(0f, 0f, 0f), 1f, 0f); 
 
         List<Vector2> destList = new List<Vector2>();
         List<float> timeList = new List<float>();

@@ -63,7 +63,7 @@ public class WindowUtilities
 
         if (bConfirm)
         {
-            if (Global.player.getFaction() == GameOptions.FACTION.DOG)
+            if (Global.player.getFaction() == Player.Factions.SAMURAI_DOGS)
                 window.addCloseButton(Global.miscText["dog_accept"]);
             else
                 window.addCloseButton(Global.miscText["cat_accept"]);
@@ -122,7 +122,7 @@ public class WindowUtilities
 
         // The tutorial shows only the skills button. Restart and campaign appear at the other
         // levels.
-        if (Global.currentChapter.getLevel() != GameOptions.LEVEL.TUTORIAL)
+        if (Global.currentChapter.getLevel() != Player.CampaignLevels.TUTORIAL1)
         {
             generic_window.addButton(Global.miscText["restart"], new UnityEngine.Vector2(0.5f, 0.1f));
             generic_window.addButton(Global.miscText["campaign"], new UnityEngine.Vector2(0.83f, 0.1f));
@@ -198,7 +198,7 @@ public class WindowUtilities
         generic_window.linkText("content", text);
 
         UnityEngine.Vector2 posMicro = new UnityEngine.Vector2(0.3f, 0.2f);
-        if (Global.player.getFaction() == GameOptions.FACTION.DOG)
+        if (Global.player.getFaction() == Player.Factions.SAMURAI_DOGS)
             generic_window.addButton(Global.miscText["dog_decline_help"], posMicro);
         else
             generic_window.addButton(Global.miscText["cat_decline_help"], posMicro);

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using Echo17.EndGame;
 
 public partial class WindowGame {
 	// Update card price in BuildingCardGenerator and tutorialController.
@@ -49,9 +50,6 @@ public partial class WindowGame {
 	
 	// Window showing descriptions.
 	private GenericWindow descriptionsWindow = null;
-	
-	// Render depth controller
-	public RenderDepthController renderLayers = null;
 	
 	// The frozen time in the units.
 	public float[] frozenTime = new float[5];
@@ -134,7 +132,7 @@ public partial class WindowGame {
 	private int losses = 0;
 	private bool bStrategyMode = false;
 	private bool bTacticalDetails = false;
-	private StrategyTab selectedStrategyTab = StrategyTab.ST_NONE;
+	private StrategyTab selectedStrategyTab = StrategyTab.SUBMENU_BUILD;
 	private float swipeTime = 0.0f;
 	private Vector2 swipeStart;
 	private bool bMenuSliding = false;
@@ -340,7 +338,7 @@ public partial class WindowGame {
 		
 		// The first card flag is set only for the tutorial level and cleared on every other level
 		// so it does not carry over.
-		if (Global.currentChapter.getLevel() == Player.CampaignLevels.TUTORIAL) {
+		if (Global.currentChapter.getLevel() == Player.CampaignLevels.TUTORIAL1) {
 			BuildingCardGenerator.bFirstCard = true;
 		} else {
 			BuildingCardGenerator.bFirstCard = false;
@@ -752,7 +750,7 @@ public partial class WindowGame {
 					}
 					addEnemy(lane, WindowGame.Units.TRAP, num, new TrapCard2(0, f));
 				} else {
-					addEnemy(lane, WindowGame.Units.TRAP, num);
+					addEnemy(lane, WindowGame.Units.TRAP, num, null);
 				}
 			}
 		}
@@ -781,7 +779,7 @@ public partial class WindowGame {
 				// Enemy towers use positions 4 to 7.
 				int num = Utilities.constrain((int)eTowerList[i].y, 4, 7);
 				
-				addEnemy(lane, WindowGame.Units.TOWER, num);
+				addEnemy(lane, WindowGame.Units.TOWER, num, null);
 			}
 		}
 	}
@@ -799,7 +797,7 @@ public partial class WindowGame {
 		for (int lane = 0; lane < 5; lane ++) {
 			// Create player walls (not on battle mode).
 			if (gameType != GameMode.BATTLE) {
-				addPlayerUnit(new UnitWall(Players.PLAYER, lane));
+				addPlayerUnit(new UnitWall(Players.PLAYER, lane, null));
 			}
 			
 			// Create enemy walls (on battle, versus and siege only).
@@ -939,7 +937,7 @@ public partial class WindowGame {
 	***********************************************************************************************/
 	public void destroyBuilding(WindowGame.Players player, int slot, bool bSetBanner) {
 		// Don't destroy bastion!
-		if (buildingSlots[(int)player, slot] != (int)Buildings.BASTION) {
+		if (buildingSlots[(int)player, slot] != (int)Buildings.BANNER) {
 			// When processScepter returns true the banner step is replaced by a sparkle effect and
 			// the building is destroyed without setting a banner.
 			if(processScepter(player)) {
@@ -947,7 +945,7 @@ public partial class WindowGame {
 					// The sparkle x is the left cell centre for the player (0) and moves by screen
 					// width minus one cell for the enemy (1); y steps down one cell height per
 					// slot below the card row.
-					Global.animatedEffects.Add(new AnimatedEffect(AnimatedEffect.EffectType.EFFECT_SPARKLE, new UnityEngine.Vector2(Global.BATTLE_CELL_HALF_WIDTH + ((Global.SCREEN_WIDTH - Global.BATTLE_CELL_WIDTH) * (int)player), Global.BATTLE_CARD_HEIGHT + Global.BATTLE_CELL_HALF_HEIGHT + (slot * Global.BATTLE_CELL_HEIGHT)), 0.375f));
+					Global.animatedEffects.Add(new AnimatedEffect(AnimatedEffect.EffectType.EFFECT_SPARKLE, new UnityEngine.Vector2(Global.BATTLE_CELL_HALF_WIDTH + ((Global.SCREEN_WIDTH - Global.BATTLE_CELL_WIDTH) * (int)player), Global.BATTLE_CARD_HEIGHT + Global.BATTLE_CELL_HALF_HEIGHT + (slot * Global.BATTLE_CELL_HEIGHT)), 0.375f, 0f));
 				}
 				
 				// Show destroyed explosion.

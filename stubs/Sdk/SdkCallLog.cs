@@ -1,0 +1,69 @@
+// Stand-in support for the SDK stand-ins in this folder (Steam, Prime31, Google Play Game Services,
+// Amazon GameCircle, AppsFlyer). Not part of any SDK: it only keeps a record of the calls the game
+// made to those stand-ins, so a test or the host can read them. Nothing is sent anywhere.
+using System.Collections.Generic;
+
+/// <summary>
+/// One call the game made to an SDK stand-in.
+/// </summary>
+public class SdkCall
+{
+	/// <summary>The stand-in class that was called, e.g. "AppsFlyer" or "PlayGameServices".</summary>
+	public string sdk;
+	/// <summary>The member that was called, e.g. "trackEvent".</summary>
+	public string method;
+	/// <summary>The arguments, in call order.</summary>
+	public object[] args;
+	/// <summary>What the stand-in answered: "recorded", "refused: ...", "failed: ...".</summary>
+	public string outcome;
+
+	public override string ToString()
+	{
+		string[] parts = new string[args.Length];
+		for (int i = 0; i < args.Length; i++)
+		{
+			parts[i] = args[i] == null ? "null" : args[i].ToString();
+		}
+		return sdk + "." + method + "(" + string.Join(", ", parts) + ") -> " + outcome;
+	}
+}
+
+/// <summary>
+/// The public record of every SDK stand-in call, in order. The stand-ins are signed out and
+/// offline: this list is the only place their calls go.
+/// </summary>
+public static class SdkCallLog
+{
+	public static readonly List<SdkCall> calls = new List<SdkCall>();
+
+	public static void Record(string sdk, string method, string outcome, params object[] args)
+	{
+		SdkCall call = new SdkCall();
+		call.sdk = sdk;
+		call.method = method;
+		call.args = args ?? new object[0];
+		call.outcome = outcome;
+		calls.Add(call);
+	}
+
+	/// <summary>
+	/// The recorded calls to one stand-in class (and one member of it when method is not null).
+	/// </summary>
+	public static List<SdkCall> CallsTo(string sdk, string method = null)
+	{
+		List<SdkCall> result = new List<SdkCall>();
+		foreach (SdkCall call in calls)
+		{
+			if (call.sdk == sdk && (method == null || call.method == method))
+			{
+				result.Add(call);
+			}
+		}
+		return result;
+	}
+
+	public static void Clear()
+	{
+		calls.Clear();
+	}
+}
