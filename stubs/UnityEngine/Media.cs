@@ -179,21 +179,13 @@ namespace UnityEngine
         }
     }
 
-    /// <summary>Mesh data holders: vertices, uv and triangles.</summary>
+    /// <summary>Mesh data holders: vertices, uv and triangles. Like Unity, uv hands out and takes copies.</summary>
     public class Mesh : Object
     {
+        private Vector2[] uvs = new Vector2[0];
         public Vector3[] vertices { get; set; } = new Vector3[0];
-        public Vector2[] uv { get; set; } = new Vector2[0];
+        public Vector2[] uv { get { return (Vector2[])uvs.Clone(); } set { uvs = (Vector2[])value.Clone(); } }
         public int[] triangles { get; set; } = new int[0];
-        public Color[] colors { get; set; } = new Color[0];
-
-        public void RecalculateBounds()
-        {
-        }
-
-        public void RecalculateNormals()
-        {
-        }
     }
 
     /// <summary>
