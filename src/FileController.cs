@@ -445,6 +445,9 @@ public class FileController
 
         } catch {
             Utilities.Log("FILE NOT FOUND - CREATING DEFAULT SETTINGS FILE");
+            // A file read in part leaves its values behind: start again from the defaults
+            Global.gamePrefs = new PrefsData();
+            ProfileData.selectedProfile = Global.gamePrefs.prevSelProfile;
 
             // Save data
             try {
@@ -834,6 +837,9 @@ public class FileController
 
         } catch {
             Utilities.Log("FILE NOT FOUND - CREATING DEFAULT PROFILE");
+            // A file read in part leaves its values behind: start again from a new profile
+            saveData.content = new FileData();
+            profileData = saveData.content;
 
             // Save data
             try {

@@ -7,12 +7,18 @@ using GameHost;
 /// </summary>
 public class GameScript
 {
-    public readonly string SaveDir = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+    public readonly string SaveDir;
     public HostRunner Runner;
     public string Log;
 
-    public GameScript()
+    public GameScript() : this(Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N")))
     {
+    }
+
+    /// <summary>A second start on the save folder of an earlier run.</summary>
+    public GameScript(string saveDir)
+    {
+        SaveDir = saveDir;
         Directory.CreateDirectory(SaveDir);
         Runner = new HostRunner { Width = 1280, Height = 720, SaveDir = SaveDir, Seed = 1 };
     }
@@ -27,5 +33,11 @@ public class GameScript
     public string SaveFile(string name)
     {
         return File.ReadAllText(Path.Combine(SaveDir, name + ".txt"));
+    }
+
+    /// <summary>Writes a save file before a run.</summary>
+    public void WriteSaveFile(string name, string text)
+    {
+        File.WriteAllText(Path.Combine(SaveDir, name + ".txt"), text);
     }
 }
