@@ -109,6 +109,7 @@ public class AudioController : MonoBehaviour
 	{
 		foreach( AudioGroupComponent grpComp in m_groupComponents )
 		{
+			float previousVolume = grpComp.m_actualGroupVolume;
 			//for each sfx group, if not paused, update volume settings
 			if(grpComp.m_groupName == "SFX")
 			{
@@ -160,11 +161,17 @@ public class AudioController : MonoBehaviour
 						
 				grpComp.SetGroupPitch(m_groupMasterPitch);
 			}
+			// Logged only when this frame's result differs, since this runs every frame.
+			if(grpComp.m_actualGroupVolume != previousVolume)
+			{
+				Utilities.Log("AUDIO - Group " + grpComp.m_groupName + " volume: " + grpComp.m_actualGroupVolume);
+			}
 		}
 	}
 	
 	public void UpdateListenerVolume()
 	{
+		float previousVolume = AudioListener.volume;
 		if(Global.PAUSE_GAME)
 		{
 			AudioListener.volume = 0.0f;
@@ -172,6 +179,11 @@ public class AudioController : MonoBehaviour
 		else
 		{
 			AudioListener.volume = m_audioListenerVolume;
+		}
+		// Logged only when it changes, since this runs every frame.
+		if(AudioListener.volume != previousVolume)
+		{
+			Utilities.Log("AUDIO - Listener volume: " + AudioListener.volume);
 		}
 	}
 	

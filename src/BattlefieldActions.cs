@@ -515,6 +515,13 @@ public class BattlefieldActions
 			hits++;
 		}
 
+		// The spell's lightning charges the wards it lands in; storm lightning does so only with the
+		// player's upgrade (WindowGame.addLightning).
+		for (int i = 0; i < wards.Count; i++)
+		{
+			wards[i].processLightning(point);
+		}
+
 		// One point: the bolt drops from the top of the screen and deals no damage of its own.
 		Global.window_game.addLightning(new List<Vector2> { point });
 		Global.window_game.addLaneEffect(lane, new AnimatedEffect(AnimatedEffect.EffectType.EFFECT_LIGHTNING, point, 0.5f, 0.0f));

@@ -436,6 +436,7 @@ public partial class ButtonLevel
 					WindowCampaign.PurchasedLevelStatus_e purchasedLevelStatus_e = Global.window_campaign.FullGamePurchaseStatus();
 					if (purchasedLevelStatus_e != WindowCampaign.PurchasedLevelStatus_e.PLS_PURCHASED)
 					{
+						Global.window_campaign.triggerUnlockScreen(this);
 						Global.window_campaign.purchaseGame();
 						flag = true;
 					}

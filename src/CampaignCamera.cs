@@ -89,6 +89,7 @@ public class CampaignCamera{
                     Global.cursorY >= 25 * Global.INTERFACE_SCALE_RATIO && Global.cursorY < 75 * Global.INTERFACE_SCALE_RATIO){
                     Debug.Log("Unlock button");
                     if(!Global.levelUnlockValidated && !Global.window_campaign.IsCommunicatingWithAppStore()){
+                        Global.window_campaign.triggerUnlockScreen(null);
                         Global.window_campaign.purchaseGame();
                         return;
                     }

@@ -841,7 +841,6 @@ public partial class WindowGame {
 		}
 	}
 	
-	static int b6dbgFrame;
 	public void render()
 	{
 		// The pause flag is recomputed each frame from every blocking state before input and
@@ -860,7 +859,6 @@ public partial class WindowGame {
 			return;
 
 		processData();
-		if (System.Environment.GetEnvironmentVariable("B6DBG") != null && (++b6dbgFrame % 30) == 0) { string h = ""; for (int di = 0; di < 10; di++) h += (cards[di] == null ? "-" : cards[di].getType().ToString()) + ","; string bl = ""; for (int di = 0; di < 5; di++) bl += buildingSlots[0, di] + "/" + buildingSlots[1, di] + ","; Utilities.Log("B6DBG t=" + Time.time + " g=" + gold + " m=" + mana + " r=" + research + " pu=" + player_units.Count + " ou=" + opponent_units.Count + " lives=" + playerLives + "/" + opponentLives + " sel=" + selectMode + " strat=" + bStrategyMode + " hand=" + h + " b=" + bl + " kills=" + kills + " end=" + bEndLevel); string us = ""; foreach (Unit du in player_units) if (du.getType() != Units.WALL) us += du.getType() + "@" + du.getLane() + ":" + (int)du.getPosX() + "h" + du.getHealth() + (du.getBattleStatus() ? "B" : "") + " "; us += "| "; foreach (Unit du in opponent_units) if (du.getType() != Units.WALL) us += du.getType() + "@" + du.getLane() + ":" + (int)du.getPosX() + "h" + du.getHealth() + (du.getBattleStatus() ? "B" : "") + " "; Utilities.Log("B6DBG units " + us); }
 
 		// Resources are capped at 9999 after processData, which also caps the sudden-death bonus
 		// and keeps the top bar text short.

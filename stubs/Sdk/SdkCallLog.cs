@@ -1,6 +1,7 @@
 // Stand-in support for the SDK stand-ins in this folder (Steam, Prime31, Google Play Game Services,
 // Amazon GameCircle, AppsFlyer). Not part of any SDK: it only keeps a record of the calls the game
-// made to those stand-ins, so a test or the host can read them. Nothing is sent anywhere.
+// made to those stand-ins, so a test or the host can read them, and writes each call to the log
+// ("SDK Class.method(args) -> outcome"). Nothing is sent anywhere.
 using System.Collections.Generic;
 
 /// <summary>
@@ -44,6 +45,8 @@ public static class SdkCallLog
 		call.args = args ?? new object[0];
 		call.outcome = outcome;
 		calls.Add(call);
+		// One line in the log too, so a run in another load context can see the call.
+		UnityEngine.Debug.Log("SDK " + call);
 	}
 
 	/// <summary>

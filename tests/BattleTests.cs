@@ -1,0 +1,149 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// The battle's jobs (issue 6), each from the start command through the host: a profile is written
+/// in the game's own save format, the campaign's PLAY starts its current level, then the script
+/// plays. Battle grid at 1280x720: building column x 0..128, hand cards y 0..80 (slot = x / 128),
+/// lanes 120 high from y 80, top bar above y 640.
+/// </summary>
+public class BattleTests
+{
+    // Main menu -> profile 1 -> campaign (summary of the current chapter) -> its PLAY
+    static readonly string[] ToBattle = { "wait 1", "tap 240 80", "wait 0.5", "tap 256 320", "wait 0.5", "tap 240 80", "wait 2", "tap 963 240", "wait 1" };
+    const string SkipCountdown = "doubletap 640 360", Slot2 = "tap 64 380", FirstCard = "tap 64 40", Lane2 = "tap 640 380";
+    const string BuildBarracks = "tap 400 272", MenuButton = "tap 1200 700";
+
+    /// <summary>A profile after the tutorials (as skip-tutorials leaves it) with the given abilities and current chapter.</summary>
+    static GameScript Profile(IEnumerable<int> abilities, Player.CampaignLevels chapter, params int[] levelStates)
+    {
+        FileData data = new FileData();
+        foreach (int a in abilities)
+            data.abilities[a] = 1;
+        for (int i = 0; i < levelStates.Length; i++)
+            data.levels[i] = levelStates[i];
+        data.currentChapter = (int)chapter;
+        data.experienceLevel = 3;
+        data.newGame = 0;
+        GameScript g = new GameScript();
+        g.WriteSaveFile("data1", data.getStringData());
+        return g;
+    }
+
+    static GameScript LastStand(params int[] abilities)
+    {
+        return Profile(abilities, Player.CampaignLevels.LAST_STAND, 3, 3, 3, 1);
+    }
+
+    static string Play(GameScript g, params string[] lines)
+    {
+        return g.Run(ToBattle.Concat(lines).ToArray());
+    }
+
+    /// <summary>Each printed screen: its labels, then its window line.</summary>
+    static string[] Screens(string output)
+    {
+        return output.Split("\n").Aggregate(new List<string> { "" }, (screens, line) =>
+        {
+            screens[screens.Count - 1] += line + "\n";
+            if (line.StartsWith("window: "))
+                screens.Add("");
+            return screens;
+        }).ToArray();
+    }
+
+    [Fact]
+    public void StartingALevelBuildsItsBattleAndADoubleTapSkipsTheCountdown()
+    {
+        GameScript g = LastStand(3);
+        string[] s = Screens(Play(g, "screen", SkipCountdown, "wait 0.5", "screen"));
+
+        Assert.Contains("label 640 696 Last Stand", s[0]);
+        Assert.Contains("label 112 696 700", s[0]);           // starting gold of the level
+        Assert.Contains("label 680 400 ", s[0]);              // the start countdown
+        Assert.Contains("window: BATTLE_MENU", s[1]);
+        Assert.DoesNotContain("label 680 400 ", s[1]);
+        Assert.Contains("LevelStart Label - LAST_STAND", g.Log);
+    }
+
+    [Fact]
+    public void AnEmptySlotBuildsABarracksAndADoubleTapUpgradesIt()
+    {
+        GameScript g = LastStand(Enumerable.Range(0, 41).ToArray());
+        string[] s = Screens(Play(g, SkipCountdown, "wait 1", Slot2, "wait 0.5", "screen", BuildBarracks, "wait 0.5", "screen",
+            "wait 12", "doubletap 64 380", "wait 0.5", "screen"));
+
+        Assert.Contains("BUILDINGS", s[0]);                   // the build menu of the empty slot
+        Assert.Contains("label 112 696 700", s[1]);           // 800 - 100 for the barracks
+        Assert.Contains("-100", s[1]);
+        Assert.DoesNotContain("BUILDINGS", s[1]);
+        Assert.Contains("label 112 696 600", s[2]);           // the upgrade, once built
+    }
+
+    [Fact]
+    public void ACollectedUnitCardIsPlayedToALaneAndPaidInGold()
+    {
+        GameScript g = LastStand(Enumerable.Range(0, 41).ToArray());
+        string[] s = Screens(Play(g, SkipCountdown, "wait 1", Slot2, "wait 0.5", BuildBarracks, "wait 12",
+            Slot2, "wait 0.3", FirstCard, "wait 0.3", Lane2, "wait 0.3", "screen"));
+
+        Assert.Contains("label 112 696 650", s[0]);           // 700 - 50 for the unit
+        Assert.Contains("-50", s[0]);
+    }
+
+    [Fact]
+    public void TheAIBuildsCollectsCardsAndItsArmyWinsAnIdleBattle()
+    {
+        GameScript g = LastStand(3);
+        string output = Play(g, SkipCountdown, "wait 240", "screen");
+
+        Assert.Contains("COLLECTED CARD", g.Log);
+        Assert.Contains("TRY AGAIN", output);
+        Assert.Contains("LevelLosses:LAST_STAND:1", g.Log);
+    }
+
+    [Fact]
+    public void ThePauseMenuResumesAndGoesBackToTheCampaign()
+    {
+        GameScript g = LastStand(3);
+        string[] s = Screens(Play(g, SkipCountdown, "wait 1", MenuButton, "wait 0.5", "screen", "tap 640 226", "wait 0.5", "screen",
+            MenuButton, "wait 0.5", "tap 640 325", "wait 1", "screen"));
+
+        Assert.Contains("RESTART", s[0]);
+        Assert.Contains("RESUME", s[0]);
+        Assert.DoesNotContain("RESUME", s[1]);
+        Assert.Contains("window: BATTLE_MENU", s[1]);
+        Assert.Contains("window: CAMPAIGN_MENU", s[2]);
+    }
+
+    [Fact]
+    public void ALossShowsTheResultsIsSavedAndCampaignGoesBack()
+    {
+        GameScript g = LastStand(3);
+        string[] s = Screens(Play(g, SkipCountdown, "wait 240", "screen", "tap 862 85", "wait 2", "screen"));
+
+        Assert.Contains("TRY AGAIN", s[0]);
+        Assert.Contains("SKILLS", s[0]);
+        Assert.Contains("Kills: 0", s[0]);
+        Assert.Contains("window: CAMPAIGN_MENU", s[1]);
+        Assert.Contains("Losses: 1", s[1]);
+        string[] save = g.SaveFile("data1").Split(' ');
+        Assert.Equal('2', save[2][(int)Player.CampaignLevels.LAST_STAND]);     // played
+        Assert.Equal("1", save[3 + 60 + (int)Player.CampaignLevels.LAST_STAND]);  // one loss
+    }
+
+    [Fact]
+    public void TheArcherTutorialShowsItsSlidesAndItsCardIsPlayed()
+    {
+        GameScript g = Profile(new[] { 3 }, Player.CampaignLevels.SKIRMISH_TUTORIAL, 3, 1);
+        string[] s = Screens(Play(g, "wait 2", "screen", "tap 640 294", "wait 1", "screen", "tap 640 310", "wait 1", "tap 640 294", "wait 1", "screen",
+            "hold 64 40 1", "wait 0.5", "tap 640 136", "wait 3", "tap 640 260", "wait 0.5", "screen"));
+
+        Assert.Contains("Archer Practice", s[0]);
+        Assert.Contains("Archers shoot from a distance", s[0]);
+        Assert.Contains("The enemy comes from both sides.", s[1]);
+        Assert.Contains("Drag the archer card to a lane.", s[2]);
+        Assert.Contains("label 112 696 650", s[3]);           // the archer is in lane 1
+    }
+}

@@ -1,0 +1,127 @@
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// Sound groups, achievements, social networks, analytics and the demo-lock listener (issue 8), each
+/// from the start command through the host. The SDK stand-ins write each call to the log as
+/// "SDK Class.method(args) -> outcome"; the audio controller logs group and listener volume changes.
+/// </summary>
+public class ServicesTests
+{
+    const string Play = "tap 240 80", Options = "tap 640 80", SkipTutorials = "tap 640 64";
+    const string Mute = "tap 1240 680", Twitter = "tap 1240 584";
+    const string SoundToHalf = "drag 960 512 720 512", MusicTo60 = "drag 960 432 768 432";
+    const string CampaignPlay = "tap 960 240", BattleSpeed = "tap 1000 700", BattleMenu = "tap 1184 700";
+
+    // main menu -> profile -> new game (tutorials skipped) -> campaign -> Last Stand battle
+    static readonly string[] ToBattle =
+    {
+        "wait 1", Play, "wait 1", Play, "wait 1", Play, "wait 1", SkipTutorials, "wait 0.5", Play, "wait 2", CampaignPlay, "wait 3",
+    };
+
+    static int IndexOf(string log, string text, int from = 0)
+    {
+        int i = log.IndexOf(text, from);
+        Assert.True(i >= 0, "missing in log: " + text);
+        return i;
+    }
+
+    // JOBS
+
+    [Fact]
+    public void GroupVolumesFollowTheOptionSlidersAndMute()
+    {
+        GameScript g = new GameScript();
+        g.Run("wait 1", Options, "wait 4", SoundToHalf, MusicTo60, Mute, "wait 0.5", Mute, "wait 0.5");
+
+        int slid = IndexOf(g.Log, "AUDIO - Group SFX volume: 0.5\n");
+        int music = IndexOf(g.Log, "AUDIO - Group MUSIC volume: 0.6\n", slid);
+        int mutedSfx = IndexOf(g.Log, "AUDIO - Group SFX volume: 0\n", music);
+        IndexOf(g.Log, "AUDIO - Group MUSIC volume: 0\n", music);
+        int back = IndexOf(g.Log, "AUDIO - Group SFX volume: 0.5\n", mutedSfx);
+        IndexOf(g.Log, "AUDIO - Group MUSIC volume: 0.6\n", back);
+        Assert.Equal(new[] { "50", "60" }, g.SaveFile("prefs").Split(' ').Skip(5).Take(2));
+        Assert.Equal(0, g.Runner.ExitCode);
+    }
+
+    [Fact]
+    public void ScoreFromABattleReachesTheSignedOutGooglePlayStandIn()
+    {
+        GameScript g = new GameScript();
+        g.Run(ToBattle.Concat(new[] { "wait 120", "screen" }).ToArray());
+
+        int signIn = IndexOf(g.Log, "SDK PlayGameServices.authenticate() -> failed: not signed in");
+        int defeat = IndexOf(g.Log, "Action - WindowGame Label - processDefeat", signIn);
+        IndexOf(g.Log, "SDK PlayGameServices.submitScore(HighScores, ", defeat);
+        Assert.Contains(") -> refused: not signed in", g.Log.Substring(defeat));
+        // signed out, so the achievement config is never loaded
+        Assert.DoesNotContain("Initing achievements", g.Log);
+        Assert.Equal(0, g.Runner.ExitCode);
+    }
+
+    [Fact]
+    public void FacebookAndTwitterStartOnTheirStandInsAndOfflineTwitterButtonDoesNothing()
+    {
+        GameScript g = new GameScript();
+        g.Run("wait 1", Twitter, "wait 1");
+
+        int facebook = IndexOf(g.Log, "SDK FacebookAndroid.init() -> recorded");
+        IndexOf(g.Log, "SDK TwitterAndroid.init(", facebook);
+        IndexOf(g.Log, "Social network constructor complete", facebook);
+        Assert.DoesNotContain("twitter button press", g.Log);
+        Assert.DoesNotContain("SDK TwitterAndroid.showLoginDialog", g.Log);
+        Assert.Equal(0, g.Runner.ExitCode);
+    }
+
+    [Fact]
+    public void AnalyticsEventsFromMenusAndBattleAreRecorded()
+    {
+        GameScript g = new GameScript();
+        g.Run(ToBattle);
+
+        int launch = IndexOf(g.Log, "Tracking Event: Category - TEC_MENU Action - WindowMainMenu Label - launchGame Val - 3");
+        int menuEvent = IndexOf(g.Log, "SDK AppsFlyer.trackEvent(Event: TEC_MENU, WindowMainMenu:launchGame:3) -> recorded", launch);
+        int start = IndexOf(g.Log, "Tracking Event: Category - TEC_GAMEPLAY_BATTLE Action - LevelStart Label - LAST_STAND", menuEvent);
+        IndexOf(g.Log, "SDK AppsFlyer.trackEvent(Event: TEC_GAMEPLAY_BATTLE, LevelStart:LAST_STAND:1) -> recorded", start);
+        Assert.Equal(0, g.Runner.ExitCode);
+    }
+
+    [Fact]
+    public void ServerListenerGetsNothingSoTheDefaultDemoLockApplies()
+    {
+        GameScript g = new GameScript();
+        g.Run("wait 1");
+
+        Assert.Contains("Error contacting server! Cannot retrieve demo levels data. Enabling default demo.", g.Log);
+        Assert.Equal(string.Concat(PrefsData.defaultDemo), g.SaveFile("prefs").Split(' ').Last());
+        Assert.Equal(0, g.Runner.ExitCode);
+    }
+
+    // RULES
+
+    [Fact]
+    public void DoubleSpeedSilencesOnlySfxAndTheBattleMenuSilencesTheListener()
+    {
+        GameScript g = new GameScript();
+        g.Run(ToBattle.Concat(new[] { "wait 3", BattleSpeed, "wait 1", BattleSpeed, "wait 1", BattleMenu, "wait 1" }).ToArray());
+
+        int battle = IndexOf(g.Log, "LevelStart Label - LAST_STAND");
+        int fast = IndexOf(g.Log, "AUDIO - Group SFX volume: 0\n", battle);
+        int normal = IndexOf(g.Log, "AUDIO - Group SFX volume: 1\n", fast);
+        IndexOf(g.Log, "AUDIO - Listener volume: 0\n", normal);
+        Assert.DoesNotContain("AUDIO - Group MUSIC", g.Log);
+        Assert.Equal(0, g.Runner.ExitCode);
+    }
+
+    [Fact]
+    public void AnExistingPrefsFileDoesNotAskTheServerAgain()
+    {
+        GameScript first = new GameScript();
+        first.Run("wait 1");
+        GameScript second = new GameScript(first.SaveDir);
+        second.Run("wait 1");
+
+        Assert.DoesNotContain("Error contacting server", second.Log);
+        Assert.Equal(string.Concat(PrefsData.defaultDemo), second.SaveFile("prefs").Split(' ').Last());
+    }
+}
