@@ -19,6 +19,13 @@ namespace GameHost
         public string ResourcesRoot;
         public int? Seed;
 
+        /// <summary>
+        /// Called by Run once the run's load context is made, before the script runs, with a way to get
+        /// that context's assembly by name ("Stubs", "Game"). A test sets its own stand-in state through
+        /// it; the host never sets this.
+        /// </summary>
+        public Action<Func<string, Assembly>> BeforeRun;
+
         /// <summary>Exit code of the last run: 0 done, 1 exception, 2 bad script.</summary>
         public int ExitCode { get; private set; }
 
@@ -33,6 +40,8 @@ namespace GameHost
             try
             {
                 Assembly host = context.LoadFromAssemblyPath(Path.Combine(dir, "Host.dll"));
+                if (BeforeRun != null)
+                    BeforeRun(name => context.LoadFromAssemblyName(new AssemblyName(name)));
                 Type entry = host.GetType(typeof(HostRunner).FullName);
                 MethodInfo runHere = entry.GetMethod(nameof(RunHere), BindingFlags.Public | BindingFlags.Static);
                 object[] result = (object[])runHere.Invoke(null, new object[] { scriptLines, Width, Height, SaveDir, ResourcesRoot, Seed });

@@ -26,8 +26,23 @@ public class Arrow{
 		state = 0;
 	}
 
+	/// <summary>
+	/// Draws the arrow sprite at its place in tree space (inside the SkillTreeCamera transform),
+	/// dimmed while the skill it leads to is locked.
+	/// </summary>
 	public void render()
 	{
+		if (state == (int)ButtonSkill.SkillState.LOCKED)
+		{
+			OpenGLUtils.blendModeModulate(0.5f, 0.5f, 0.5f, 1f);
+		}
+		OpenGLUtils.push();
+		OpenGLUtils.translate(posX, posY, 0f);
+		OpenGLUtils.rotate(rotation, 0f, 0f, 1f);
+		OpenGLUtils.scale(width, height, 1f);
+		Global.graphics.renderObject("skill_arrow");
+		OpenGLUtils.pop();
+		OpenGLUtils.blendModeReplace();
 	}
 	
 	public void setState(int _state){

@@ -209,6 +209,12 @@ public class ButtonSkill
 			updateNeighbours();
 			AudioController.instance.QueueEvent(new AudioEvent("UI_SM_LearnSkill", AUDIOEVENTACTION.Play));
 			Utilities.Log("Skill learned: " + ability + ", skill points left " + Global.player.getSkillPoints());
+			// The skills tutorial waits on its learn slide (13, which WindowSkills keeps out of the
+			// tutorial input) until a skill is learned.
+			if (Global.currentChapter != null && Global.currentChapter.getTutorialSystem().getCurrentSlideNo() == 13)
+			{
+				Global.currentChapter.getTutorialSystem().nextSlide();
+			}
 		}
 		else
 		{

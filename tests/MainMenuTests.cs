@@ -165,7 +165,7 @@ public class MainMenuTests
     public void PlayTimeLineShowsTheSavedHoursAndMinutes()
     {
         GameScript g = new GameScript();
-        g.WriteSaveFile("prefs", "2 0 1 0 0 100 100 0 3725 " + new string('0', 60));
+        g.WriteSaveFile("prefs", "2 0 1 0 0 100 100 0 3725 " + string.Concat(PrefsData.defaultDemo));
         string output = g.Run(StoreDone, Middle, "wait 1", "screen");
 
         Assert.Contains("label 600 192 1 h 02 min", output);

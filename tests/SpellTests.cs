@@ -20,8 +20,9 @@ public class SpellTests
 
     /// <summary>
     /// A profile save (FileData.getStringData) standing on the level, with the levels before it played
-    /// and the given abilities; with bPurchased, a prefs file of a bought game, as the levels past
-    /// the demo need.
+    /// and the given abilities. With bPurchased, a first run buys the full game as a player does: the
+    /// store stand-in is set paid by this test, the campaign's Unlock button starts the game's purchase
+    /// and the game saves the purchase itself; the battle then runs on the same save folder.
     /// </summary>
     static GameScript Battle(int level, bool bPurchased, params int[] abilities)
     {
@@ -35,9 +36,13 @@ public class SpellTests
         levels[level] = '1';
         string zeros = string.Concat(Enumerable.Repeat("0 ", 60));
         g.WriteSaveFile("data1", "2 " + new string(ab) + " " + new string(levels) + " " + zeros + zeros + "000000000 0 5 0 0 0 0 0 0 0 0 " + level + " 0 0 0");
-        if (bPurchased)
-            g.WriteSaveFile("prefs", "2 1 1 0 0 100 100 0 0 " + new string('0', 60));
-        return g;
+        if (!bPurchased)
+            return g;
+        g.Runner.BeforeRun = assembly => assembly("Stubs").GetType("Billing.BillingStore").GetMethod("TestHookSetPaid").Invoke(null, new object[] { true });
+        g.Run("wait 1", "tap 240 80", "wait 3", "tap 240 80", "wait 3", "tap 640 80", "wait 2");
+        Assert.Contains("InAppPurchaseValidator purchase result IAR_SUCCESS", g.Log);
+        Assert.StartsWith("2 1 ", g.SaveFile("prefs"));
+        return new GameScript(g.SaveDir);
     }
 
     static string Start(int level)
@@ -178,11 +183,13 @@ public class SpellTests
     [Fact]
     public void TheAiCastsItsSpellsThroughItsSolvers()
     {
-        // MAGIC4's AI has the magic abilities and draws magic cards; it heals through its solver
+        // MAGIC4's AI has the magic abilities and draws magic cards, which it casts through its solvers.
+        // The battle reseeds from the clock (RenderDepthController), so which spell it draws first
+        // varies: the wait runs to the idle player's defeat (about 87 s) and any of its spells counts.
         GameScript g = Battle(Magic4, true, 0, 11);
-        Run(g, Magic4, "wait 60");
+        Run(g, Magic4, "wait 90");
 
-        Assert.Contains("Heal of ENEMY", g.Log);
+        Assert.Matches(@"(Lightning|Heal|Absorption ward|Portal|Black hole) of ENEMY|(Conversion|Mirror) by ENEMY", g.Log);
     }
 
     // RULES

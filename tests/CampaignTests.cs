@@ -1,0 +1,219 @@
+using System.Collections.Generic;
+using System.Linq;
+using Xunit;
+
+/// <summary>
+/// The campaign map's jobs (issue 4), each from the start command through the host, then the rules
+/// they rest on. Every run starts from a saved profile: Play, Play on the used profile opens the map
+/// with its current chapter selected; a tap on empty map deselects it and the camera settles with
+/// LAST_STAND a quarter screen left of centre. Level taps below are for that framing at zoom 1
+/// (screen = map * 1.6 - (384, 1272), inside both the flag and the katana hit box).
+/// </summary>
+public class CampaignTests
+{
+    const string MenuUp = "wait 1", Play = "tap 240 80", FlagsIn = "wait 3";
+    const string Deselect = "tap 640 360", Settle = "wait 4";
+    const string Warrior1 = "tap 496 408", Magic1 = "tap 560 160", CavalryHidden = "tap 656 480";
+    const string SummaryPlay = "tap 960 240", UnlockButton = "tap 640 50";
+    const string QuestButton = "tap 640 688", BackIcon = "tap 48 688", Retainer = "tap 1200 80", Scroll = "tap 100 100";
+
+    // Level indexes (Player.CampaignLevels order)
+    const int TUTORIAL1 = 0, SKIRMISH_TUTORIAL = 1, TUTORIAL2 = 2, LAST_STAND = 3, WARRIOR1 = 4,
+        SKIRMISH_CAVALRY = 5, W_KNOWLEDGE_CAVE = 6, WARRIOR2 = 7, MAGIC1 = 19, KNOWLEDGE1 = 39;
+
+    /// <summary>
+    /// A used profile in the save's own layout (FileData.getStringData): the level states given,
+    /// ability 0 learned, Samurai Dogs, experience level 3, current chapter LAST_STAND.
+    /// </summary>
+    static string Profile(Dictionary<int, int> levels, string quests = "000000000", int wins4 = 0, int losses4 = 0)
+    {
+        int[] lv = new int[60];
+        foreach (KeyValuePair<int, int> l in levels)
+            lv[l.Key] = l.Value;
+        int[] wins = new int[60], losses = new int[60];
+        wins[WARRIOR1] = wins4;
+        losses[WARRIOR1] = losses4;
+        return "2 1" + new string('0', 40) + " " + string.Concat(lv) + " "
+            + string.Concat(wins.Select(w => w + " ")) + string.Concat(losses.Select(l => l + " "))
+            + quests + " 0 3 0 0 0 0 0 0 0 0 " + LAST_STAND + " 0 0 0";
+    }
+
+    /// <summary>Tutorials won, the three routes open (MAGIC1 under the demo lock).</summary>
+    static string RoutesOpen(int wins4 = 0, int losses4 = 0) => Profile(new Dictionary<int, int>
+        { { TUTORIAL1, 5 }, { SKIRMISH_TUTORIAL, 5 }, { TUTORIAL2, 5 }, { LAST_STAND, 1 }, { WARRIOR1, 1 }, { MAGIC1, 1 }, { KNOWLEDGE1, 1 } },
+        "000000000", wins4, losses4);
+
+    /// <summary>Memory Crystal quest active; its two levels won or only one.</summary>
+    static string CrystalQuest(bool bothWon) => Profile(new Dictionary<int, int>
+        { { TUTORIAL1, 5 }, { SKIRMISH_TUTORIAL, 5 }, { TUTORIAL2, 5 }, { LAST_STAND, 5 }, { WARRIOR1, 5 }, { SKIRMISH_CAVALRY, 3 }, { WARRIOR2, bothWon ? 3 : 1 } },
+        "100000000");
+
+    static GameScript WithProfile(string profile)
+    {
+        GameScript g = new GameScript();
+        g.WriteSaveFile("data1", profile);
+        return g;
+    }
+
+    static List<string> Screens(string hostOutput)
+    {
+        List<string> screens = new List<string>();
+        string current = "";
+        foreach (string line in hostOutput.Split('\n'))
+        {
+            current += line + "\n";
+            if (line.StartsWith("window: "))
+            {
+                screens.Add(current);
+                current = "";
+            }
+        }
+        return screens;
+    }
+
+    static List<string> Campaign(GameScript g, params string[] lines)
+    {
+        string[] start = { MenuUp, Play, FlagsIn, Play, FlagsIn, Deselect, Settle };
+        return Screens(g.Run(start.Concat(lines).ToArray()));
+    }
+
+    // profile: [2] level digits, [123] quest digits, [134] current chapter
+    static string[] Saved(GameScript g) => g.SaveFile("data1").Split(' ');
+
+    // JOBS
+
+    [Fact]
+    public void MapShowsTheProfilesLevelsAndDoubleTapCentresIt()
+    {
+        GameScript g = WithProfile(RoutesOpen());
+        List<string> s = Campaign(g, CavalryHidden, "wait 1", "screen", "doubletap 520 520", Settle, "tap 640 272", "wait 1", "screen");
+
+        Assert.DoesNotContain("PLAY", s[0]);
+        Assert.Contains("Path of Might", s[1]);
+        Assert.DoesNotContain("EXCEPTION", g.Log);
+    }
+
+    [Fact]
+    public void DragPansAndPinchZoomsTheMap()
+    {
+        List<string> dragged = Campaign(WithProfile(RoutesOpen()), "drag 900 300 700 250", "wait 3", "tap 245 363", "wait 1", "screen");
+        List<string> zoomed = Campaign(WithProfile(RoutesOpen()), "pinch 640 360 2", "wait 1", "tap 220 360", "wait 1", "screen");
+
+        Assert.Contains("Path of Might", dragged[0]);
+        Assert.Contains("Last Stand", zoomed[0]);
+    }
+
+    [Fact]
+    public void TapOnALevelShowsItsSummaryElsewhereDeselectsAndPlayStartsItsBattle()
+    {
+        GameScript g = WithProfile(RoutesOpen(2, 5));
+        List<string> s = Campaign(g, Warrior1, "wait 1", "screen", "tap 640 500", "wait 1", "screen", "tap 330 370", "wait 1", SummaryPlay, "wait 1", "screen");
+
+        Assert.Contains("Path of Might", s[0]);
+        Assert.Contains("Wins: 2", s[0]);
+        Assert.Contains("Losses: 5", s[0]);
+        Assert.DoesNotContain("Path of Might", s[1]);
+        Assert.Contains("window: BATTLE_MENU", s[2]);
+        Assert.Contains("Path of Might", s[2]);
+        Assert.Contains("LevelStart Label - WARRIOR1", g.Log);
+        Assert.Equal(WARRIOR1.ToString(), Saved(g)[134]);
+    }
+
+    [Fact]
+    public void DemoLockedLevelOrUnlockStartsThePurchaseWhichTheUnpaidStoreLeavesLocked()
+    {
+        GameScript g = WithProfile(RoutesOpen());
+        List<string> s = Campaign(g, Magic1, "wait 0.2", "screen", "wait 1", "screen", UnlockButton, "wait 0.2", "screen", "wait 1", Magic1, "wait 1", "screen");
+
+        Assert.Contains("Contacting", s[0]);
+        Assert.Contains("Google Play...", s[0]);
+        Assert.DoesNotContain("Contacting", s[1]);
+        Assert.Contains("Unlock the full game", s[1]);
+        Assert.Contains("Contacting", s[2]);
+        Assert.DoesNotContain("PLAY", s[3]);
+        Assert.Equal(3, g.Log.Split("PurchaseThing unlock_full_game").Length - 1);
+        Assert.Contains("purchase result IAR_USER_CANCELLED", g.Log);
+        Assert.Equal("0", g.SaveFile("prefs").Split(' ')[1]);
+    }
+
+    [Fact]
+    public void QuestWindowShowsTheActiveQuestAndItsRequirements()
+    {
+        GameScript g = WithProfile(CrystalQuest(false));
+        List<string> s = Campaign(g, QuestButton, "wait 1", "screen", BackIcon, "wait 1", "screen");
+
+        Assert.Contains("The Memory Crystal", s[0]);
+        Assert.Contains("REQUIREMENTS", s[0]);
+        Assert.Contains("Win: Cavalry Skirmish", s[0]);
+        Assert.Contains("Win: River Crossing", s[0]);
+        Assert.DoesNotContain("REQUIREMENTS", s[1]);
+        Assert.Contains("window: CAMPAIGN_MENU", s[1]);
+    }
+
+    [Fact]
+    public void CompletingAQuestsConditionCompletesItAndOpensItsLevel()
+    {
+        GameScript g = WithProfile(CrystalQuest(true));
+        Campaign(g, "screen");
+
+        string[] p = Saved(g);
+        Assert.Equal('2', p[123][0]);
+        Assert.Equal('1', p[2][W_KNOWLEDGE_CAVE]);
+    }
+
+    [Fact]
+    public void ForumsWindowLinkOpensTheForumsAddress()
+    {
+        GameScript g = WithProfile(RoutesOpen());
+        List<string> s = Campaign(g, Retainer, "wait 1", "screen", "tap 882 269", "wait 1", "screen");
+
+        Assert.Contains("Need help? Visit the forums.", s[0]);
+        Assert.Contains("Yes, please", s[0]);
+        Assert.DoesNotContain("Yes, please", s[1]);
+        Assert.Contains("Application.OpenURL: http://forums.example/forums/240-Ninja-Cats-Vs-Samurai-Dogs/", g.Log);
+    }
+
+    [Fact]
+    public void BackSavesTheProfileAndReturnsToTheMainMenu()
+    {
+        GameScript g = WithProfile(RoutesOpen());
+        List<string> s = Campaign(g, Warrior1, "wait 1", BackIcon, "wait 1", "screen");
+
+        Assert.Contains("window: MAIN_MENU", s[0]);
+        Assert.Contains("OPTIONS", s[0]);
+        Assert.Equal(WARRIOR1.ToString(), Saved(g)[134]);
+    }
+
+    [Fact]
+    public void SkillsButtonOpensTheSkillTree()
+    {
+        GameScript g = WithProfile(RoutesOpen());
+        List<string> s = Campaign(g, Scroll, "wait 1", "screen");
+
+        Assert.Contains("window: SKILLS_MENU", s[0]);
+        Assert.Contains("WINDOW CHANGE CAMPAIGN_MENU -> SKILLS_MENU", g.Log);
+    }
+
+    // RULES
+
+    [Fact]
+    public void AQuestWithAnUnmetRequirementStaysActiveAndItsLevelHidden()
+    {
+        GameScript g = WithProfile(CrystalQuest(false));
+        Campaign(g, "screen");
+
+        string[] p = Saved(g);
+        Assert.Equal('1', p[123][0]);
+        Assert.Equal('0', p[2][W_KNOWLEDGE_CAVE]);
+    }
+
+    [Fact]
+    public void DecliningTheForumsOpensNoAddress()
+    {
+        GameScript g = WithProfile(RoutesOpen());
+        List<string> s = Campaign(g, Retainer, "wait 1", "tap 467 269", "wait 1", "screen");
+
+        Assert.DoesNotContain("No, thanks", s[0]);
+        Assert.DoesNotContain("Application.OpenURL", g.Log);
+    }
+}
