@@ -133,6 +133,70 @@ public class BattleTests
         Assert.Equal("1", save[3 + 60 + (int)Player.CampaignLevels.LAST_STAND]);  // one loss
     }
 
+    // SKIRMISH_CAVALRY, a battle of the demo: two archers come in lane 3, a cavalry in lane 1 and a
+    // second cavalry in lane 1 later. Our cavalry (slot 1) rides at the archers, our infantry (slot 0)
+    // meets the cavalry; the battle is won 5 s after every enemy has fallen (at most 60 s in), and the
+    // wait lets the results count up the experience and orbs.
+    static readonly string[] CavalrySkirmish = { SkipCountdown, "wait 0.5", "tap 192 40", "wait 0.2", "tap 640 500", "wait 0.2",
+        FirstCard, "wait 0.2", "tap 640 260", "wait 75", "screen" };
+    const string Skills = "tap 418 85", Restart = "tap 640 85", Campaign = "tap 862 85";
+
+    /// <summary>
+    /// Wins the cavalry skirmish on a fresh profile, then runs the lines. The battle reseeds from the
+    /// clock (minute + second): about 6 seeds in 10 win with these moves and no more than three in a
+    /// row lose, so a lost try starts again on a fresh profile a second later.
+    /// </summary>
+    static GameScript WinCavalrySkirmish(out string[] screens, params string[] after)
+    {
+        for (int attempt = 1; ; attempt++)
+        {
+            GameScript g = Profile(new[] { 3, 4 }, Player.CampaignLevels.SKIRMISH_CAVALRY, 3, 3, 3, 3, 3, 1);
+            screens = Screens(Play(g, CavalrySkirmish.Concat(after).ToArray()));
+            if (screens[0].Contains("VICTORY") || attempt == 8)
+                return g;
+            System.Threading.Thread.Sleep(1000);
+        }
+    }
+
+    [Fact]
+    public void AWinShowsMedalsOrbsAndExperienceAndIsSavedWithTheNextLevelUnlocked()
+    {
+        GameScript g = WinCavalrySkirmish(out string[] s, Campaign, "wait 2", "screen");
+
+        Assert.Contains("label 640 653 VICTORY", s[0]);
+        Assert.Contains("label 416 528 500", s[0]);           // experience bar: first try 100 + survivor 400 of 1000
+        Assert.Contains("label 448 272 5", s[0]);             // 5 might orbs, the survivor bonus of this skirmish
+        Assert.Contains("Kills: 4", s[0]);
+        Assert.Contains("LevelWins:SKIRMISH_CAVALRY", g.Log);
+        Assert.Contains("window: CAMPAIGN_MENU", s[1]);
+        string[] save = g.SaveFile("data1").Split(' ');
+        Assert.Equal('3', save[2][(int)Player.CampaignLevels.SKIRMISH_CAVALRY]);  // medals won
+        Assert.Equal('1', save[2][(int)Player.CampaignLevels.WARRIOR2]);          // the next level unlocked
+        Assert.Equal("1", save[3 + (int)Player.CampaignLevels.SKIRMISH_CAVALRY]); // one win
+        Assert.Equal("500", save[126]);                                           // experience
+        Assert.Equal("5", save[128]);                                             // might orbs
+        Assert.Equal(((int)Player.CampaignLevels.WARRIOR2).ToString(), save[134]); // current chapter
+    }
+
+    [Fact]
+    public void TheResultsRestartReplaysTheLevelAndSkillsOpensTheSkillTree()
+    {
+        // After the win, Restart starts the level again; left idle, that battle is lost, and its
+        // results' Skills button opens the skill tree
+        GameScript g = WinCavalrySkirmish(out string[] s, Restart, "wait 1", "screen", "wait 40", "screen", Skills, "wait 1", "screen");
+
+        Assert.Contains("VICTORY", s[0]);
+        Assert.Contains("Enemies left: 4", s[1]);
+        Assert.Contains("label 680 400 ", s[1]);              // the new battle's countdown
+        Assert.Contains("TRY AGAIN", s[2]);
+        Assert.Contains("window: SKILLS_MENU", s[3]);
+        string[] save = g.SaveFile("data1").Split(' ');
+        Assert.Equal('1', save[2][(int)Player.CampaignLevels.WARRIOR2]);
+        Assert.Equal("1", save[3 + (int)Player.CampaignLevels.SKIRMISH_CAVALRY]);
+        Assert.Equal("1", save[3 + 60 + (int)Player.CampaignLevels.SKIRMISH_CAVALRY]);
+        Assert.Equal(((int)Player.CampaignLevels.SKIRMISH_CAVALRY).ToString(), save[134]);  // a restart stays on the level
+    }
+
     [Fact]
     public void TheArcherTutorialShowsItsSlidesAndItsCardIsPlayed()
     {
