@@ -87,32 +87,14 @@ public class BattlefieldActions
 			return processPortalInput(card, slot);
 		}
 
-		if (Global.input_processed || !(Global.singleTap || Global.doubleTap))
+		bool bDone;
+		if (!readSpellTap(card, out bDone))
 		{
-			return false;
+			return bDone;
 		}
-
-		// A tap on the hand drops the spell.
-		if (Global.cursorY < Global.BATTLE_CARD_HEIGHT)
-		{
-			return true;
-		}
-
-		if (!insideBattlefield(Global.cursorX, Global.cursorY))
-		{
-			return false;
-		}
-
-		Global.input_processed = true;
 
 		int lane = getLane(Global.cursorY);
 		Vector2 target = new Vector2(Global.cursorX, getLaneCenter(lane));
-
-		if (!canAfford(card, getPrice(card)))
-		{
-			triggerInsufficient(card);
-			return true;
-		}
 
 		switch (card)
 		{
@@ -158,6 +140,43 @@ public class BattlefieldActions
 	}
 
 	/// <summary>
+	/// Reads the tap that casts a spell or starts its gesture. Returns true for a tap on the
+	/// battlefield that the player can pay for (the tap is then used up). Otherwise bDone says
+	/// whether the card is done with: true for a tap on the hand (it drops the spell) or a price
+	/// the player cannot pay (the warning is shown), false while no such tap has come.
+	/// </summary>
+	private bool readSpellTap(WindowGame.Cards card, out bool bDone)
+	{
+		bDone = false;
+		if (Global.input_processed || !(Global.singleTap || Global.doubleTap))
+		{
+			return false;
+		}
+
+		// A tap on the hand drops the spell.
+		if (Global.cursorY < Global.BATTLE_CARD_HEIGHT)
+		{
+			bDone = true;
+			return false;
+		}
+
+		if (!insideBattlefield(Global.cursorX, Global.cursorY))
+		{
+			return false;
+		}
+
+		Global.input_processed = true;
+
+		if (!canAfford(card, getPrice(card)))
+		{
+			triggerInsufficient(card);
+			bDone = true;
+			return false;
+		}
+		return true;
+	}
+
+	/// <summary>
 	/// Chain lightning: the touch starts the path, dragging adds a point every
 	/// CHAIN_SEGMENT_LENGTH, and lifting the finger casts the lightning along it. Every segment
 	/// after the first costs more (getCurrentManaCost). A tap without a drag strikes one point.
@@ -166,27 +185,10 @@ public class BattlefieldActions
 	{
 		if (chainLightningState == 0)
 		{
-			if (Global.input_processed || !(Global.singleTap || Global.doubleTap))
+			bool bDone;
+			if (!readSpellTap(card, out bDone))
 			{
-				return false;
-			}
-
-			if (Global.cursorY < Global.BATTLE_CARD_HEIGHT)
-			{
-				return true;
-			}
-
-			if (!insideBattlefield(Global.cursorX, Global.cursorY))
-			{
-				return false;
-			}
-
-			Global.input_processed = true;
-
-			if (!canAfford(card, getPrice(card)))
-			{
-				triggerInsufficient(card);
-				return true;
+				return bDone;
 			}
 
 			chainPoints.Clear();
@@ -253,27 +255,10 @@ public class BattlefieldActions
 	{
 		if (portalState == 0)
 		{
-			if (Global.input_processed || !(Global.singleTap || Global.doubleTap))
+			bool bDone;
+			if (!readSpellTap(card, out bDone))
 			{
-				return false;
-			}
-
-			if (Global.cursorY < Global.BATTLE_CARD_HEIGHT)
-			{
-				return true;
-			}
-
-			if (!insideBattlefield(Global.cursorX, Global.cursorY))
-			{
-				return false;
-			}
-
-			Global.input_processed = true;
-
-			if (!canAfford(card, getPrice(card)))
-			{
-				triggerInsufficient(card);
-				return true;
+				return bDone;
 			}
 
 			portalStart = new Vector2(Global.cursorX, getLaneCenter(getLane(Global.cursorY)));

@@ -17,7 +17,8 @@ public class FileData
     // CONSTRUCTOR
 
     /**
-    * A new profile: nothing learned, only the first tutorial level unlocked, experience level 1,
+    * A new profile: only the first skill (W_BARRACKS1, the farm and barracks the first tutorial builds)
+    * learned, only the first tutorial level unlocked, experience level 1,
     * and marked as a new game so the main menu asks for the faction first.
     */
     public FileData()
@@ -28,6 +29,7 @@ public class FileData
         levelLosses = new int[LEVELS_NO];
         quests = new int[QUESTS_NO];
 
+        abilities[(int)Player.SkillTypes.W_BARRACKS1] = 1;
         levels[(int)Player.CampaignLevels.TUTORIAL1] = 1;
 
         faction = (int)Player.Factions.SAMURAI_DOGS;

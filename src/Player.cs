@@ -1,5 +1,3 @@
-using System.Collections.Generic;
-
 /**
 * The Player is the profile being played: its faction, learned abilities, campaign progress, quests,
 * experience, skill points and orbs. It works on a copy of its profile's save data (FileData) and writes

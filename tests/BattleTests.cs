@@ -19,6 +19,7 @@ public class BattleTests
     static GameScript Profile(IEnumerable<int> abilities, Player.CampaignLevels chapter, params int[] levelStates)
     {
         FileData data = new FileData();
+        data.abilities = new int[FileData.ABILITIES_NO];
         foreach (int a in abilities)
             data.abilities[a] = 1;
         for (int i = 0; i < levelStates.Length; i++)
@@ -209,5 +210,41 @@ public class BattleTests
         Assert.Contains("The enemy comes from both sides.", s[1]);
         Assert.Contains("Drag the archer card to a lane.", s[2]);
         Assert.Contains("label 112 696 650", s[3]);           // the archer is in lane 1
+    }
+
+    // TUTORIAL1 ("First Steps") from a new profile, through its slides: tap the castle slot (the build
+    // menu opens), the farm, then another slot and the barracks; the barracks' first card moves the
+    // hint on; collect it, tap lane 2, play it, tap the lives. Then collect and play the barracks'
+    // cards lane by lane; infantry reaching three enemy banners wins (opponentLives, setBanner).
+    public static readonly string[] Tutorial1Win = BuildTutorial1Win();
+
+    static string[] BuildTutorial1Win()
+    {
+        List<string> s = new List<string> { "wait 1", "tap 240 80", "wait 3", "tap 240 80", "wait 3", "tap 928 384", "tap 240 80", "wait 3",
+            "tap 963 240", "wait 1", "screen", "tap 64 382", "wait 1", "tap 400 464", "wait 6.5", "tap 64 140", "wait 1", "tap 400 272",
+            "wait 1", "screen", "wait 13", "screen", "tap 64 140", "wait 1", "tap 704 380", "wait 1.5", "tap 64 40", "wait 0.3",
+            "tap 640 380", "wait 7", "screen", "tap 1000 696", "wait 1" };
+        int[] lanes = { 140, 260, 500, 620, 380 };
+        for (int i = 0; i < 14; i++)
+            s.AddRange(new[] { "tap 64 140", "wait 0.3", "tap 64 40", "wait 0.3", "tap 640 " + lanes[i % 5], "wait 8" });
+        s.AddRange(new[] { "wait 10", "screen" });
+        return s.ToArray();
+    }
+
+    [Fact]
+    public void TheFirstTutorialRunsItsSlidesAndIsWonOnTheEnemyBanners()
+    {
+        GameScript g = new GameScript();
+        string[] s = Screens(g.Run(Tutorial1Win));
+
+        Assert.Contains("This is your castle.", s[0]);
+        Assert.Contains("label 640 160 Tap a card, then tap a lane.", s[1]);   // waits for the barracks' first card
+        Assert.Contains("Time runs slowly while you choose.", s[2]);           // ... which has come
+        Assert.Contains("Watch your lives up here.", s[3]);
+        Assert.Contains("label 640 653 VICTORY", s[4]);
+        Assert.Contains("Tap Skills to spend your new skill point.", s[4]);    // slide 12, on the level-up
+        Assert.Contains("LevelWins:TUTORIAL1", g.Log);
+        string[] save = g.SaveFile("data1").Split(' ');
+        Assert.Equal("1", save[3 + (int)Player.CampaignLevels.TUTORIAL1]);      // one win
     }
 }

@@ -33,9 +33,7 @@ public class CampaignTests
         int[] wins = new int[60], losses = new int[60];
         wins[WARRIOR1] = wins4;
         losses[WARRIOR1] = losses4;
-        return "2 1" + new string('0', 40) + " " + string.Concat(lv) + " "
-            + string.Concat(wins.Select(w => w + " ")) + string.Concat(losses.Select(l => l + " "))
-            + quests + " 0 3 0 0 0 0 0 0 0 0 " + LAST_STAND + " 0 0 0";
+        return GameScript.ProfileSave("1" + new string('0', 40), string.Concat(lv), wins, losses, quests, 3, LAST_STAND);
     }
 
     /// <summary>Tutorials won, the three routes open (MAGIC1 under the demo lock).</summary>
@@ -48,33 +46,10 @@ public class CampaignTests
         { { TUTORIAL1, 5 }, { SKIRMISH_TUTORIAL, 5 }, { TUTORIAL2, 5 }, { LAST_STAND, 5 }, { WARRIOR1, 5 }, { SKIRMISH_CAVALRY, 3 }, { WARRIOR2, bothWon ? 3 : 1 } },
         "100000000");
 
-    static GameScript WithProfile(string profile)
-    {
-        GameScript g = new GameScript();
-        g.WriteSaveFile("data1", profile);
-        return g;
-    }
-
-    static List<string> Screens(string hostOutput)
-    {
-        List<string> screens = new List<string>();
-        string current = "";
-        foreach (string line in hostOutput.Split('\n'))
-        {
-            current += line + "\n";
-            if (line.StartsWith("window: "))
-            {
-                screens.Add(current);
-                current = "";
-            }
-        }
-        return screens;
-    }
-
     static List<string> Campaign(GameScript g, params string[] lines)
     {
         string[] start = { MenuUp, Play, FlagsIn, Play, FlagsIn, Deselect, Settle };
-        return Screens(g.Run(start.Concat(lines).ToArray()));
+        return GameScript.Screens(g.Run(start.Concat(lines).ToArray()));
     }
 
     // profile: [2] level digits, [123] quest digits, [134] current chapter
@@ -85,7 +60,7 @@ public class CampaignTests
     [Fact]
     public void MapShowsTheProfilesLevelsAndDoubleTapCentresIt()
     {
-        GameScript g = WithProfile(RoutesOpen());
+        GameScript g = GameScript.WithProfile(RoutesOpen());
         List<string> s = Campaign(g, CavalryHidden, "wait 1", "screen", "doubletap 520 520", Settle, "tap 640 272", "wait 1", "screen");
 
         Assert.DoesNotContain("PLAY", s[0]);
@@ -96,8 +71,8 @@ public class CampaignTests
     [Fact]
     public void DragPansAndPinchZoomsTheMap()
     {
-        List<string> dragged = Campaign(WithProfile(RoutesOpen()), "drag 900 300 700 250", "wait 3", "tap 245 363", "wait 1", "screen");
-        List<string> zoomed = Campaign(WithProfile(RoutesOpen()), "pinch 640 360 2", "wait 1", "tap 220 360", "wait 1", "screen");
+        List<string> dragged = Campaign(GameScript.WithProfile(RoutesOpen()), "drag 900 300 700 250", "wait 3", "tap 245 363", "wait 1", "screen");
+        List<string> zoomed = Campaign(GameScript.WithProfile(RoutesOpen()), "pinch 640 360 2", "wait 1", "tap 220 360", "wait 1", "screen");
 
         Assert.Contains("Path of Might", dragged[0]);
         Assert.Contains("Last Stand", zoomed[0]);
@@ -106,7 +81,7 @@ public class CampaignTests
     [Fact]
     public void TapOnALevelShowsItsSummaryElsewhereDeselectsAndPlayStartsItsBattle()
     {
-        GameScript g = WithProfile(RoutesOpen(2, 5));
+        GameScript g = GameScript.WithProfile(RoutesOpen(2, 5));
         List<string> s = Campaign(g, Warrior1, "wait 1", "screen", "tap 640 500", "wait 1", "screen", "tap 330 370", "wait 1", SummaryPlay, "wait 1", "screen");
 
         Assert.Contains("Path of Might", s[0]);
@@ -122,7 +97,7 @@ public class CampaignTests
     [Fact]
     public void DemoLockedLevelOrUnlockStartsThePurchaseWhichTheUnpaidStoreLeavesLocked()
     {
-        GameScript g = WithProfile(RoutesOpen());
+        GameScript g = GameScript.WithProfile(RoutesOpen());
         List<string> s = Campaign(g, Magic1, "wait 0.2", "screen", "wait 1", "screen", UnlockButton, "wait 0.2", "screen", "wait 1", Magic1, "wait 1", "screen");
 
         Assert.Contains("Contacting", s[0]);
@@ -139,7 +114,7 @@ public class CampaignTests
     [Fact]
     public void QuestWindowShowsTheActiveQuestAndItsRequirements()
     {
-        GameScript g = WithProfile(CrystalQuest(false));
+        GameScript g = GameScript.WithProfile(CrystalQuest(false));
         List<string> s = Campaign(g, QuestButton, "wait 1", "screen", BackIcon, "wait 1", "screen");
 
         Assert.Contains("The Memory Crystal", s[0]);
@@ -153,7 +128,7 @@ public class CampaignTests
     [Fact]
     public void CompletingAQuestsConditionCompletesItAndOpensItsLevel()
     {
-        GameScript g = WithProfile(CrystalQuest(true));
+        GameScript g = GameScript.WithProfile(CrystalQuest(true));
         Campaign(g, "screen");
 
         string[] p = Saved(g);
@@ -164,7 +139,7 @@ public class CampaignTests
     [Fact]
     public void ForumsWindowLinkOpensTheForumsAddress()
     {
-        GameScript g = WithProfile(RoutesOpen());
+        GameScript g = GameScript.WithProfile(RoutesOpen());
         List<string> s = Campaign(g, Retainer, "wait 1", "screen", "tap 882 269", "wait 1", "screen");
 
         Assert.Contains("Need help? Visit the forums.", s[0]);
@@ -176,7 +151,7 @@ public class CampaignTests
     [Fact]
     public void BackSavesTheProfileAndReturnsToTheMainMenu()
     {
-        GameScript g = WithProfile(RoutesOpen());
+        GameScript g = GameScript.WithProfile(RoutesOpen());
         List<string> s = Campaign(g, Warrior1, "wait 1", BackIcon, "wait 1", "screen");
 
         Assert.Contains("window: MAIN_MENU", s[0]);
@@ -187,7 +162,7 @@ public class CampaignTests
     [Fact]
     public void SkillsButtonOpensTheSkillTree()
     {
-        GameScript g = WithProfile(RoutesOpen());
+        GameScript g = GameScript.WithProfile(RoutesOpen());
         List<string> s = Campaign(g, Scroll, "wait 1", "screen");
 
         Assert.Contains("window: SKILLS_MENU", s[0]);
@@ -199,7 +174,7 @@ public class CampaignTests
     [Fact]
     public void AQuestWithAnUnmetRequirementStaysActiveAndItsLevelHidden()
     {
-        GameScript g = WithProfile(CrystalQuest(false));
+        GameScript g = GameScript.WithProfile(CrystalQuest(false));
         Campaign(g, "screen");
 
         string[] p = Saved(g);
@@ -210,7 +185,7 @@ public class CampaignTests
     [Fact]
     public void DecliningTheForumsOpensNoAddress()
     {
-        GameScript g = WithProfile(RoutesOpen());
+        GameScript g = GameScript.WithProfile(RoutesOpen());
         List<string> s = Campaign(g, Retainer, "wait 1", "tap 467 269", "wait 1", "screen");
 
         Assert.DoesNotContain("No, thanks", s[0]);

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using GameHost;
 
 /// <summary>
@@ -39,5 +41,41 @@ public class GameScript
     public void WriteSaveFile(string name, string text)
     {
         File.WriteAllText(Path.Combine(SaveDir, name + ".txt"), text);
+    }
+
+    /// <summary>A run in a fresh save folder whose first profile (data1) is the given save.</summary>
+    public static GameScript WithProfile(string profile)
+    {
+        GameScript g = new GameScript();
+        g.WriteSaveFile("data1", profile);
+        return g;
+    }
+
+    /// <summary>
+    /// A profile save in the game's own layout (FileData.getStringData): the ability digits, the level
+    /// digits, the wins and losses of every level, the quest digits, then faction 0, the experience level
+    /// and the current chapter, everything else 0.
+    /// </summary>
+    public static string ProfileSave(string abilities, string levels, int[] wins, int[] losses, string quests, int experienceLevel, int currentChapter)
+    {
+        return "2 " + abilities + " " + levels + " " + string.Concat(wins.Select(w => w + " ")) + string.Concat(losses.Select(l => l + " "))
+            + quests + " 0 " + experienceLevel + " 0 0 0 0 0 0 0 0 " + currentChapter + " 0 0 0";
+    }
+
+    /// <summary>The host output cut into its printed screens, each ending with its window line.</summary>
+    public static List<string> Screens(string hostOutput)
+    {
+        List<string> screens = new List<string>();
+        string current = "";
+        foreach (string line in hostOutput.Split('\n'))
+        {
+            current += line + "\n";
+            if (line.StartsWith("window: "))
+            {
+                screens.Add(current);
+                current = "";
+            }
+        }
+        return screens;
     }
 }

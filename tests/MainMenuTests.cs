@@ -23,22 +23,6 @@ public class MainMenuTests
         + "12 3 " + string.Concat(Enumerable.Repeat("0 ", 58)) + "7 " + string.Concat(Enumerable.Repeat("0 ", 59))
         + "120000000 1 4 250 2 1 2 3 100 200 300 3 1 0 0";
 
-    static List<string> Screens(string hostOutput)
-    {
-        List<string> screens = new List<string>();
-        string current = "";
-        foreach (string line in hostOutput.Split('\n'))
-        {
-            current += line + "\n";
-            if (line.StartsWith("window: "))
-            {
-                screens.Add(current);
-                current = "";
-            }
-        }
-        return screens;
-    }
-
     // prefs: version, purchased, store set up, mute, auto-select, sound %, music %, profile, play time, lock
     static string[] Prefs(GameScript g) => g.SaveFile("prefs").Split(' ');
 
@@ -52,7 +36,7 @@ public class MainMenuTests
     {
         GameScript g = new GameScript();
         g.WriteSaveFile("data2", UsedProfile);
-        List<string> s = Screens(g.Run(MenuUp, Play, FlagsIn, "screen", Flag2, Middle, Flag2, "wait 0.5", "screen", Right, "wait 1", "screen"));
+        List<string> s = GameScript.Screens(g.Run(MenuUp, Play, FlagsIn, "screen", Flag2, Middle, Flag2, "wait 0.5", "screen", Right, "wait 1", "screen"));
 
         Assert.Contains("SELECT PROFILE", s[0]);
         Assert.Contains("label 512 528 Level 4", s[0]);
@@ -66,7 +50,7 @@ public class MainMenuTests
     public void NewGameChoosesFactionSkipsTutorialsAndOpensTheCampaign()
     {
         GameScript g = new GameScript();
-        List<string> s = Screens(g.Run(MenuUp, Play, FlagsIn, Play, FlagsIn, "screen", NinjaCats, SkipTutorials, Play, "wait 2", "screen"));
+        List<string> s = GameScript.Screens(g.Run(MenuUp, Play, FlagsIn, Play, FlagsIn, "screen", NinjaCats, SkipTutorials, Play, "wait 2", "screen"));
 
         Assert.Contains("CHOOSE YOUR SIDE", s[0]);
         Assert.Contains("window: CAMPAIGN_MENU", s[1]);
@@ -81,7 +65,7 @@ public class MainMenuTests
     public void OptionsSetSlidersMuteAndAutoSelectThenAccept()
     {
         GameScript g = new GameScript();
-        List<string> s = Screens(g.Run(StoreDone, Middle, "wait 1", "screen", SoundToHalf, MusicToZero, Mute, AutoSelect, Middle, "wait 1", "screen"));
+        List<string> s = GameScript.Screens(g.Run(StoreDone, Middle, "wait 1", "screen", SoundToHalf, MusicToZero, Mute, AutoSelect, Middle, "wait 1", "screen"));
 
         Assert.Contains("label 600 192 0 h 00 min", s[0]);
         Assert.Contains("ACCEPT", s[0]);
@@ -93,7 +77,7 @@ public class MainMenuTests
     public void RestoreWithTheUnpaidStoreStaysLocked()
     {
         GameScript g = new GameScript();
-        List<string> s = Screens(g.Run(StoreDone, Middle, "wait 1", Restore, "wait 0.2", "screen", "wait 0.6", "screen"));
+        List<string> s = GameScript.Screens(g.Run(StoreDone, Middle, "wait 1", Restore, "wait 0.2", "screen", "wait 0.6", "screen"));
 
         Assert.Contains("Contacting Google Play", s[0]);
         Assert.Contains("label 640 80 Purchase Restore Failed.", s[1]);
@@ -128,7 +112,7 @@ public class MainMenuTests
         first.Run(StoreDone, Middle, "wait 1", SoundToHalf, Middle, "wait 1", Play, FlagsIn, Flag3, Play, FlagsIn, NinjaCats, NinjaCats, "wait 1");
 
         GameScript second = new GameScript(first.SaveDir);
-        List<string> s = Screens(second.Run(MenuUp, Play, FlagsIn, Play, "wait 2", "screen"));
+        List<string> s = GameScript.Screens(second.Run(MenuUp, Play, FlagsIn, Play, "wait 2", "screen"));
 
         Assert.Contains("window: CAMPAIGN_MENU", s[0]);
         Assert.Equal(("50", "2"), (Prefs(second)[5], Prefs(second)[7]));
@@ -140,8 +124,7 @@ public class MainMenuTests
     [Fact]
     public void UsedProfileIsWrittenBackUnchangedThroughThePlayer()
     {
-        GameScript g = new GameScript();
-        g.WriteSaveFile("data1", UsedProfile);
+        GameScript g = GameScript.WithProfile(UsedProfile);
         g.Run(MenuUp, Play, FlagsIn, Play, "wait 2");
 
         Assert.Contains("SAVING DATA " + UsedProfile, g.Log);
@@ -157,7 +140,7 @@ public class MainMenuTests
         g.Run(MenuUp);
 
         Assert.Equal(new[] { "0", "1", "0", "0", "100", "100", "0" }, Prefs(g)[1..8]);
-        Assert.Equal(new string('0', 41), Profile(g, 1)[1]);
+        Assert.Equal("1" + new string('0', 40), Profile(g, 1)[1]);   // a new profile: only W_BARRACKS1
         Assert.Equal("1", Profile(g, 1)[137]);
     }
 

@@ -19,6 +19,7 @@ public class SkillTests
     static GameScript Profile(int[] abilities, int skillPoints, int might = 0, int magic = 0, int martial = 0)
     {
         FileData data = new FileData();
+        data.abilities = new int[FileData.ABILITIES_NO];
         foreach (int a in abilities)
             data.abilities[a] = 1;
         data.levels[0] = data.levels[1] = data.levels[2] = 3;
@@ -164,5 +165,28 @@ public class SkillTests
         Assert.DoesNotContain("label 640 296 3", t[1]);
         Assert.Contains("label 1024 685 5", t[1]);
         Assert.StartsWith("1", Save(g)[1]);
+    }
+
+    [Fact]
+    public void TheFirstVisitFromTheFirstTutorialPlaysTheSkillsTutorialSlides()
+    {
+        // The first tap on SKILLS ends the tutorial's pointer slide, the second opens the tree; then
+        // each slide is tapped, dragged or pinched on, the linked slide opens W_ARCHER, and Learn moves
+        // the tutorial on from its learn slide (13) to the last one
+        GameScript g = new GameScript();
+        string[] s = Screens(g.Run(BattleTests.Tutorial1Win.Concat(new[] { "tap 418 85", "wait 1", "tap 418 85", "wait 2", "screen",
+            "tap 640 384", "wait 1", "tap 640 384", "wait 1", "drag 640 300 640 500", "drag 640 500 640 300", "wait 1",
+            "pinch 640 384 1.5", "pinch 640 384 0.7", "wait 1", "tap 208 192", "wait 1", "tap 1040 480", "wait 1", "tap 1040 272", "wait 1",
+            "tap 208 384", "wait 1", "tap 640 400", "wait 1", "tap 240 400", "wait 1", "tap 800 400", "wait 1", "tap 800 400", "wait 1", "screen",
+            "tap 640 360", "wait 1", Learn, "wait 2", "screen", "tap 320 294", "wait 1", CloseSkill, "wait 1", Back, "wait 2", "screen" }).ToArray()));
+
+        Assert.Contains("Welcome to the skill tree.", s[5]);
+        Assert.Contains("window: SKILLS_MENU", s[5]);
+        Assert.Contains("Tap the first skill", s[6]);
+        Assert.Contains("Skill learned: W_ARCHER, skill points left 0", g.Log);
+        Assert.Contains("label 640 549 archers", s[7]);
+        Assert.Contains("Well done. Go back to the campaign", s[7]);
+        Assert.Contains("window: CAMPAIGN_MENU", s[8]);
+        Assert.StartsWith("1001", Save(g)[1]);
     }
 }

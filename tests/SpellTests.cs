@@ -26,7 +26,6 @@ public class SpellTests
     /// </summary>
     static GameScript Battle(int level, bool bPurchased, params int[] abilities)
     {
-        GameScript g = new GameScript();
         char[] ab = new string('0', 41).ToCharArray();
         foreach (int a in abilities)
             ab[a] = '1';
@@ -34,8 +33,7 @@ public class SpellTests
         for (int i = 0; i < level; i++)
             levels[i] = '2';
         levels[level] = '1';
-        string zeros = string.Concat(Enumerable.Repeat("0 ", 60));
-        g.WriteSaveFile("data1", "2 " + new string(ab) + " " + new string(levels) + " " + zeros + zeros + "000000000 0 5 0 0 0 0 0 0 0 0 " + level + " 0 0 0");
+        GameScript g = GameScript.WithProfile(GameScript.ProfileSave(new string(ab), new string(levels), new int[60], new int[60], "000000000", 5, level));
         if (!bPurchased)
             return g;
         g.Runner.BeforeRun = assembly => assembly("Stubs").GetType("Billing.BillingStore").GetMethod("TestHookSetPaid").Invoke(null, new object[] { true });

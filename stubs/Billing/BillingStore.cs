@@ -3,7 +3,7 @@
 // owned, a restore finds nothing, and a purchase request ends with the purchase not completed
 // (USER_CANCELED), because there is no one to pay. Answers arrive a short while after the request,
 // as a store round trip does; the caller pumps them with Update(deltaSeconds).
-// Only a test may change this, through the TestHook* methods; nothing in the game or the host calls them.
+// Only a test may change this, through TestHookSetPaid; nothing in the game or the host calls it.
 using System;
 using System.Collections.Generic;
 
@@ -40,12 +40,6 @@ namespace Billing
 		private static readonly HashSet<string> s_owned = new HashSet<string>();
 		private static bool s_bConnected;
 		private static bool s_bTestPaid;
-
-		/// <summary>True once StartSetup has connected.</summary>
-		public static bool IsConnected
-		{
-			get { return s_bConnected; }
-		}
 
 		/// <summary>
 		/// Connects to the service. Answers OK.
@@ -139,17 +133,6 @@ namespace Billing
 		public static void TestHookSetPaid(bool bPaid)
 		{
 			s_bTestPaid = bPaid;
-		}
-
-		/// <summary>
-		/// TEST ONLY: back to the unpaid store: nothing owned, not connected, no answer pending.
-		/// </summary>
-		public static void TestHookReset()
-		{
-			s_bTestPaid = false;
-			s_bConnected = false;
-			s_owned.Clear();
-			s_pending.Clear();
 		}
 	}
 }

@@ -3,7 +3,6 @@
 // SocialProfileBase's sign-in never succeeds. Should an interface be made anyway, its
 // achievement and leaderboard calls are recorded in SdkCallLog.calls and refused. Only the members
 // SocialProfileBase.cs uses are here.
-using System;
 
 /// <summary>
 /// Holds the running Steam interface: null, since no Steam client runs here.

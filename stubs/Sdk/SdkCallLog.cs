@@ -48,25 +48,4 @@ public static class SdkCallLog
 		// One line in the log too, so a run in another load context can see the call.
 		UnityEngine.Debug.Log("SDK " + call);
 	}
-
-	/// <summary>
-	/// The recorded calls to one stand-in class (and one member of it when method is not null).
-	/// </summary>
-	public static List<SdkCall> CallsTo(string sdk, string method = null)
-	{
-		List<SdkCall> result = new List<SdkCall>();
-		foreach (SdkCall call in calls)
-		{
-			if (call.sdk == sdk && (method == null || call.method == method))
-			{
-				result.Add(call);
-			}
-		}
-		return result;
-	}
-
-	public static void Clear()
-	{
-		calls.Clear();
-	}
 }

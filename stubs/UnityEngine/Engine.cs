@@ -35,9 +35,7 @@ namespace UnityEngine
 
     public enum NetworkReachability
     {
-        NotReachable,
-        ReachableViaCarrierDataNetwork,
-        ReachableViaLocalAreaNetwork
+        NotReachable
     }
 
     /// <summary>The running application.</summary>
@@ -167,10 +165,6 @@ namespace UnityEngine
             content = text ?? "";
         }
 
-        public TextAsset() : this("")
-        {
-        }
-
         public string text
         {
             get { return content; }
@@ -225,11 +219,6 @@ namespace UnityEngine
         public static Object Load(string path)
         {
             return Load(path, typeof(Object));
-        }
-
-        public static T Load<T>(string path) where T : Object
-        {
-            return Load(path, typeof(T)) as T;
         }
 
         /// <summary>
@@ -353,11 +342,6 @@ namespace UnityEngine
             Record(className, methodName, args);
             return Result<T>(className + "." + methodName);
         }
-
-        public void CallStatic(string methodName, params object[] args)
-        {
-            Record(className, methodName, args);
-        }
     }
 
     public enum TouchPhase
@@ -401,11 +385,6 @@ namespace UnityEngine
         public static Touch GetTouch(int index)
         {
             return current[index];
-        }
-
-        public static Touch[] touches
-        {
-            get { return (Touch[])current.Clone(); }
         }
     }
 }

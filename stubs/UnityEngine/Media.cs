@@ -7,8 +7,7 @@ namespace UnityEngine
     public enum AudioRolloffMode
     {
         Logarithmic,
-        Linear,
-        Custom
+        Linear
     }
 
     /// <summary>A sound; placeholders are silent and 0 seconds long.</summary>
@@ -128,47 +127,16 @@ namespace UnityEngine
             this.shader = shader;
         }
 
-        public Material(Material source)
-        {
-            shader = source.shader;
-            colors = new Dictionary<string, Color>(source.colors);
-            textures = new Dictionary<string, Texture>(source.textures);
-        }
-
         public Shader shader { get; set; }
-
-        public Color color
-        {
-            get { return GetColor("_Color"); }
-            set { SetColor("_Color", value); }
-        }
-
-        public Texture mainTexture
-        {
-            get { return GetTexture("_MainTex"); }
-            set { SetTexture("_MainTex", value); }
-        }
 
         public void SetColor(string propertyName, Color color)
         {
             colors[propertyName] = color;
         }
 
-        public Color GetColor(string propertyName)
-        {
-            Color c;
-            return colors.TryGetValue(propertyName, out c) ? c : Color.white;
-        }
-
         public void SetTexture(string propertyName, Texture texture)
         {
             textures[propertyName] = texture;
-        }
-
-        public Texture GetTexture(string propertyName)
-        {
-            Texture t;
-            return textures.TryGetValue(propertyName, out t) ? t : null;
         }
 
         /// <summary>Makes this material current for the next draws; always succeeds.</summary>
@@ -215,12 +183,6 @@ namespace UnityEngine
         public static void LoadIdentity()
         {
             modelview = Matrix4x4.identity;
-        }
-
-        /// <summary>Stand-in hook (not Unity API): the depth of the matrix stack (0 when balanced).</summary>
-        public static int StackDepth
-        {
-            get { return stack.Count; }
         }
 
         /// <summary>Stand-in hook (not Unity API): empties the stack and resets the matrix.</summary>

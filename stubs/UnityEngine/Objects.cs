@@ -202,11 +202,6 @@ namespace UnityEngine
             }
         }
 
-        public bool activeSelf
-        {
-            get { return activeSelfFlag; }
-        }
-
         /// <summary>Reads as active-in-hierarchy; writing switches this object on or off.</summary>
         public bool active
         {
@@ -307,16 +302,6 @@ namespace UnityEngine
                     if (t != null && (t.Name == className || t.FullName == className) && typeof(Component).IsAssignableFrom(t))
                         return t;
                 }
-            }
-            return null;
-        }
-
-        public Component GetComponent(Type type)
-        {
-            foreach (Component c in components)
-            {
-                if (!c.destroyed && type.IsInstanceOfType(c))
-                    return c;
             }
             return null;
         }
@@ -470,11 +455,6 @@ namespace UnityEngine
             return owner.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return owner.GetComponent(type);
-        }
-
         public T[] GetComponentsInChildren<T>()
         {
             return owner.GetComponentsInChildren<T>();
@@ -584,16 +564,6 @@ namespace UnityEngine
             parentTransform = newParent;
             if (newParent != null)
                 newParent.children.Add(this);
-        }
-
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         /// <summary>Enumerates the children (a copy of the list, so destroying them while iterating is safe).</summary>
@@ -740,13 +710,6 @@ namespace UnityEngine
             coroutines.Add(c);
             c.Advance(0f, true);
             return c;
-        }
-
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine c in coroutines)
-                c.done = true;
-            coroutines.Clear();
         }
 
         /// <summary>Stand-in hook (not Unity API): the live MonoBehaviours, in creation order.</summary>
