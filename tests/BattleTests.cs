@@ -45,13 +45,7 @@ public class BattleTests
     /// <summary>Each printed screen: its labels, then its window line.</summary>
     static string[] Screens(string output)
     {
-        return output.Split("\n").Aggregate(new List<string> { "" }, (screens, line) =>
-        {
-            screens[screens.Count - 1] += line + "\n";
-            if (line.StartsWith("window: "))
-                screens.Add("");
-            return screens;
-        }).ToArray();
+        return GameScript.Screens(output).ToArray();
     }
 
     [Fact]
@@ -149,14 +143,10 @@ public class BattleTests
     /// </summary>
     static GameScript WinCavalrySkirmish(out string[] screens, params string[] after)
     {
-        for (int attempt = 1; ; attempt++)
-        {
-            GameScript g = Profile(new[] { 3, 4 }, Player.CampaignLevels.SKIRMISH_CAVALRY, 3, 3, 3, 3, 3, 1);
-            screens = Screens(Play(g, CavalrySkirmish.Concat(after).ToArray()));
-            if (screens[0].Contains("VICTORY") || attempt == 8)
-                return g;
-            System.Threading.Thread.Sleep(1000);
-        }
+        GameScript won = GameScript.UntilVictory(() => Profile(new[] { 3, 4 }, Player.CampaignLevels.SKIRMISH_CAVALRY, 3, 3, 3, 3, 3, 1),
+            tryRun => Play(tryRun, CavalrySkirmish.Concat(after).ToArray()), out List<string> s);
+        screens = s.ToArray();
+        return won;
     }
 
     [Fact]
@@ -234,8 +224,7 @@ public class BattleTests
     [Fact]
     public void TheFirstTutorialRunsItsSlidesAndIsWonOnTheEnemyBanners()
     {
-        GameScript g = new GameScript();
-        string[] s = Screens(g.Run(Tutorial1Win));
+        GameScript g = GameScript.UntilVictory(() => new GameScript(), tryRun => tryRun.Run(Tutorial1Win), out List<string> s);
 
         Assert.Contains("This is your castle.", s[0]);
         Assert.Contains("label 640 160 Tap a card, then tap a lane.", s[1]);   // waits for the barracks' first card
@@ -246,5 +235,107 @@ public class BattleTests
         Assert.Contains("LevelWins:TUTORIAL1", g.Log);
         string[] save = g.SaveFile("data1").Split(' ');
         Assert.Equal("1", save[3 + (int)Player.CampaignLevels.TUTORIAL1]);      // one win
+    }
+
+    const string Transmute = "tap 1216 330", Recycle = "tap 1216 420", Speed = "tap 1000 700";
+    const string SwipeSlot2 = "drag 64 380 400 380", QueueCavalry = "tap 527 288", CloseTactics = "tap 925 136", Destroy = "tap 288 128", ResetBuild = "drag 656 360 656 460";
+
+    [Fact]
+    public void TransmuteChangesTheSelectedCardAndRecycleSellsIt()
+    {
+        // Last Stand is a versus level, so the recycle and transmute buttons show (not in BATTLE mode)
+        GameScript g = LastStand(Enumerable.Range(0, 41).ToArray());
+        string[] s = Screens(Play(g, SkipCountdown, "wait 1", Slot2, "wait 0.5", BuildBarracks, "wait 12",
+            Slot2, "wait 0.3", FirstCard, "wait 0.3", "screen", Transmute, "wait 0.3", "screen", Recycle, "wait 0.3", "screen"));
+
+        Assert.DoesNotContain("label 640 160 ", s[0]);        // a unit card: no hint
+        Assert.Contains("label 640 160 Tap ", s[1]);          // a magic or knowledge card now, still selected
+        Assert.Contains("label 112 696 720", s[2]);           // sold with the abacus: 20 gold, the 25 bonus goes to its branch
+    }
+
+    [Fact]
+    public void TheStrategyTabsQueueACardAndDestroyTheBuilding()
+    {
+        // A swipe right on the barracks opens its card tab (its touch collects the first card, and
+        // a random one goes into production); cavalry is queued, and a swipe on the build bar drops
+        // the card in production for the queue head, so the second card played (about 30 s a card)
+        // is cavalry. Then the swipe again, destroy, and the slot is empty: a tap opens the build menu.
+        GameScript g = LastStand(Enumerable.Range(0, 41).ToArray());
+        List<string> lines = new List<string> { SkipCountdown, "wait 1", Slot2, "wait 0.5", BuildBarracks, "wait 12", SwipeSlot2, "wait 0.5", "screen",
+            QueueCavalry, "wait 0.2", QueueCavalry, "wait 0.2", QueueCavalry, "wait 0.2", ResetBuild, "wait 0.2", CloseTactics, "wait 0.3" };
+        for (int i = 0; i < 10; i++)
+            lines.AddRange(new[] { "wait 4", Slot2, "wait 0.3", FirstCard, "wait 0.2", Lane2, "wait 0.2" });
+        lines.AddRange(new[] { SwipeSlot2, "wait 0.5", Destroy, "wait 3", Slot2, "wait 0.5", "screen" });
+        string[] s = Screens(Play(g, lines.ToArray()));
+
+        Assert.Contains("label 640 589 CARDS", s[0]);
+        Assert.Contains("Queued cards", s[0]);
+        string[] played = g.Log.Split('\n').Where(l => l.StartsWith("Tracking Event: Category - TEC_GAMEPLAY_OTHER Action - LAST_STAND Label - W_")).ToArray();
+        Assert.True(played.Length >= 2);
+        Assert.EndsWith("Label - W_CAVALRY Val - 0", played[1]);
+        Assert.Contains("label 640 589 BUILDINGS", s[1]);
+    }
+
+    [Fact]
+    public void DoubleSpeedBuildsTheBarracksCardInHalfTheTime()
+    {
+        // At 1x the barracks' first card needs about 12 s (see the tests above); at 2x it is there after 7
+        GameScript g = LastStand(Enumerable.Range(0, 41).ToArray());
+        string[] s = Screens(Play(g, SkipCountdown, "wait 1", Slot2, "wait 0.5", BuildBarracks, Speed, "wait 7",
+            Slot2, "wait 0.3", FirstCard, "wait 0.2", Lane2, "wait 0.2", "screen"));
+
+        Assert.Contains("label 112 696 650", s[0]);
+    }
+
+    /// <summary>
+    /// A level past the demo lock: the full game is bought first as a player does (the store
+    /// stand-in set paid by this test, the campaign's Unlock button), then a second run plays.
+    /// </summary>
+    static GameScript Bought(Player.CampaignLevels level)
+    {
+        GameScript g = Profile(new[] { 0 }, level, Enumerable.Repeat(3, (int)level).Append(1).ToArray());
+        g.Runner.BeforeRun = assembly => assembly("Stubs").GetType("Billing.BillingStore").GetMethod("TestHookSetPaid").Invoke(null, new object[] { true });
+        g.Run("wait 1", "tap 240 80", "wait 3", "tap 240 80", "wait 3", "tap 640 80", "wait 2");
+        Assert.Contains("InAppPurchaseValidator purchase result IAR_SUCCESS", g.Log);
+        return new GameScript(g.SaveDir);
+    }
+
+    static string[] PlayBought(GameScript g, int playX, params string[] lines)
+    {
+        string output = g.Run(new[] { "wait 1", "tap 240 80", "wait 3", "tap 240 80", "wait 3", "tap " + playX + " 240", "wait 3", "doubletap 640 400", "wait 0.5" }
+            .Concat(lines).ToArray());
+        Assert.Equal(0, g.Runner.ExitCode);
+        return Screens(output);
+    }
+
+    [Fact]
+    public void TrapsAndTowersGoOnFreeSlotsAnArcherMansTheTowerAndTheTrapKills()
+    {
+        // W_CLAN_CHALLENGE: infantry, archer, cavalry, trap, tower, artillery, trap II, tower II,
+        // artillery II; five infantry walk in on lane 2. Trap in lane 2 column 2, tower in column 1,
+        // an archer in lane 2 walks into the tower and mans it; tower II on the tower's cell is refused.
+        GameScript g = Bought(Player.CampaignLevels.W_CLAN_CHALLENGE);
+        string[] s = PlayBought(g, 320, "tap 448 40", "wait 0.1", "tap 456 380", "wait 0.1", "tap 576 40", "wait 0.1", "tap 328 380", "wait 0.1",
+            "tap 192 40", "wait 0.1", Lane2, "wait 0.3", "tap 960 40", "wait 0.1", "tap 328 380", "wait 0.3", "screen", "wait 22", "screen", "wait 25", "screen");
+
+        Assert.Contains("label 112 696 500", s[0]);           // 700 - 50 trap - 100 tower - 50 archer, nothing for the taken cell
+        Assert.Contains("HIT A TOWER", g.Log);
+        Assert.Matches(@"Enemies left: 1[0-2]\n", s[1]);       // the trap (and the tower's shots) took infantry of the 13
+        Assert.Contains("TRY AGAIN", s[2]);                    // the enemies attack the tower and go on to the castle
+        Assert.Matches(@"Kills: [1-9]", s[2]);
+    }
+
+    [Fact]
+    public void TrainingAttackDefenseAndSpeedCardsCombineWithAHandCardForResearch()
+    {
+        // K_CLAN_CHALLENGE's hand: infantry, archer, cavalry, the three training cards, attack, defense, speed
+        GameScript g = Bought(Player.CampaignLevels.K_CLAN_CHALLENGE);
+        string[] s = PlayBought(g, 960, "tap 576 40", "wait 0.1", "screen", FirstCard, "wait 0.1", "screen", "tap 448 40", "wait 0.1", FirstCard, "wait 0.1", "screen",
+            "tap 832 40", "wait 0.1", FirstCard, "wait 0.1", "tap 960 40", "wait 0.1", FirstCard, "wait 0.1", "tap 1088 40", "wait 0.1", FirstCard, "wait 0.1", "screen");
+
+        Assert.Contains("Tap a card to combine them", s[0]);  // archer training: the archer card takes it
+        Assert.Contains("label 432 696 700", s[1]);           // ... the infantry does not, and nothing is paid
+        Assert.Contains("label 432 696 650", s[2]);           // infantry training on the infantry: 50 research
+        Assert.Contains("label 432 696 500", s[3]);           // attack, defense and speed on it: 50 each
     }
 }

@@ -46,6 +46,13 @@ public class CampaignTests
         { { TUTORIAL1, 5 }, { SKIRMISH_TUTORIAL, 5 }, { TUTORIAL2, 5 }, { LAST_STAND, 5 }, { WARRIOR1, 5 }, { SKIRMISH_CAVALRY, 3 }, { WARRIOR2, bothWon ? 3 : 1 } },
         "100000000");
 
+    /// <summary>
+    /// Up to SKIRMISH_CAVALRY (current, infantry and cavalry learned) at experience level 29 with
+    /// the castle siege played: any finished level then names the Sky Fortress intro and quest.
+    /// </summary>
+    static string SkyFortressReady(bool questActive) => GameScript.ProfileSave("00011" + new string('0', 36),
+        "33333" + "1" + new string('0', 52) + "20", new int[60], new int[60], questActive ? "000000001" : "000000000", 29, SKIRMISH_CAVALRY);
+
     static List<string> Campaign(GameScript g, params string[] lines)
     {
         string[] start = { MenuUp, Play, FlagsIn, Play, FlagsIn, Deselect, Settle };
@@ -169,7 +176,35 @@ public class CampaignTests
         Assert.Contains("WINDOW CHANGE CAMPAIGN_MENU -> SKILLS_MENU", g.Log);
     }
 
+    [Fact]
+    public void AWonLevelPlaysItsStoryEventAndQuestIntroOnTheMapAndSavesTheOpenedLevels()
+    {
+        GameScript g = GameScript.WinCavalrySkirmish(SkyFortressReady(false), out List<string> s, "tap 862 85", "wait 2", "screen", "tap 640 294", "wait 1", "screen");
+
+        Assert.Contains("VICTORY", s[0]);
+        Assert.Contains("window: CAMPAIGN_MENU", s[1]);
+        Assert.Contains("Sailors speak of a fortress in the sky.", s[1]);
+        Assert.DoesNotContain("Sailors speak", s[2]);
+        string[] p = Saved(g);
+        Assert.Equal('3', p[2][SKIRMISH_CAVALRY]);              // medals
+        Assert.Equal('1', p[2][WARRIOR2]);                      // along the path
+        Assert.Equal('0', p[2][W_KNOWLEDGE_CAVE]);              // a quest level: not by its path
+        Assert.Equal('1', p[123][8]);                           // QUEST_SKY_FORTRESS active
+        Assert.Equal(SKIRMISH_CAVALRY.ToString(), p[134]);      // the intro keeps the focus
+    }
+
     // RULES
+
+    [Fact]
+    public void AnIntroWhoseQuestIsActivePlaysNoMoreAndTheNextLevelBecomesCurrent()
+    {
+        GameScript g = GameScript.WinCavalrySkirmish(SkyFortressReady(true), out List<string> s, "tap 862 85", "wait 2", "screen");
+
+        Assert.Contains("VICTORY", s[0]);
+        Assert.DoesNotContain("Sailors speak", s[1]);
+        Assert.Contains("River Crossing", s[1]);
+        Assert.Equal(WARRIOR2.ToString(), Saved(g)[134]);
+    }
 
     [Fact]
     public void AQuestWithAnUnmetRequirementStaysActiveAndItsLevelHidden()

@@ -62,6 +62,34 @@ public class GameScript
             + quests + " 0 " + experienceLevel + " 0 0 0 0 0 0 0 0 " + currentChapter + " 0 0 0";
     }
 
+    /// <summary>
+    /// Wins SKIRMISH_CAVALRY from the main menu on the given profile (its current chapter, with
+    /// infantry and cavalry learned), then runs the lines; screens[0] is the results. About 6 seeds
+    /// in 10 win with these moves.
+    /// </summary>
+    public static GameScript WinCavalrySkirmish(string profile, out List<string> screens, params string[] after)
+    {
+        string[] moves = { "wait 1", "tap 240 80", "wait 0.5", "tap 256 320", "wait 0.5", "tap 240 80", "wait 2", "tap 963 240", "wait 1",
+            "doubletap 640 360", "wait 0.5", "tap 192 40", "wait 0.2", "tap 640 500", "wait 0.2", "tap 64 40", "wait 0.2", "tap 640 260", "wait 75", "screen" };
+        return UntilVictory(() => WithProfile(profile), g => g.Run(moves.Concat(after).ToArray()), out screens);
+    }
+
+    /// <summary>
+    /// Runs a battle until one of its screens shows the victory: the battle reseeds from the clock, so
+    /// a lost try starts again on a fresh save folder a second later, 8 tries at most.
+    /// </summary>
+    public static GameScript UntilVictory(Func<GameScript> fresh, Func<GameScript, string> run, out List<string> screens)
+    {
+        for (int attempt = 1; ; attempt++)
+        {
+            GameScript g = fresh();
+            screens = Screens(run(g));
+            if (screens.Any(screen => screen.Contains("VICTORY")) || attempt == 8)
+                return g;
+            System.Threading.Thread.Sleep(1000);
+        }
+    }
+
     /// <summary>The host output cut into its printed screens, each ending with its window line.</summary>
     public static List<string> Screens(string hostOutput)
     {

@@ -114,6 +114,27 @@ public class ServicesTests
     }
 
     [Fact]
+    public void AWarningForTooLittleGoldVibrates()
+    {
+        // Last Stand with the barracks and their upgrades: four barracks (slots 1-4) and three
+        // upgrades spend the 700 gold, the fourth upgrade warns. The options have no vibration
+        // setting (Global.VIBRATION stays on), so only the warning half is checked.
+        string abilities = "11100000111" + new string('0', 30);
+        GameScript g = GameScript.WithProfile(GameScript.ProfileSave(abilities, "3331" + new string('0', 56), new int[60], new int[60], "000000000", 3, 3));
+        string[] lines = { "wait 1", Play, "wait 0.5", "tap 256 320", "wait 0.5", Play, "wait 2", "tap 963 240", "wait 1", "doubletap 640 360", "wait 1" };
+        foreach (int y in new[] { 260, 380, 500, 620 })
+            lines = lines.Concat(new[] { "tap 64 " + y, "wait 0.5", "tap 400 272", "wait 0.5" }).ToArray();
+        lines = lines.Concat(new[] { "wait 12", "doubletap 64 260", "wait 0.5", "doubletap 64 380", "wait 0.5", "doubletap 64 500", "wait 0.5", "screen",
+            "doubletap 64 620", "wait 0.5" }).ToArray();
+        string screen = g.Run(lines);
+
+        Assert.Contains("label 112 696 0", screen);
+        int spent = IndexOf(g.Log, "label 112 696 0");
+        Assert.DoesNotContain("Handheld.Vibrate", g.Log.Substring(0, spent));
+        Assert.Single(g.Log.Split('\n').Where(l => l == "Handheld.Vibrate"));
+    }
+
+    [Fact]
     public void AnExistingPrefsFileDoesNotAskTheServerAgain()
     {
         GameScript first = new GameScript();

@@ -45,13 +45,7 @@ public class SkillTests
     /// <summary>Each printed screen: its labels, then its window line.</summary>
     static string[] Screens(string output)
     {
-        return output.Split("\n").Aggregate(new List<string> { "" }, (screens, line) =>
-        {
-            screens[screens.Count - 1] += line + "\n";
-            if (line.StartsWith("window: "))
-                screens.Add("");
-            return screens;
-        }).ToArray();
+        return GameScript.Screens(output).ToArray();
     }
 
     // save: [1] ability digits, ..., [124] faction, [125] experience level, [126] experience, [127] skill points, [128..130] might, magic, martial orbs
@@ -173,12 +167,11 @@ public class SkillTests
         // The first tap on SKILLS ends the tutorial's pointer slide, the second opens the tree; then
         // each slide is tapped, dragged or pinched on, the linked slide opens W_ARCHER, and Learn moves
         // the tutorial on from its learn slide (13) to the last one
-        GameScript g = new GameScript();
-        string[] s = Screens(g.Run(BattleTests.Tutorial1Win.Concat(new[] { "tap 418 85", "wait 1", "tap 418 85", "wait 2", "screen",
+        GameScript g = GameScript.UntilVictory(() => new GameScript(), tryRun => tryRun.Run(BattleTests.Tutorial1Win.Concat(new[] { "tap 418 85", "wait 1", "tap 418 85", "wait 2", "screen",
             "tap 640 384", "wait 1", "tap 640 384", "wait 1", "drag 640 300 640 500", "drag 640 500 640 300", "wait 1",
             "pinch 640 384 1.5", "pinch 640 384 0.7", "wait 1", "tap 208 192", "wait 1", "tap 1040 480", "wait 1", "tap 1040 272", "wait 1",
             "tap 208 384", "wait 1", "tap 640 400", "wait 1", "tap 240 400", "wait 1", "tap 800 400", "wait 1", "tap 800 400", "wait 1", "screen",
-            "tap 640 360", "wait 1", Learn, "wait 2", "screen", "tap 320 294", "wait 1", CloseSkill, "wait 1", Back, "wait 2", "screen" }).ToArray()));
+            "tap 640 360", "wait 1", Learn, "wait 2", "screen", "tap 320 294", "wait 1", CloseSkill, "wait 1", Back, "wait 2", "screen" }).ToArray()), out List<string> s);
 
         Assert.Contains("Welcome to the skill tree.", s[5]);
         Assert.Contains("window: SKILLS_MENU", s[5]);
