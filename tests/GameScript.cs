@@ -75,16 +75,24 @@ public class GameScript
     }
 
     /// <summary>
-    /// Runs a battle until one of its screens shows the victory: the battle reseeds from the clock, so
-    /// a lost try starts again on a fresh save folder a second later, 8 tries at most.
+    /// Runs a battle until one of its screens shows the victory.
     /// </summary>
     public static GameScript UntilVictory(Func<GameScript> fresh, Func<GameScript, string> run, out List<string> screens)
+    {
+        return Until(fresh, run, (g, shown) => shown.Any(screen => screen.Contains("VICTORY")), out screens);
+    }
+
+    /// <summary>
+    /// Runs a battle until done holds: the battle reseeds from the clock, so a try that misses starts
+    /// again on a fresh save folder a second later, 8 tries at most.
+    /// </summary>
+    public static GameScript Until(Func<GameScript> fresh, Func<GameScript, string> run, Func<GameScript, List<string>, bool> done, out List<string> screens)
     {
         for (int attempt = 1; ; attempt++)
         {
             GameScript g = fresh();
             screens = Screens(run(g));
-            if (screens.Any(screen => screen.Contains("VICTORY")) || attempt == 8)
+            if (done(g, screens) || attempt == 8)
                 return g;
             System.Threading.Thread.Sleep(1000);
         }

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
@@ -183,11 +184,13 @@ public class SpellTests
     {
         // MAGIC4's AI has the magic abilities and draws magic cards, which it casts through its solvers.
         // The battle reseeds from the clock (RenderDepthController), so which spell it draws first
-        // varies: the wait runs to the idle player's defeat (about 87 s) and any of its spells counts.
-        GameScript g = Battle(Magic4, true, 0, 11);
-        Run(g, Magic4, "wait 90");
+        // varies: the wait runs to the idle player's defeat (about 87 s), any of its spells counts, and
+        // a seed whose AI draws none is tried again.
+        const string EnemySpell = @"(Lightning|Heal|Absorption ward|Portal|Black hole) of ENEMY|(Conversion|Mirror) by ENEMY";
+        GameScript g = GameScript.Until(() => Battle(Magic4, true, 0, 11), tryRun => Run(tryRun, Magic4, "wait 90"),
+            (tryRun, screens) => Regex.IsMatch(tryRun.Log, EnemySpell), out _);
 
-        Assert.Matches(@"(Lightning|Heal|Absorption ward|Portal|Black hole) of ENEMY|(Conversion|Mirror) by ENEMY", g.Log);
+        Assert.Matches(EnemySpell, g.Log);
     }
 
     // RULES
