@@ -338,4 +338,38 @@ public class BattleTests
         Assert.Contains("label 432 696 650", s[2]);           // infantry training on the infantry: 50 research
         Assert.Contains("label 432 696 500", s[3]);           // attack, defense and speed on it: 50 each
     }
+
+    [Fact]
+    public void SwipesTriggerTheTrainedUnitsAbilitiesAndTappedLootIsCollected()
+    {
+        // K_CLAN_CHALLENGE (BATTLE mode, gold 700, research 700): the three training cards give the
+        // infantry, archer and cavalry their ability (50 research each). Cavalry in lane 0 charges on
+        // a swipe right, infantry in lane 1 changes to lane 0 on a swipe down, the archer in lane 3
+        // fires its laser along a swipe at the first enemy infantry. Help (a long press) shows each
+        // unit; an ability spent is no longer listed. The lane 4 enemy infantry dies on the
+        // player's trap there (about 25 s in), and a kill by trap drops 25 gold half the time: the
+        // taps on its landing spot collect it. A try without the drop starts again.
+        string[] lines = { "tap 448 40", "wait 0.1", FirstCard, "wait 0.1", "tap 576 40", "wait 0.1", "tap 192 40", "wait 0.1", "tap 704 40", "wait 0.1",
+            "tap 320 40", "wait 0.1", "tap 320 40", "wait 0.1", "tap 640 140", "wait 0.1", "tap 192 40", "wait 0.1", "tap 640 500", "wait 0.1",
+            "drag 240 140 480 140", "wait 0.1", FirstCard, "wait 0.1", "tap 640 260", "wait 0.3", "drag 240 260 240 80", "wait 0.3",
+            "drag 250 500 700 500", "wait 0.1", "hold 270 140 1", "screen", "tap 640 136", "hold 580 140 1", "screen", "tap 640 136",
+            "hold 950 500 1", "screen", "tap 640 136", "wait 12" };
+        List<string> all = new List<string> { "wait 1", "tap 240 80", "wait 3", "tap 240 80", "wait 3", "tap 960 240", "wait 3", "doubletap 640 400", "wait 0.5" };
+        all.AddRange(lines);
+        for (int i = 0; i < 12; i++)
+            all.AddRange(new[] { "tap 450 605", "wait 1" });
+        all.Add("screen");
+        GameScript g = GameScript.Until(() => Bought(Player.CampaignLevels.K_CLAN_CHALLENGE), tryRun => tryRun.Run(all.ToArray()),
+            (tryRun, shown) => shown.Count == 4 && shown[3].Contains("label 112 696 575"), out List<string> s);
+
+        Assert.Equal(0, g.Runner.ExitCode);
+        Assert.Contains("label 432 696 550", s[0]);           // three trainings combined
+        Assert.Contains("Infantry. Fights up close.", s[0]);  // in lane 0 now, its lane change spent
+        Assert.DoesNotContain("Ability unlocked.", s[0]);
+        Assert.Contains("Cavalry. Fast and strong in a charge.", s[1]);
+        Assert.DoesNotContain("Ability unlocked.", s[1]);     // charged
+        Assert.Contains("Stunned: cannot move or fight.", s[2]);  // the enemy the laser hit
+        Assert.Contains("label 112 696 550", s[2]);
+        Assert.Contains("label 112 696 575", s[3]);           // the loot tapped: 25 gold
+    }
 }
