@@ -18,6 +18,11 @@ public class BattleTests
     /// <summary>A profile after the tutorials (as skip-tutorials leaves it) with the given abilities and current chapter.</summary>
     static GameScript Profile(IEnumerable<int> abilities, Player.CampaignLevels chapter, params int[] levelStates)
     {
+        return GameScript.WithProfile(ProfileSave(abilities, chapter, levelStates));
+    }
+
+    static string ProfileSave(IEnumerable<int> abilities, Player.CampaignLevels chapter, params int[] levelStates)
+    {
         FileData data = new FileData();
         data.abilities = new int[FileData.ABILITIES_NO];
         foreach (int a in abilities)
@@ -27,9 +32,7 @@ public class BattleTests
         data.currentChapter = (int)chapter;
         data.experienceLevel = 3;
         data.newGame = 0;
-        GameScript g = new GameScript();
-        g.WriteSaveFile("data1", data.getStringData());
-        return g;
+        return data.getStringData();
     }
 
     static GameScript LastStand(params int[] abilities)
@@ -128,23 +131,13 @@ public class BattleTests
         Assert.Equal("1", save[3 + 60 + (int)Player.CampaignLevels.LAST_STAND]);  // one loss
     }
 
-    // SKIRMISH_CAVALRY, a battle of the demo: two archers come in lane 3, a cavalry in lane 1 and a
-    // second cavalry in lane 1 later. Our cavalry (slot 1) rides at the archers, our infantry (slot 0)
-    // meets the cavalry; the battle is won 5 s after every enemy has fallen (at most 60 s in), and the
-    // wait lets the results count up the experience and orbs.
-    static readonly string[] CavalrySkirmish = { SkipCountdown, "wait 0.5", "tap 192 40", "wait 0.2", "tap 640 500", "wait 0.2",
-        FirstCard, "wait 0.2", "tap 640 260", "wait 75", "screen" };
     const string Skills = "tap 418 85", Restart = "tap 640 85", Campaign = "tap 862 85";
 
-    /// <summary>
-    /// Wins the cavalry skirmish on a fresh profile, then runs the lines. The battle reseeds from the
-    /// clock (minute + second): about 6 seeds in 10 win with these moves and no more than three in a
-    /// row lose, so a lost try starts again on a fresh profile a second later.
-    /// </summary>
+    /// <summary>Wins SKIRMISH_CAVALRY (GameScript.WinCavalrySkirmish) on a profile with infantry and cavalry.</summary>
     static GameScript WinCavalrySkirmish(out string[] screens, params string[] after)
     {
-        GameScript won = GameScript.UntilVictory(() => Profile(new[] { 3, 4 }, Player.CampaignLevels.SKIRMISH_CAVALRY, 3, 3, 3, 3, 3, 1),
-            tryRun => Play(tryRun, CavalrySkirmish.Concat(after).ToArray()), out List<string> s);
+        GameScript won = GameScript.WinCavalrySkirmish(ProfileSave(new[] { 3, 4 }, Player.CampaignLevels.SKIRMISH_CAVALRY, 3, 3, 3, 3, 3, 1),
+            out List<string> s, after);
         screens = s.ToArray();
         return won;
     }

@@ -64,8 +64,10 @@ public class GameScript
 
     /// <summary>
     /// Wins SKIRMISH_CAVALRY from the main menu on the given profile (its current chapter, with
-    /// infantry and cavalry learned), then runs the lines; screens[0] is the results. About 6 seeds
-    /// in 10 win with these moves.
+    /// infantry and cavalry learned), then runs the lines; screens[0] is the results. Two archers come
+    /// in lane 3 and cavalry in lane 1: our cavalry (slot 1) rides at the archers, our infantry (slot 0)
+    /// meets the cavalry; the battle is won 5 s after every enemy has fallen (at most 60 s in), and the
+    /// wait lets the results count up. About 6 seeds in 10 win with these moves.
     /// </summary>
     public static GameScript WinCavalrySkirmish(string profile, out List<string> screens, params string[] after)
     {
