@@ -279,7 +279,7 @@ public class AICardSolver_Artillery: AICardSolver
 			}
 			else if(Global.window_game.getAIBuildingSlot(i) == (int)WindowGame.Buildings.BANNER)
 			{
-				// Unlike the unit solvers, a lane with an own forge is cut hardest here, to 0.1 of
+				// Unlike the unit solvers, a lane with an own banner is cut hardest here, to 0.1 of
 				// its value.
 				laneEfficiency[i] *= 0.1f;
 			}

@@ -96,7 +96,7 @@ public class AICardSolver_Conversion: AICardSolver
                 {
                     case WindowGame.Units.INFANTRY:
                         // SPIRIT units below reuse the infantry row; the row is chosen by casting
-                        // the card enum to an index, so the order of the enum values must match
+                        // the unit enum to an index, so the order of the enum values must match
                         // the row order here.
                         mod = baseModifier[(int)WindowGame.Units.INFANTRY][section];
                         // In the last section there is no next entry, so delta is the value

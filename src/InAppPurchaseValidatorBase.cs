@@ -35,13 +35,5 @@ public abstract class InAppPurchaseValidatorBase : MonoBehaviour
     */
     public abstract void RestoreTransactions(OnFirstTimeSetupComplete onComplete, OnFirstTimeSetupFail onFail);
 
-    /**
-    * True once the store has been set up.
-    */
-    public bool IsSetup()
-    {
-        return m_bSetup;
-    }
-
-    protected bool m_bSetup;
+    protected bool m_bSetup;    // True once the store has been set up
 }

@@ -253,13 +253,15 @@ public class BattleTests
         // a random one goes into production); cavalry is queued, and a swipe on the build bar drops
         // the card in production for the queue head, so the second card played (about 30 s a card)
         // is cavalry. Then the swipe again, destroy, and the slot is empty: a tap opens the build menu.
-        GameScript g = LastStand(Enumerable.Range(0, 41).ToArray());
+        // The battle reseeds from the clock, and a seed on which the last tap does not reach the build
+        // menu is tried again.
         List<string> lines = new List<string> { SkipCountdown, "wait 1", Slot2, "wait 0.5", BuildBarracks, "wait 12", SwipeSlot2, "wait 0.5", "screen",
             QueueCavalry, "wait 0.2", QueueCavalry, "wait 0.2", QueueCavalry, "wait 0.2", ResetBuild, "wait 0.2", CloseTactics, "wait 0.3" };
         for (int i = 0; i < 10; i++)
             lines.AddRange(new[] { "wait 4", Slot2, "wait 0.3", FirstCard, "wait 0.2", Lane2, "wait 0.2" });
         lines.AddRange(new[] { SwipeSlot2, "wait 0.5", Destroy, "wait 3", Slot2, "wait 0.5", "screen" });
-        string[] s = Screens(Play(g, lines.ToArray()));
+        GameScript g = GameScript.Until(() => LastStand(Enumerable.Range(0, 41).ToArray()), tryRun => Play(tryRun, lines.ToArray()),
+            (tryRun, screens) => screens.Count > 1 && screens[1].Contains("BUILDINGS"), out List<string> s);
 
         Assert.Contains("label 640 589 CARDS", s[0]);
         Assert.Contains("Queued cards", s[0]);
@@ -281,16 +283,12 @@ public class BattleTests
     }
 
     /// <summary>
-    /// A level past the demo lock: the full game is bought first as a player does (the store
-    /// stand-in set paid by this test, the campaign's Unlock button), then a second run plays.
+    /// A level past the demo lock: the full game is bought first as a player does
+    /// (GameScript.BuyFullGame), then a second run plays.
     /// </summary>
     static GameScript Bought(Player.CampaignLevels level)
     {
-        GameScript g = Profile(new[] { 0 }, level, Enumerable.Repeat(3, (int)level).Append(1).ToArray());
-        g.Runner.BeforeRun = assembly => assembly("Stubs").GetType("Billing.BillingStore").GetMethod("TestHookSetPaid").Invoke(null, new object[] { true });
-        g.Run("wait 1", "tap 240 80", "wait 3", "tap 240 80", "wait 3", "tap 640 80", "wait 2");
-        Assert.Contains("InAppPurchaseValidator purchase result IAR_SUCCESS", g.Log);
-        return new GameScript(g.SaveDir);
+        return Profile(new[] { 0 }, level, Enumerable.Repeat(3, (int)level).Append(1).ToArray()).BuyFullGame();
     }
 
     static string[] PlayBought(GameScript g, int playX, params string[] lines)

@@ -63,6 +63,19 @@ public class GameScript
     }
 
     /// <summary>
+    /// Buys the full game as a player does: the store stand-in is set paid by the test, the campaign's
+    /// Unlock button starts the game's own purchase and the game saves it. Returns a second start on
+    /// the same save folder.
+    /// </summary>
+    public GameScript BuyFullGame()
+    {
+        Runner.BeforeRun = assembly => assembly("Stubs").GetType("Billing.BillingStore").GetMethod("TestHookSetPaid").Invoke(null, new object[] { true });
+        Run("wait 1", "tap 240 80", "wait 3", "tap 240 80", "wait 3", "tap 640 80", "wait 2");
+        Xunit.Assert.Contains("InAppPurchaseValidator purchase result IAR_SUCCESS", Log);
+        return new GameScript(SaveDir);
+    }
+
+    /// <summary>
     /// Wins SKIRMISH_CAVALRY from the main menu on the given profile (its current chapter, with
     /// infantry and cavalry learned), then runs the lines; screens[0] is the results. Two archers come
     /// in lane 3 and cavalry in lane 1: our cavalry (slot 1) rides at the archers, our infantry (slot 0)

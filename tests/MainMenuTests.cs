@@ -8,9 +8,9 @@ using Xunit;
 /// </summary>
 public class MainMenuTests
 {
-    // Bottom row of every menu screen, the four profile flags, the options rows
+    // Bottom row of every menu screen, the second and third profile flags, the options rows
     const string Play = "tap 240 80", Middle = "tap 640 80", Right = "tap 1040 80";
-    const string Flag1 = "tap 256 320", Flag2 = "tap 512 320", Flag3 = "tap 768 320";
+    const string Flag2 = "tap 512 320", Flag3 = "tap 768 320";
     const string NinjaCats = "tap 928 384", SkipTutorials = "tap 640 64";
     const string Restore = "tap 592 240", Mute = "tap 1240 680", AutoSelect = "tap 984 296", Twitter = "tap 1240 584";
     const string SoundToHalf = "drag 960 512 720 512", MusicToZero = "drag 960 432 480 432";

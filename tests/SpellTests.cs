@@ -21,9 +21,9 @@ public class SpellTests
 
     /// <summary>
     /// A profile save (FileData.getStringData) standing on the level, with the levels before it played
-    /// and the given abilities. With bPurchased, a first run buys the full game as a player does: the
-    /// store stand-in is set paid by this test, the campaign's Unlock button starts the game's purchase
-    /// and the game saves the purchase itself; the battle then runs on the same save folder.
+    /// and the given abilities. With bPurchased, a first run buys the full game as a player does
+    /// (GameScript.BuyFullGame) and the game saves the purchase itself; the battle then runs on the
+    /// same save folder.
     /// </summary>
     static GameScript Battle(int level, bool bPurchased, params int[] abilities)
     {
@@ -37,11 +37,9 @@ public class SpellTests
         GameScript g = GameScript.WithProfile(GameScript.ProfileSave(new string(ab), new string(levels), new int[60], new int[60], "000000000", 5, level));
         if (!bPurchased)
             return g;
-        g.Runner.BeforeRun = assembly => assembly("Stubs").GetType("Billing.BillingStore").GetMethod("TestHookSetPaid").Invoke(null, new object[] { true });
-        g.Run("wait 1", "tap 240 80", "wait 3", "tap 240 80", "wait 3", "tap 640 80", "wait 2");
-        Assert.Contains("InAppPurchaseValidator purchase result IAR_SUCCESS", g.Log);
-        Assert.StartsWith("2 1 ", g.SaveFile("prefs"));
-        return new GameScript(g.SaveDir);
+        GameScript bought = g.BuyFullGame();
+        Assert.StartsWith("2 1 ", bought.SaveFile("prefs"));
+        return bought;
     }
 
     static string Start(int level)

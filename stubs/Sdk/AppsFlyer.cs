@@ -6,11 +6,8 @@
 /// </summary>
 public static class AppsFlyer
 {
-	private static string s_devKey;
-
 	public static void setAppsFlyerKey(string key)
 	{
-		s_devKey = key;
 		SdkCallLog.Record("AppsFlyer", "setAppsFlyerKey", "recorded", key);
 	}
 

@@ -274,7 +274,7 @@ namespace UnityEngine
     /// Java object answers a recording handle standing for the returned object (named
     /// "Class.method"), so calls on it are recorded too; any other result is default(T).
     /// </summary>
-    public class AndroidJavaObject : IDisposable
+    public class AndroidJavaObject
     {
         /// <summary>Stand-in record (not Unity API): every Java call made, in order.</summary>
         public static readonly List<string> Calls = new List<string>();
@@ -287,7 +287,7 @@ namespace UnityEngine
             Record("new " + className, "<init>", args);
         }
 
-        // used by AndroidJavaClass, which records its own line
+        // used by AndroidJavaClass, which records its own line, and for the handles of returned objects
         protected AndroidJavaObject(string className, bool isClass)
         {
             this.className = className;
@@ -317,13 +317,9 @@ namespace UnityEngine
                 return (T)(object)new AndroidJavaObject(handleName, true);
             return default(T);
         }
-
-        public void Dispose()
-        {
-        }
     }
 
-    /// <summary>A Java class: static calls are recorded and answer default(T).</summary>
+    /// <summary>A Java class: static calls and field reads are recorded and answer as Call&lt;T&gt; does.</summary>
     public class AndroidJavaClass : AndroidJavaObject
     {
         public AndroidJavaClass(string className) : base(className, true)
