@@ -503,9 +503,9 @@ public abstract class Building
             constructionTime = 0;
             bConstruction = false;
 
-            // Tutorial hooks fire once, on the first completed monastery or first barracks, while
+            // Tutorial hooks fire once, on the first completed farm or first barracks, while
             // their flags are set.
-            if (bFirstBell && type == WindowGame.Buildings.SHRINE)
+            if (bFirstBell && type == WindowGame.Buildings.FARM)
             {
                 bFirstBell = false;
                 Global.window_game.getTutorialSystem().nextSlide();

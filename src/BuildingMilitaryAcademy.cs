@@ -100,8 +100,7 @@ public class BuildingMilitaryAcademy : BuildingCardGenerator
 	}
 
 	/// <summary>
-	/// Removes 0.05 at level 1 and 0.1 at level 2 through modifyUnitDiscount, while the upgrades
-	/// grant it through modifyMilDiscount.
+	/// Takes back the military discount its upgrades granted: 0.05 at level 1 and 0.1 at level 2.
 	/// </summary>
 	public override void kill()
 	{
@@ -109,24 +108,24 @@ public class BuildingMilitaryAcademy : BuildingCardGenerator
         {
             if (level == 1)
             {
-                Global.window_game.modifyUnitDiscount(-0.05f);
+                Global.window_game.modifyMilDiscount(-0.05f);
             }
 
             if (level == 2)
             {
-                Global.window_game.modifyUnitDiscount(-0.1f);
+                Global.window_game.modifyMilDiscount(-0.1f);
             }
         }
         else
         {
             if (level == 1)
             {
-                Global.window_game.getAI().modifyUnitDiscount(-0.05f);
+                Global.window_game.getAI().modifyMilDiscount(-0.05f);
             }
 
             if (level == 2)
             {
-                Global.window_game.getAI().modifyUnitDiscount(-0.1f);
+                Global.window_game.getAI().modifyMilDiscount(-0.1f);
             }
         }
 	}

@@ -204,10 +204,10 @@ public partial class ButtonLevel
 			}
 			float num;
 			float num2;
-			// The summary panel appears on the side of the screen opposite the icon. Levels at x
-			// up to 1250 scaled units get a panel spanning 420 to 780, and others get one spanning
+			// The summary panel appears on the side of the screen opposite the icon. Levels left
+			// of x 1250 scaled units get a panel spanning 420 to 780, and others get one spanning
 			// 20 to 380.
-			if (this.posX <= 1250f * Global.INTERFACE_SCALE_RATIO)
+			if (this.posX < 1250f * Global.INTERFACE_SCALE_RATIO)
 			{
 				num = 420f * Global.INTERFACE_SCALE_RATIO;
 				num2 = 780f * Global.INTERFACE_SCALE_RATIO;

@@ -25,12 +25,20 @@ public class MovableAnimatedParticle : AnimatedEffectGeneric{
 		rotation = r;
 	}
 
+    /// <summary>
+    /// True while time stands still in the lane under the particle.
+    /// </summary>
+    public bool frozen()
+    {
+        int tileIndex = (int)(pos.y - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
+
+        return tileIndex >= 0 && tileIndex <= 4 && Global.window_game.frozenTime[tileIndex] > 0;
+    }
+
     public override bool update()
     {
 
-        int tileIndex = (int)(pos.y - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
-
-        if (tileIndex >= 0 && tileIndex <= 4 && Global.window_game.frozenTime[tileIndex] > 0)
+        if (frozen())
         {
             return false;
         }

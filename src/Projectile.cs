@@ -21,7 +21,7 @@ public class Projectile{
 	private Unit source;
 	private Unit target;
 	private AnimatedEffect.EffectType effectType;
-	private AnimationControllerParticle animController;
+	private MovableAnimatedParticle particle;
 
 	public Projectile(Vector2 start, int atk, Unit _source, Unit _target, bool powerShot){
 		pos = start;
@@ -38,9 +38,9 @@ public class Projectile{
 			effectType = bPowerShot ? AnimatedEffect.EffectType.EFFECT_FLAMING_SHURIKEN : AnimatedEffect.EffectType.EFFECT_SHURIKEN;
 		}
 
-		// Drawn around the origin; render translates and rotates it to the flight position.
-		animController = new AnimationControllerParticle(effectType, new Vector2(0, 0), 1000);
+		particle = new MovableAnimatedParticle(effectType, pos);
 		updateRotation();
+		particle.updateTransform(pos, rotation);
 	}
 
 	/// <summary>
@@ -56,8 +56,8 @@ public class Projectile{
 		}
 
 		// Like the other lane effects, a projectile stands still in a lane under time stop.
-		int tileIndex = (int)(pos.y - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
-		if (tileIndex >= 0 && tileIndex <= 4 && Global.window_game.frozenTime[tileIndex] > 0){
+		particle.update();
+		if (particle.frozen()){
 			return;
 		}
 
@@ -83,7 +83,7 @@ public class Projectile{
 
 		pos += (toDest / dist) * step;
 		updateRotation();
-		animController.update();
+		particle.updateTransform(pos, rotation);
 	}
 
 	public void render(){
@@ -91,11 +91,7 @@ public class Projectile{
 			return;
 		}
 
-		OpenGLUtils.push();
-		OpenGLUtils.translate(pos.x, pos.y, 0);
-		OpenGLUtils.rotate(rotation, 0, 0, 1);
-		animController.render();
-		OpenGLUtils.pop();
+		particle.render();
 	}
 
 	/// <summary>
@@ -104,7 +100,6 @@ public class Projectile{
 	/// </summary>
 	private void hit(){
 		bFinished = true;
-		animController.complete();
 
 		if (target == null || !target.alive()){
 			return;

@@ -495,6 +495,7 @@ public class WindowCampaign
 	{
 		this.initSounds();
 		this.updateQuests();
+		this.checkDynamicTutorials();
 	}
 
 	public void closeWindow()

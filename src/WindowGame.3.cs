@@ -673,7 +673,7 @@ public partial class WindowGame
 			// Traps and towers only go on the player's half. The column is zero-based, starting
 			// after the left edge column: X / width - 1. lane_collision marks an occupied cell,
 			// and a tap on an occupied cell does nothing and costs nothing.
-			if (this.selectMode == WindowGame.SelectType.SLOT && Global.cursorX >= Global.BATTLE_CELL_WIDTH && Global.cursorX < Global.SCREEN_HALF_WIDTH && Global.cursorY >= Global.BATTLE_CARD_HEIGHT)
+			if (this.selectMode == WindowGame.SelectType.SLOT && Global.cursorX >= Global.BATTLE_CELL_WIDTH && Global.cursorX < Global.SCREEN_HALF_WIDTH && Global.cursorY >= Global.BATTLE_CARD_HEIGHT && Global.cursorY < Global.SCREEN_HEIGHT - Global.BATTLE_MENU_HEIGHT)
 			{
 				int num5 = (int)(Global.cursorY - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
 				int num6 = (int)(Global.cursorX / Global.BATTLE_CELL_WIDTH) - 1;
@@ -719,7 +719,7 @@ public partial class WindowGame
 					this.warningSystem.triggerWarning(MessageSystem.WarningType.INSUFFICIENT_GOLD, 2f);
 				}
 			}
-			if (this.selectMode == WindowGame.SelectType.POSITION && Global.cursorX >= Global.BATTLE_CELL_WIDTH && Global.cursorX < Global.SCREEN_WIDTH - Global.BATTLE_CELL_WIDTH && Global.cursorY >= Global.BATTLE_CARD_HEIGHT)
+			if (this.selectMode == WindowGame.SelectType.POSITION && Global.cursorX >= Global.BATTLE_CELL_WIDTH && Global.cursorX < Global.SCREEN_WIDTH - Global.BATTLE_CELL_WIDTH && Global.cursorY >= Global.BATTLE_CARD_HEIGHT && Global.cursorY < Global.SCREEN_HEIGHT - Global.BATTLE_MENU_HEIGHT)
 			{
 				int num8 = (int)(Global.cursorY - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
 				int num9 = BuildingCardGenerator.prices[(int)this.selectedCard.getType()];

@@ -13,7 +13,7 @@ public class BattleTests
     // Main menu -> profile 1 -> campaign (summary of the current chapter) -> its PLAY
     static readonly string[] ToBattle = { "wait 1", "tap 240 80", "wait 0.5", "tap 256 320", "wait 0.5", "tap 240 80", "wait 2", "tap 963 240", "wait 1" };
     const string SkipCountdown = "doubletap 640 360", Slot2 = "tap 64 380", FirstCard = "tap 64 40", Lane2 = "tap 640 380";
-    const string BuildBarracks = "tap 400 272", MenuButton = "tap 1200 700";
+    const string BuildBarracks = "tap 400 272", BuildFarm = "tap 400 464", MenuButton = "tap 1200 700";
 
     /// <summary>A profile after the tutorials (as skip-tutorials leaves it) with the given abilities and current chapter.</summary>
     static GameScript Profile(IEnumerable<int> abilities, Player.CampaignLevels chapter, params int[] levelStates)
@@ -21,7 +21,7 @@ public class BattleTests
         return GameScript.WithProfile(ProfileSave(abilities, chapter, levelStates));
     }
 
-    static string ProfileSave(IEnumerable<int> abilities, Player.CampaignLevels chapter, params int[] levelStates)
+    internal static string ProfileSave(IEnumerable<int> abilities, Player.CampaignLevels chapter, params int[] levelStates)
     {
         FileData data = new FileData();
         data.abilities = new int[FileData.ABILITIES_NO];
@@ -80,6 +80,29 @@ public class BattleTests
     }
 
     [Fact]
+    public void ALongPressOnAFarmShowsItsHelp()
+    {
+        GameScript g = LastStand(0);
+        string[] s = Screens(Play(g, SkipCountdown, "wait 1", Slot2, "wait 0.5", BuildFarm, "wait 12", "hold 64 380 1", "screen"));
+
+        Assert.Contains("The farm gives you gold", s[0]);
+    }
+
+    [Fact]
+    public void DestroyingAnUpgradedMilitaryAcademyKeepsTheBarracksPrices()
+    {
+        // The upgraded barracks take 5% off units (47 gold); the academy's upgrade gave a military
+        // discount, and its destruction takes back only that
+        GameScript g = LastStand(Enumerable.Range(0, 41).ToArray());
+        string[] s = Screens(Play(g, SkipCountdown, "wait 1", Slot2, "wait 0.5", BuildBarracks, "wait 0.5", "tap 64 500", "wait 0.5", "tap 880 272", "wait 12",
+            "doubletap 64 380", "wait 0.5", "doubletap 64 500", "wait 12", "drag 64 500 400 500", "wait 0.5", Destroy, "wait 3",
+            Slot2, "wait 0.3", FirstCard, "wait 0.3", Lane2, "wait 0.3", "screen"));
+
+        Assert.Contains("label 112 696 553", s[0]);           // 700 - 100 barracks - 100 upgrade - 47
+        Assert.Contains("-47", s[0]);
+    }
+
+    [Fact]
     public void ACollectedUnitCardIsPlayedToALaneAndPaidInGold()
     {
         GameScript g = LastStand(Enumerable.Range(0, 41).ToArray());
@@ -134,7 +157,7 @@ public class BattleTests
     const string Skills = "tap 418 85", Restart = "tap 640 85", Campaign = "tap 862 85";
 
     /// <summary>Wins SKIRMISH_CAVALRY (GameScript.WinCavalrySkirmish) on a profile with infantry and cavalry.</summary>
-    static GameScript WinCavalrySkirmish(out string[] screens, params string[] after)
+    internal static GameScript WinCavalrySkirmish(out string[] screens, params string[] after)
     {
         GameScript won = GameScript.WinCavalrySkirmish(ProfileSave(new[] { 3, 4 }, Player.CampaignLevels.SKIRMISH_CAVALRY, 3, 3, 3, 3, 3, 1),
             out List<string> s, after);
@@ -230,15 +253,27 @@ public class BattleTests
         Assert.Equal("1", save[3 + (int)Player.CampaignLevels.TUTORIAL1]);      // one win
     }
 
+    [Fact]
+    public void TheSecondTutorialGoesOnFromTheFarmToItsLaterSlides()
+    {
+        // Slide 1 rings the farm button: the finished farm moves it on, then the barracks
+        GameScript g = Profile(new[] { 0 }, Player.CampaignLevels.TUTORIAL2, 3, 3, 1);
+        string[] s = Screens(Play(g, "wait 4", "tap 64 140", "wait 0.5", BuildFarm, "wait 15", "screen", "tap 64 260", "wait 0.5", BuildBarracks, "wait 15", "screen"));
+
+        Assert.Contains("Buildings make cards", s[0]);
+        Assert.Contains("Gold pays for buildings.", s[1]);
+    }
+
     const string Transmute = "tap 1216 330", Recycle = "tap 1216 420", Speed = "tap 1000 700";
     const string SwipeSlot2 = "drag 64 380 400 380", QueueCavalry = "tap 527 288", CloseTactics = "tap 925 136", Destroy = "tap 288 128", ResetBuild = "drag 656 360 656 460";
 
     [Fact]
     public void TransmuteChangesTheSelectedCardAndRecycleSellsIt()
     {
-        // Last Stand is a versus level, so the recycle and transmute buttons show (not in BATTLE mode)
+        // Last Stand is a versus level, so the recycle and transmute buttons show (not in BATTLE mode);
+        // the card is taken once the fast-mode hint band (10 to 20 s) is gone from the hint's place
         GameScript g = LastStand(Enumerable.Range(0, 41).ToArray());
-        string[] s = Screens(Play(g, SkipCountdown, "wait 1", Slot2, "wait 0.5", BuildBarracks, "wait 12",
+        string[] s = Screens(Play(g, SkipCountdown, "wait 1", Slot2, "wait 0.5", BuildBarracks, "wait 20",
             Slot2, "wait 0.3", FirstCard, "wait 0.3", "screen", Transmute, "wait 0.3", "screen", Recycle, "wait 0.3", "screen"));
 
         Assert.DoesNotContain("label 640 160 ", s[0]);        // a unit card: no hint
@@ -305,8 +340,9 @@ public class BattleTests
         // W_CLAN_CHALLENGE: infantry, archer, cavalry, trap, tower, artillery, trap II, tower II,
         // artillery II; five infantry walk in on lane 2. Trap in lane 2 column 2, tower in column 1,
         // an archer in lane 2 walks into the tower and mans it; tower II on the tower's cell is refused.
+        // A tap on the top bar with the trap selected places nothing and drops the selection.
         GameScript g = Bought(Player.CampaignLevels.W_CLAN_CHALLENGE);
-        string[] s = PlayBought(g, 320, "tap 448 40", "wait 0.1", "tap 456 380", "wait 0.1", "tap 576 40", "wait 0.1", "tap 328 380", "wait 0.1",
+        string[] s = PlayBought(g, 320, "tap 448 40", "wait 0.1", "tap 456 700", "wait 0.1", "tap 448 40", "wait 0.1", "tap 456 380", "wait 0.1", "tap 576 40", "wait 0.1", "tap 328 380", "wait 0.1",
             "tap 192 40", "wait 0.1", Lane2, "wait 0.3", "tap 960 40", "wait 0.1", "tap 328 380", "wait 0.3", "screen", "wait 22", "screen", "wait 25", "screen");
 
         Assert.Contains("label 112 696 500", s[0]);           // 700 - 50 trap - 100 tower - 50 archer, nothing for the taken cell

@@ -102,6 +102,18 @@ public class CampaignTests
     }
 
     [Fact]
+    public void TheMedalWindowExplainsEachMedalByTheRuleItIsAwardedFor()
+    {
+        GameScript g = GameScript.WithProfile(RoutesOpen());
+        List<string> s = Campaign(g, Warrior1, "wait 1", "tap 768 344", "wait 0.5", "screen");
+
+        Assert.Contains("Play this battle for the first time.", s[0]);       // first play, won or lost
+        Assert.Matches(@"\d Win this battle\.\n", s[0]);                   // survivor: any win
+        Assert.Contains("Win without losing a life.", s[0]);                 // defender
+        Assert.Contains("Win without losing a life, with two kills for each loss.", s[0]);  // strategist
+    }
+
+    [Fact]
     public void DemoLockedLevelOrUnlockStartsThePurchaseWhichTheUnpaidStoreLeavesLocked()
     {
         GameScript g = GameScript.WithProfile(RoutesOpen());

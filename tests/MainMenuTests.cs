@@ -85,14 +85,16 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void TwitterButtonIsAbsentOffline()
+    public void TwitterButtonOnTheMenuAndInTheOptionsReachesTheTwitterStandIn()
     {
         GameScript g = new GameScript();
-        string output = g.Run(MenuUp, Twitter, "wait 0.5", "screen");
+        g.Run(MenuUp, Twitter, "wait 0.5", Middle, "wait 4", Twitter, "wait 0.5");
 
-        Assert.Contains("window: MAIN_MENU", output);
-        Assert.DoesNotContain("twitter button press", g.Log);
-        Assert.DoesNotContain("no sprite twitter", g.Log);
+        int menu = g.Log.IndexOf("twitter button press");
+        int dialog = g.Log.IndexOf("SDK TwitterAndroid.showLoginDialog() -> recorded", menu);
+        Assert.True(menu >= 0 && dialog > menu);
+        // the options' tap tries again; the dialog stays shown once until the stand-in answers
+        Assert.Contains("twitter button press\nAttempting authentication to Twitterstage 0", g.Log.Substring(dialog));
     }
 
     [Fact]

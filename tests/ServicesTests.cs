@@ -9,7 +9,7 @@ using Xunit;
 public class ServicesTests
 {
     const string Play = "tap 240 80", Options = "tap 640 80", SkipTutorials = "tap 640 64";
-    const string Mute = "tap 1240 680", Twitter = "tap 1240 584";
+    const string Mute = "tap 1240 680";
     const string SoundToHalf = "drag 960 512 720 512", MusicTo60 = "drag 960 432 768 432";
     const string CampaignPlay = "tap 960 240", BattleSpeed = "tap 1000 700", BattleMenu = "tap 1184 700";
 
@@ -45,31 +45,29 @@ public class ServicesTests
     }
 
     [Fact]
-    public void ScoreFromABattleReachesTheSignedOutGooglePlayStandIn()
+    public void AWonBattlesAchievementAndScoreReachTheSignedInGooglePlayStandIn()
     {
-        GameScript g = new GameScript();
-        g.Run(ToBattle.Concat(new[] { "wait 120", "screen" }).ToArray());
+        GameScript g = BattleTests.WinCavalrySkirmish(out string[] s);
 
-        int signIn = IndexOf(g.Log, "SDK PlayGameServices.authenticate() -> failed: not signed in");
-        int defeat = IndexOf(g.Log, "Action - WindowGame Label - processDefeat", signIn);
-        IndexOf(g.Log, "SDK PlayGameServices.submitScore(HighScores, ", defeat);
-        Assert.Contains(") -> refused: not signed in", g.Log.Substring(defeat));
-        // signed out, so the achievement config is never loaded
-        Assert.DoesNotContain("Initing achievements", g.Log);
+        Assert.Contains("VICTORY", s[0]);
+        int signIn = IndexOf(g.Log, "SDK PlayGameServices.authenticate() -> signed in");
+        int read = IndexOf(g.Log, "adding with id A_LST_ACHIEVEMENT_15", signIn);
+        int unlock = IndexOf(g.Log, "SDK PlayGameServices.unlockAchievement(survivor_medal_under_90_seconds, True) -> unlocked", read);
+        int awarded = IndexOf(g.Log, "Successfully Awarded survivor_medal_under_90_seconds", unlock);
+        IndexOf(g.Log, "SDK PlayGameServices.submitScore(HighScores, ", awarded);
+        Assert.Contains(") -> recorded, best ", g.Log.Substring(awarded));
         Assert.Equal(0, g.Runner.ExitCode);
     }
 
     [Fact]
-    public void FacebookAndTwitterStartOnTheirStandInsAndOfflineTwitterButtonDoesNothing()
+    public void FacebookAndTwitterStartOnTheirStandIns()
     {
         GameScript g = new GameScript();
-        g.Run("wait 1", Twitter, "wait 1");
+        g.Run("wait 1");
 
         int facebook = IndexOf(g.Log, "SDK FacebookAndroid.init() -> recorded");
         IndexOf(g.Log, "SDK TwitterAndroid.init(", facebook);
         IndexOf(g.Log, "Social network constructor complete", facebook);
-        Assert.DoesNotContain("twitter button press", g.Log);
-        Assert.DoesNotContain("SDK TwitterAndroid.showLoginDialog", g.Log);
         Assert.Equal(0, g.Runner.ExitCode);
     }
 

@@ -72,7 +72,8 @@ public class SkillTests
     public void LearnBuysAnOwnedParentsSkillWithAPointAndUpdatesItsNeighbours()
     {
         GameScript g = Profile(new int[0], 2);
-        string[] s = Skills(g, Barracks1, "wait 0.5", "screen", Learn, "wait 0.5", CloseSkill, "wait 0.5", Barracks2, "wait 0.5", Learn, "wait 0.5", "screen");
+        string[] s = Skills(g, Barracks1, "wait 0.5", "screen", Learn, "wait 0.5", CloseSkill, "wait 0.5", Barracks2, "wait 0.5", Learn, "wait 0.5", "screen",
+            CloseSkill, "wait 0.5", Back, "wait 1");
 
         Assert.Contains("label 640 549 barracks", s[0]);
         Assert.Contains("REQUIREMENTS", s[0]);
@@ -83,6 +84,7 @@ public class SkillTests
         Assert.Contains("no sprite w_archer_skill_available,", g.Log);  // a neighbour of W_BARRACKS1
         Assert.StartsWith("11000", Save(g)[1]);
         Assert.Equal("0", Save(g)[127]);
+        Assert.Equal("1", Save(g)[135]);                            // back on the map, W_BARRACKS2 sets the upgrading hint
     }
 
     [Fact]

@@ -11,11 +11,11 @@ using Xunit;
 public class SpellTests
 {
     // Levels (Player.CampaignLevels) and where their summary's Play button shows on the map
-    const int SkirmishArtillery = 15, SkirmishPortals3 = 26, MagicClanChallenge = 38, SkirmishLightning1 = 41, SkirmishNk6 = 53, CastleSiege = 58, Magic4 = 23;
+    const int SkirmishArtillery = 15, SkirmishPortals3 = 26, SkirmishBlackHole = 30, MagicClanChallenge = 38, SkirmishLightning1 = 41, SkirmishNk6 = 53, CastleSiege = 58, Magic4 = 23;
 
     // M_CLAN_CHALLENGE's hand: lightning, chain lightning, heal, heal II, absorption II, portal, black hole, mirror
     const string Lightning = "tap 64 40", ChainLightning = "tap 192 40", Heal = "tap 320 40", Ward = "tap 576 40",
-        Portal = "tap 704 40", BlackHole = "tap 832 40", Mirror = "tap 960 40";
+        Portal = "tap 704 40", Mirror = "tap 960 40";
     // At this wait after the countdown the first wave of M_CLAN_CHALLENGE (lanes 1, 2, 3) is near x 1000
     const string WaveIn = "wait 4";
 
@@ -140,10 +140,11 @@ public class SpellTests
     [Fact]
     public void BlackHoleLiftsTheUnitsAroundIt()
     {
-        GameScript g = Battle(MagicClanChallenge, true, 0, 11);
-        Run(g, MagicClanChallenge, WaveIn, BlackHole, "wait 0.1", "tap 1000 380", "wait 1");
+        // SKIRMISH_BLACK_HOLE stands at the map's x 1250: its summary, and the Play read, are on the left
+        GameScript g = Battle(SkirmishBlackHole, true, 0, 11);
+        Run(g, SkirmishBlackHole, "wait 5", "tap 448 40", "wait 0.1", "tap 1100 500", "wait 1");
 
-        Assert.Contains("Black hole of PLAYER at x 1000 lane 2: 3 units lifted", g.Log);
+        Assert.Contains("Black hole of PLAYER at x 1088 lane 3: 1 units lifted", g.Log);
     }
 
     [Fact]

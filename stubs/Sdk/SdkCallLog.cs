@@ -30,8 +30,8 @@ public class SdkCall
 }
 
 /// <summary>
-/// The public record of every SDK stand-in call, in order. The stand-ins are signed out and
-/// offline: this list is the only place their calls go.
+/// The public record of every SDK stand-in call, in order. Nothing is sent: this list is the
+/// only place their calls go.
 /// </summary>
 public static class SdkCallLog
 {

@@ -35,7 +35,8 @@ namespace UnityEngine
 
     public enum NetworkReachability
     {
-        NotReachable
+        NotReachable,
+        ReachableViaLocalAreaNetwork
     }
 
     /// <summary>The running application.</summary>
@@ -95,10 +96,10 @@ namespace UnityEngine
             get { return false; }
         }
 
-        /// <summary>The stand-in is offline.</summary>
+        /// <summary>The phone is online; the services behind it stay stand-ins.</summary>
         public static NetworkReachability internetReachability
         {
-            get { return NetworkReachability.NotReachable; }
+            get { return NetworkReachability.ReachableViaLocalAreaNetwork; }
         }
 
         /// <summary>Opens nothing: records and logs the URL.</summary>
