@@ -20,7 +20,6 @@ public class Projectile{
 	private bool bFinished;
 	private Unit source;
 	private Unit target;
-	private AnimatedEffect.EffectType effectType;
 	private MovableAnimatedParticle particle;
 
 	public Projectile(Vector2 start, int atk, Unit _source, Unit _target, bool powerShot){
@@ -32,6 +31,7 @@ public class Projectile{
 		bFinished = false;
 		dest = target.getFullPos();
 
+		AnimatedEffect.EffectType effectType;
 		if (source.getFaction() == Player.Factions.SAMURAI_DOGS){
 			effectType = bPowerShot ? AnimatedEffect.EffectType.EFFECT_FLAMING_ARROW : AnimatedEffect.EffectType.EFFECT_ARROW;
 		}else{
