@@ -215,10 +215,6 @@ public partial class WindowGame
                 Global.currentChapter.awardSurvivor();
                 receivedMedals[1] = true;
 
-                // As in versus games, a first Survivor award in under 90 seconds earns the achievement.
-                if (elapsedTime < 90)
-                    SocialProfile.S_Instance().EarnedAchievementProgress(SocialProfile.AchievementID_e.A_LST_ACHIEVEMENT_15, 100);
-
                 // Only BATTLE games grant the 5-orb type bonus, and only on the first Survivor
                 // award. Each level list gives one orb type.
                 if (gameType == GameMode.BATTLE)
