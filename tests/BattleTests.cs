@@ -10,8 +10,6 @@ using Xunit;
 /// </summary>
 public class BattleTests
 {
-    // Main menu -> profile 1 -> campaign (summary of the current chapter) -> its PLAY
-    static readonly string[] ToBattle = { "wait 1", "tap 240 80", "wait 0.5", "tap 256 320", "wait 0.5", "tap 240 80", "wait 2", "tap 963 240", "wait 1" };
     const string SkipCountdown = "doubletap 640 360", Slot2 = "tap 64 380", FirstCard = "tap 64 40", Lane2 = "tap 640 380";
     const string BuildBarracks = "tap 400 272", BuildFarm = "tap 400 464", MenuButton = "tap 1200 700";
 
@@ -42,7 +40,7 @@ public class BattleTests
 
     static string Play(GameScript g, params string[] lines)
     {
-        return g.Run(ToBattle.Concat(lines).ToArray());
+        return g.Run(GameScript.ToCurrentLevel.Concat(lines).ToArray());
     }
 
     /// <summary>Each printed screen: its labels, then its window line.</summary>
@@ -163,6 +161,30 @@ public class BattleTests
             out List<string> s, after);
         screens = s.ToArray();
         return won;
+    }
+
+    /// <summary>
+    /// Wins Last Stand on a profile with the first barracks skill alone, so every card is infantry: a
+    /// farm on slots 0 and 4, barracks on 1 to 3; about every 9 s each barracks' card is played, the
+    /// lanes taken in turn (0, 2, 4, 1, 3), and the farms' gold collected. The slow AI is outnumbered
+    /// and three of its banners fall, in 1.5 to 3 minutes. 65 of the 119 clock seeds of the battle
+    /// (RenderDepthController) win with these moves.
+    /// </summary>
+    internal static GameScript WinLastStand(out List<string> screens)
+    {
+        int[] laneY = { 140, 260, 380, 500, 620 };
+        List<string> lines = new List<string> { SkipCountdown, "wait 1", "tap 64 140", "wait 0.5", BuildFarm, "wait 0.5" };
+        for (int slot = 1; slot <= 3; slot++)
+            lines.AddRange(new[] { "tap 64 " + laneY[slot], "wait 0.5", BuildBarracks, "wait 0.5" });
+        lines.AddRange(new[] { "tap 64 620", "wait 0.5", BuildFarm, "wait 12.5" });
+        for (int i = 0; i < 90; i++)
+        {
+            lines.AddRange(new[] { "tap 64 " + laneY[i % 3 + 1], "wait 0.3", FirstCard, "wait 0.3", "tap 640 " + laneY[i * 2 % 5], "wait 0.3" });
+            if (i % 3 == 2)
+                lines.AddRange(new[] { "tap 64 140", "wait 0.2", "tap 64 620", "wait 6.2" });
+        }
+        lines.Add("screen");
+        return GameScript.UntilVictory(() => LastStand(0), g => Play(g, lines.ToArray()), out screens);
     }
 
     [Fact]

@@ -75,6 +75,9 @@ public class GameScript
         return new GameScript(SaveDir);
     }
 
+    /// <summary>Main menu -> profile 1 -> campaign (summary of the current chapter) -> its PLAY.</summary>
+    public static readonly string[] ToCurrentLevel = { "wait 1", "tap 240 80", "wait 0.5", "tap 256 320", "wait 0.5", "tap 240 80", "wait 2", "tap 963 240", "wait 1" };
+
     /// <summary>
     /// Wins SKIRMISH_CAVALRY from the main menu on the given profile (its current chapter, with
     /// infantry and cavalry learned), then runs the lines; screens[0] is the results. Two archers come
@@ -84,8 +87,7 @@ public class GameScript
     /// </summary>
     public static GameScript WinCavalrySkirmish(string profile, out List<string> screens, params string[] after)
     {
-        string[] moves = { "wait 1", "tap 240 80", "wait 0.5", "tap 256 320", "wait 0.5", "tap 240 80", "wait 2", "tap 963 240", "wait 1",
-            "doubletap 640 360", "wait 0.5", "tap 192 40", "wait 0.2", "tap 640 500", "wait 0.2", "tap 64 40", "wait 0.2", "tap 640 260", "wait 75", "screen" };
+        string[] moves = ToCurrentLevel.Concat(new[] { "doubletap 640 360", "wait 0.5", "tap 192 40", "wait 0.2", "tap 640 500", "wait 0.2", "tap 64 40", "wait 0.2", "tap 640 260", "wait 75", "screen" }).ToArray();
         return UntilVictory(() => WithProfile(profile), g => g.Run(moves.Concat(after).ToArray()), out screens);
     }
 

@@ -45,36 +45,10 @@ public class ServicesTests
         Assert.Equal(0, g.Runner.ExitCode);
     }
 
-    // Last Stand on a profile with the first barracks skill alone, so every card is infantry: a farm
-    // on slots 0 and 4, barracks on 1 to 3; about every 9 s each barracks' card is played, the lanes
-    // taken in turn (0, 2, 4, 1, 3), and the farms' gold collected. The slow AI is outnumbered and
-    // three of its banners fall, in 1.5 to 3 minutes. 65 of the 119 clock seeds of the battle
-    // (RenderDepthController) win with these moves.
-    static readonly string[] WinLastStand = BuildWinLastStand();
-
-    static string[] BuildWinLastStand()
-    {
-        int[] laneY = { 140, 260, 380, 500, 620 };
-        List<string> s = new List<string> { "wait 1", Play, "wait 0.5", "tap 256 320", "wait 0.5", Play, "wait 2", "tap 963 240", "wait 1",
-            "doubletap 640 360", "wait 1", "tap 64 140", "wait 0.5", "tap 400 464", "wait 0.5" };
-        for (int slot = 1; slot <= 3; slot++)
-            s.AddRange(new[] { "tap 64 " + laneY[slot], "wait 0.5", "tap 400 272", "wait 0.5" });
-        s.AddRange(new[] { "tap 64 620", "wait 0.5", "tap 400 464", "wait 12.5" });
-        for (int i = 0; i < 90; i++)
-        {
-            s.AddRange(new[] { "tap 64 " + laneY[i % 3 + 1], "wait 0.3", "tap 64 40", "wait 0.3", "tap 640 " + laneY[i * 2 % 5], "wait 0.3" });
-            if (i % 3 == 2)
-                s.AddRange(new[] { "tap 64 140", "wait 0.2", "tap 64 620", "wait 6.2" });
-        }
-        s.Add("screen");
-        return s.ToArray();
-    }
-
     [Fact]
     public void AWonLastStandsAchievementAndScoreReachTheSignedInGooglePlayStandIn()
     {
-        GameScript g = GameScript.UntilVictory(() => GameScript.WithProfile(BattleTests.ProfileSave(new[] { 0 }, Player.CampaignLevels.LAST_STAND, 3, 3, 3, 1)),
-            tryRun => tryRun.Run(WinLastStand), out List<string> s);
+        GameScript g = BattleTests.WinLastStand(out List<string> s);
 
         Assert.Contains("label 640 653 VICTORY", s[0]);
         int signIn = IndexOf(g.Log, "SDK PlayGameServices.authenticate() -> signed in");
@@ -147,7 +121,7 @@ public class ServicesTests
         // setting (Global.VIBRATION stays on), so only the warning half is checked.
         string abilities = "11100000111" + new string('0', 30);
         GameScript g = GameScript.WithProfile(GameScript.ProfileSave(abilities, "3331" + new string('0', 56), new int[60], new int[60], "000000000", 3, 3));
-        string[] lines = { "wait 1", Play, "wait 0.5", "tap 256 320", "wait 0.5", Play, "wait 2", "tap 963 240", "wait 1", "doubletap 640 360", "wait 1" };
+        string[] lines = GameScript.ToCurrentLevel.Concat(new[] { "doubletap 640 360", "wait 1" }).ToArray();
         foreach (int y in new[] { 260, 380, 500, 620 })
             lines = lines.Concat(new[] { "tap 64 " + y, "wait 0.5", "tap 400 272", "wait 0.5" }).ToArray();
         lines = lines.Concat(new[] { "wait 12", "doubletap 64 260", "wait 0.5", "doubletap 64 380", "wait 0.5", "doubletap 64 500", "wait 0.5", "screen",
