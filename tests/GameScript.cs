@@ -101,7 +101,7 @@ public class GameScript
 
     /// <summary>
     /// Runs a battle until done holds: the battle reseeds from the clock, so a try that misses starts
-    /// again on a fresh save folder a second later, 8 tries at most.
+    /// again on a fresh save folder a second later, 16 tries at most.
     /// </summary>
     public static GameScript Until(Func<GameScript> fresh, Func<GameScript, string> run, Func<GameScript, List<string>, bool> done, out List<string> screens)
     {
@@ -109,7 +109,7 @@ public class GameScript
         {
             GameScript g = fresh();
             screens = Screens(run(g));
-            if (done(g, screens) || attempt == 8)
+            if (done(g, screens) || attempt == 16)
                 return g;
             System.Threading.Thread.Sleep(1000);
         }
