@@ -348,10 +348,15 @@ public class BattleTests
         return Profile(new[] { 0 }, level, Enumerable.Repeat(3, (int)level).Append(1).ToArray()).BuyFullGame();
     }
 
+    /// <summary>Main menu -> campaign -> the summary's PLAY at playX, then the countdown skipped.</summary>
+    static string[] ToBoughtLevel(int playX)
+    {
+        return new[] { "wait 1", "tap 240 80", "wait 3", "tap 240 80", "wait 3", "tap " + playX + " 240", "wait 3", "doubletap 640 400", "wait 0.5" };
+    }
+
     static string[] PlayBought(GameScript g, int playX, params string[] lines)
     {
-        string output = g.Run(new[] { "wait 1", "tap 240 80", "wait 3", "tap 240 80", "wait 3", "tap " + playX + " 240", "wait 3", "doubletap 640 400", "wait 0.5" }
-            .Concat(lines).ToArray());
+        string output = g.Run(ToBoughtLevel(playX).Concat(lines).ToArray());
         Assert.Equal(0, g.Runner.ExitCode);
         return Screens(output);
     }
@@ -403,8 +408,7 @@ public class BattleTests
             "drag 240 140 480 140", "wait 0.1", FirstCard, "wait 0.1", "tap 640 260", "wait 0.3", "drag 240 260 240 80", "wait 0.3",
             "drag 250 500 700 500", "wait 0.1", "hold 270 140 1", "screen", "tap 640 136", "hold 580 140 1", "screen", "tap 640 136",
             "hold 950 500 1", "screen", "tap 640 136", "wait 12" };
-        List<string> all = new List<string> { "wait 1", "tap 240 80", "wait 3", "tap 240 80", "wait 3", "tap 960 240", "wait 3", "doubletap 640 400", "wait 0.5" };
-        all.AddRange(lines);
+        List<string> all = ToBoughtLevel(960).Concat(lines).ToList();
         for (int i = 0; i < 12; i++)
             all.AddRange(new[] { "tap 450 605", "wait 1" });
         all.Add("screen");
