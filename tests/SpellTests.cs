@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -11,7 +12,7 @@ using Xunit;
 public class SpellTests
 {
     // Levels (Player.CampaignLevels) and where their summary's Play button shows on the map
-    const int SkirmishArtillery = 15, SkirmishPortals3 = 26, SkirmishBlackHole = 30, MagicClanChallenge = 38, SkirmishLightning1 = 41, SkirmishNk6 = 53, CastleSiege = 58, Magic4 = 23;
+    const int SkirmishArtillery = 15, SkirmishPortals3 = 26, SkirmishBlackHole = 30, MagicClanChallenge = 38, SkirmishLightning1 = 41, SkirmishNk6 = 53, CastleSiege = 58, Magic4 = 23, Knowledge1 = 39;
 
     // M_CLAN_CHALLENGE's hand: lightning, chain lightning, heal, heal II, absorption II, portal, black hole, mirror
     const string Lightning = "tap 64 40", ChainLightning = "tap 192 40", Heal = "tap 320 40", Ward = "tap 576 40",
@@ -45,7 +46,7 @@ public class SpellTests
     static string Start(int level)
     {
         // The summary slides in on the side away from the level on the map
-        int playX = level == SkirmishLightning1 || level == SkirmishPortals3 || level == Magic4 ? 960 : 320;
+        int playX = level == SkirmishLightning1 || level == SkirmishPortals3 || level == Magic4 || level == Knowledge1 ? 960 : 320;
         return "wait 1\ntap 240 80\nwait 3\ntap 240 80\nwait 3\ntap " + playX + " 240\nwait 3\ndoubletap 640 400";
     }
 
@@ -190,6 +191,38 @@ public class SpellTests
             (tryRun, screens) => Regex.IsMatch(tryRun.Log, EnemySpell), out _);
 
         Assert.Matches(EnemySpell, g.Log);
+    }
+
+    [Fact]
+    public void AUnitCapturedWithTheHandFullStaysOnTheFieldAndTheBattleGoesOn()
+    {
+        // KNOWLEDGE1 (barracks, military academy, conversion): the academy in slot 2 has conversion
+        // queued on its card tab, barracks go in the other four slots. The conversion and three
+        // infantry fill the four-card hand, the fourth barracks keeps its card. The conversion stays
+        // selected over the right of the field until the first wave walks in; its slot is then
+        // refilled, so the capture (20 s or more) ends with the hand full and the card stays on the
+        // field, where the next frame draws it (Run checks the host's exit code). The academy's first
+        // card is random, and a seed that gives no conversion is tried again.
+        int[] laneY = { 140, 260, 380, 500, 620 };
+        List<string> lines = new List<string> { "wait 0.5", "tap 64 380", "wait 0.3", "tap 880 272", "wait 0.3", "drag 64 380 400 380", "wait 0.5",
+            "tap 474 238", "wait 0.2", "tap 925 136", "wait 0.3" };
+        foreach (int y in new[] { 140, 260, 500, 620 })
+            lines.AddRange(new[] { "tap 64 " + y, "wait 0.3", "tap 400 272", "wait 0.3" });
+        lines.AddRange(new[] { "wait 10", "tap 64 380", "wait 0.3", "tap 64 260", "wait 0.3", "tap 64 500", "wait 0.3", "tap 64 620", "wait 0.3", "tap 64 40", "wait 0.1" });
+        for (int pass = 0; pass < 5; pass++)
+            foreach (int y in laneY)
+                for (int x = 1120; x >= 800; x -= 80)
+                    lines.AddRange(new[] { "tap " + x + " " + y, "wait 0.02" });
+        lines.Add("tap 64 140");
+        for (int i = 0; i < 26; i++)
+            lines.AddRange(new[] { "wait 1", "screen" });
+        GameScript g = GameScript.Until(() => Battle(Knowledge1, false, 0, 24, 29), tryRun => Run(tryRun, Knowledge1, lines.ToArray()),
+            (tryRun, shown) => tryRun.Log.Contains("Conversion by PLAYER"), out List<string> screens);
+
+        Assert.Contains("Conversion by PLAYER", g.Log);
+        // The capture countdown ran out, and the battle went on
+        Assert.Contains(screens, screen => Regex.IsMatch(screen, @"^label \d+ \d+ 0$", RegexOptions.Multiline));
+        Assert.DoesNotContain("TRY AGAIN", screens.Last());
     }
 
     // RULES
