@@ -115,6 +115,7 @@ public class AIBuildingController
         // Lower numbers win. The 100 is a sentinel above any reachable priority, so if it is still
         // 100 after the scan, nothing was affordable and the queue stays empty.
         int selectedPriority = 100;
+        bool[] affordable = new bool[priorities.Length];
 
         //Identify most priority building with maximum building count remaining
         for (int i = 0; i < priorities.Length; i++)
@@ -122,7 +123,7 @@ public class AIBuildingController
             // Each type is gated on its own resource plus 25 over the base price, and on an
             // ability flag. Farms and barracks share gold and ability 0, the next two use research
             // and ability 24, and the last two use mana and ability 11.
-            if (priorities[i] >= 0 && priorities[i] < selectedPriority)
+            if (priorities[i] >= 0 && priorities[i] <= selectedPriority)
             {
                 //Check for resources
                 bool check = false;
@@ -144,6 +145,7 @@ public class AIBuildingController
 
                 if (check)
                 {
+                    affordable[i] = true;
                     selectedPriority = priorities[i];
                 }
             }
@@ -152,9 +154,9 @@ public class AIBuildingController
         //Build a list of buildings with the selected priority
         for (int i = 0; i < priorities.Length; i++)
         {
-            // Every type tied at the best priority is a candidate, so ties are broken randomly
-            // below.
-            if (priorities[i] == selectedPriority)
+            // Every affordable type tied at the best priority is a candidate, so ties are broken
+            // randomly below.
+            if (priorities[i] == selectedPriority && affordable[i])
             {
                 this.buildingQueue.Add(i);
             }
