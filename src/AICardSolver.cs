@@ -40,12 +40,13 @@ public abstract class AICardSolver
 
     protected float rating;
     /// <summary>
-    /// The cover mask is per instance but coverUpdated is static, so only the first solver after
-    /// init() fills its own mask; the others keep theirs from earlier turns.
+    /// The cover mask is per instance, so each solver fills its own mask once per turn after
+    /// init().
     /// </summary>
     protected bool[] laneCovered = new bool[5];
 
-    private static bool coverUpdated;
+    private static int coverTurn;
+    private int coverTurnSeen = -1;
     protected static int playerCardNo;
 
     protected abstract void aggregate();
@@ -69,7 +70,7 @@ public abstract class AICardSolver
 
     public static void init()
     {
-        coverUpdated = false;
+        coverTurn++;
 
         playerCardNo = Global.window_game.getPlayerCardNo();
         playerUnits = Global.window_game.getPlayerUnits();
@@ -81,7 +82,7 @@ public abstract class AICardSolver
      */
     protected void updateCover()
     {
-        if (!coverUpdated)
+        if (coverTurnSeen != coverTurn)
         {
             AIUnitData[] enemyArchers = new AIUnitData[5];
 
@@ -111,9 +112,8 @@ public abstract class AICardSolver
                             {
                                 float maxPos = ua.getPosX();
                                 int targetedLane = k;
-                                // Checks the archer's lane and the one below it; as written, m
-                                // never reaches k + 1.
-                                for (int m = k - 1; m < k + 1; m++)
+                                // Checks the archer's lane and the ones on either side of it.
+                                for (int m = k - 1; m <= k + 1; m++)
                                 {
                                     if (m >= 0 && m <= 4)
                                     {
@@ -158,7 +158,7 @@ public abstract class AICardSolver
                     }
                 }
             }
-            coverUpdated = true;
+            coverTurnSeen = coverTurn;
         }
     }
 
