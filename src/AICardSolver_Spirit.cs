@@ -316,9 +316,8 @@ public class AICardSolver_Spirit : AICardSolver
 			}
 		}
 		int num = BuildingCardGenerator.prices[(int)this.card];
-		// The affordability check uses gold with the unit discount, while applyCard charges mana
-		// with the magic discount.
-		if ((float)this.AIReference.getGold() < (float)num - this.AIReference.getUnitDiscount() * (float)num)
+		// The affordability check uses mana with the magic discount, matching what applyCard charges.
+		if ((float)this.AIReference.getMana() < (float)num - this.AIReference.getMagicDiscount() * (float)num)
 		{
 			this.rating = 0f;
 		}
