@@ -225,7 +225,7 @@ public class AICardSolver_Trap : AICardSolver {
             }
 
             // There is a unit blocking the target
-            if (laneSlot[lane] < LAST_SLOT || Global.window_game.lane_collision[lane][laneSlot[lane]] == (int) AICardSolver.LaneCollisionType.COLLISION_UNIT) {
+            if (laneSlot[lane] < LAST_SLOT && Global.window_game.lane_collision[lane][laneSlot[lane]] == (int) AICardSolver.LaneCollisionType.COLLISION_UNIT) {
 				// Use this instead of return. Thus, this typecast can be called multiple times.
 				laneEfficiency[lane] = 0f;
 			}
