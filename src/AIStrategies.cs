@@ -281,8 +281,8 @@ public class AIStrategies {
 
 	public void getStrategy(int[] out_abilities, int[] out_buildings)
 	{
-		out_abilities = abilities;
-		out_buildings = buildings;
+		System.Array.Copy(abilities, out_abilities, Mathf.Min(abilities.Length, out_abilities.Length));
+		System.Array.Copy(buildings, out_buildings, Mathf.Min(buildings.Length, out_buildings.Length));
 	}
 
 	/// <summary>

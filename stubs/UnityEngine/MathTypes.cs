@@ -370,6 +370,7 @@ namespace UnityEngine
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Sqrt(float f) { return (float)Math.Sqrt(f); }
+        public static int Min(int a, int b) { return Math.Min(a, b); }
 
         public static float Clamp(float value, float min, float max)
         {
