@@ -251,7 +251,7 @@ public class AnimatedEffect : AnimatedEffectGeneric{
 
     public override bool update()
     {
-        int tileIndex = (int)(pos.y + currentLocation.y - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
+        int tileIndex = (int)((bMoving ? currentLocation.y : pos.y + currentLocation.y) - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
 
         if (tileIndex >= 0 && tileIndex <= 4 && Global.window_game.frozenTime[tileIndex] > 0)
         {
