@@ -70,6 +70,11 @@ public class AnimationControllerParticle : AnimationController
 		{
 			playAnimation(AnimState.PARTICLE_END,AnimState.ANIM_NONE);
 		}
+		else
+		{
+			currentAnimation = animations[(int)AnimState.PARTICLE_START];
+			complete();
+		}
 	}
 
 	public void setOffset(Vector2 _offset)
