@@ -61,6 +61,10 @@ public class AnimationData
 			{
 				//optionally read in the name,anim_length and notifier time
 				string length_line = reader.ReadLine();
+				if (length_line == null)
+				{
+					break;
+				}
 				string[] tokens = length_line.Split(' ');
 				
 				name = tokens[0];
