@@ -152,9 +152,9 @@ public class AudioComponent : MonoBehaviour, IEventListener
 	void OnEnable()
 	{
         //Pool audio sources as child objects
-        if (m_inactiveAudioSources.Count < m_instanceLimit)
+        if (m_inactiveAudioSources.Count + m_activeAudioSources.Count < m_instanceLimit)
 		{
-            for (int x = 0; x < m_instanceLimit; ++x)
+            for (int x = m_inactiveAudioSources.Count + m_activeAudioSources.Count; x < m_instanceLimit; ++x)
 			{
 				GameObject tempObj = new GameObject("AudioSource: " + x);
 				tempObj.AddComponent<AudioSource>();
@@ -492,6 +492,8 @@ public class AudioComponent : MonoBehaviour, IEventListener
 					//start playback
 					sourceObj.gmeObj.audio.Play();
 				}else{
+					sourceObj.fadeIn = false;
+					sourceObj.fadeOut = false;
 					sourceObj.gmeObj.audio.volume = sourceObj.targetVolume;
 					//start playback
 					sourceObj.gmeObj.audio.Play();
@@ -580,6 +582,8 @@ public class AudioComponent : MonoBehaviour, IEventListener
 					//start playback
 					sourceObj.gmeObj.audio.Play();
 				}else{
+					sourceObj.fadeIn = false;
+					sourceObj.fadeOut = false;
 					sourceObj.gmeObj.audio.volume = sourceObj.targetVolume;
 					//start playback
 					sourceObj.gmeObj.audio.Play();
