@@ -386,17 +386,25 @@ public class AudioParticleAttachScript : MonoBehaviour
                     }
                 }
                 break;
-            // There is no one-shot guard, so Play is queued and DestroyEffect called on every
-            // frame until the object is destroyed 2 seconds later.
+            // Fire-and-forget: Play once on the first frame, then the object is destroyed 2
+            // seconds later.
             case AnimatedEffect.EffectType.EFFECT_FLAMING_SHURIKEN:
-                AudioController.instance.QueueEvent(new AudioEvent("EFFECTS_FLAMING_SHURIKEN", AUDIOEVENTACTION.Play, gameObject));
-                ParticleStateDebug(m_particle, m_currentAnimationState);
-                DestroyEffect();
+                if (oneShotTrigger)
+                {
+                    oneShotTrigger = false;
+                    AudioController.instance.QueueEvent(new AudioEvent("EFFECTS_FLAMING_SHURIKEN", AUDIOEVENTACTION.Play, gameObject));
+                    ParticleStateDebug(m_particle, m_currentAnimationState);
+                    DestroyEffect();
+                }
                 break;
             case AnimatedEffect.EffectType.EFFECT_FLAMING_ARROW:
-                AudioController.instance.QueueEvent(new AudioEvent("EFFECTS_FLAMING_ARROW", AUDIOEVENTACTION.Play, gameObject));
-                ParticleStateDebug(m_particle, m_currentAnimationState);
-                DestroyEffect();
+                if (oneShotTrigger)
+                {
+                    oneShotTrigger = false;
+                    AudioController.instance.QueueEvent(new AudioEvent("EFFECTS_FLAMING_ARROW", AUDIOEVENTACTION.Play, gameObject));
+                    ParticleStateDebug(m_particle, m_currentAnimationState);
+                    DestroyEffect();
+                }
                 break;
             // Other types, including the initial EFFECT_TYPE_NO, queue nothing and are not
             // destroyed from here.
