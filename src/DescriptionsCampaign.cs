@@ -286,7 +286,7 @@ public class Environment
                         locX = (int)(Global.BATTLE_CELL_WIDTH + textureData.scale + UnityEngine.Random.Range(0, (int)((501.0f * Global.INTERFACE_SCALE_RATIO) - textureData.scale))); //adjust x
 
                         good = true;
-                        for (int j2 = 0; j2 < j; ++j2)
+                        for (int j2 = 0; j2 < objects[i].Count; ++j2)
                         {
                             // Overlap means the horizontal gap is less than the existing prop's x
                             // scale plus the new prop's scale.
