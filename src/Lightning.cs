@@ -127,9 +127,9 @@ public class Lightning {
 
     public bool alive() {
         // Finished once every queued bolt has faded and the chain has reached its last segment.
-        // With fewer than two points the chain test compares 0 to a negative count, so a single
-        // strike never reports finished here.
-        if (bolts.Count == 0 && chainPosition == inflectionPoints.Count - 2) {
+        // With fewer than two points the chain test compares 0 to a negative count, which also
+        // passes, so a single strike finishes once its bolt fades.
+        if (bolts.Count == 0 && chainPosition >= inflectionPoints.Count - 2) {
             // The crowd check runs each time this returns false, so it depends on callers dropping
             // the strike after the first false.
             if (attackedEnemies >= 3) {
