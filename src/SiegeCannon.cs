@@ -72,9 +72,8 @@ public class SiegeCannon
                     int sec = startSector + i;
                     if (sec >= 0 && sec <= 7)
                     {
-                        // Units are counted from this cannon's own lane, not selLane, so the
-                        // scoring can differ from the lane that actually gets hit.
-                        List<Unit> u = Global.window_game.battlefield_partitions[lane, sec];
+                        // Units are counted from selLane, the lane that actually gets hit.
+                        List<Unit> u = Global.window_game.battlefield_partitions[selLane, sec];
                         for (int j = 0; j < u.Count; j++)
                         {
                             // Player units within one cell add one and other units subtract one. A
