@@ -197,19 +197,19 @@ public abstract class SocialProfileBase : MonoBehaviour
 	
     private void OnFindLeaderboard( ManagedSteam.CallbackStructures.LeaderboardFindResult result, bool ioFailure )
     {
-        if (result.LeaderboardFound != 0)
+        if (m_pendingSteamLeaderboardGets.Count > 0)
         {
-            if (m_pendingSteamLeaderboardGets.Count > 0)
+            // The handle goes to the same last entry that was requested, and then the next one
+            // is asked for. A not-found or failed result leaves only that entry with a default
+            // handle.
+            if (result.LeaderboardFound != 0 && !ioFailure)
             {
-                // The handle goes to the same last entry that was requested, and then the next one
-                // is asked for. A not-found result stops the chain, and the rest of the list keeps
-                // default handles.
                 m_pendingSteamLeaderboardGets[m_pendingSteamLeaderboardGets.Count - 1].m_leaderboardHandle = result.Leaderboard;
-
-                m_pendingSteamLeaderboardGets.RemoveAt(m_pendingSteamLeaderboardGets.Count - 1);
-
-                RequestNextLeaderboardFromSteam();
             }
+
+            m_pendingSteamLeaderboardGets.RemoveAt(m_pendingSteamLeaderboardGets.Count - 1);
+
+            RequestNextLeaderboardFromSteam();
         }
     }
 
@@ -400,6 +400,14 @@ public abstract class SocialProfileBase : MonoBehaviour
                     // A failed call re-queues the id, so ProcessPending will retry it on a later
                     // pass.
                     UpdateAchievementFailed(m_achievementData[achievementId].m_achievementExternalId, "Sending to steam failed!");
+                }
+                else if (!Steamworks.SteamInterface.Stats.StoreStats())
+                {
+                    UpdateAchievementFailed(m_achievementData[achievementId].m_achievementExternalId, "Storing stats failed!");
+                }
+                else
+                {
+                    UpdateAchievementSucceeded(m_achievementData[achievementId].m_achievementExternalId, true);
                 }
 			}
 		}

@@ -124,6 +124,12 @@ namespace ManagedSteam
 			return false;
 		}
 
+		public bool StoreStats()
+		{
+			SdkCallLog.Record("Steam.Stats", "StoreStats", "refused: offline");
+			return false;
+		}
+
 		/// <summary>
 		/// Answers at once that no board was found.
 		/// </summary>
