@@ -119,6 +119,7 @@ public abstract class SocialProfilePlatformSpecifc : MonoBehaviour {
             if (!m_bLoadedAchievements)
             {
                 Utilities.Log("not already loaded");
+                m_data.Clear();
                 int achievementsLoaded = 0;
                 // Each line reads "ENUM_NAME = "externalId"; extra"; lines without '=' are
                 // skipped.
