@@ -43,7 +43,7 @@ public class TextController : MonoBehaviour
     private bool initSingleton()
     {
         // ENSURE THERE IS ONLY ONE INSTANCE OF THIS CLASS
-        if (sReference != null)
+        if (sReference != null && sReference != this)
         {
             Utilities.LogError("Error! TextController already exists!");
             return false;
