@@ -589,5 +589,5 @@ public class TutorialSlide {
     float dragTime;
     float zoomTime;
     // AI
-    bool bNotifyAI = true;
+    bool bNotifyAI;
 }
