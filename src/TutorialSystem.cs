@@ -38,6 +38,7 @@ public class TutorialSystem {
     public void init(List<TutorialSlide> inputSlides, bool bWait)
     {
         slides = inputSlides;
+        bSlidePending = false;
         
         slideNo = -1;
         
@@ -147,9 +148,9 @@ public class TutorialSystem {
                 {
                     List<Vector3> tempList = new List<Vector3>();
                     tempList.Add(prevSlideTouch);
-                    // Second area is the touched square shifted right by one full width (x + z),
-                    // covering the neighbouring card. For (300,200,50) it is (350,200,50).
-                    tempList.Add(new Vector3(prevSlideTouch.x + prevSlideTouch.z, prevSlideTouch.y, prevSlideTouch.z));
+                    // Second area is the touched square shifted right by one full width (x + 2z),
+                    // covering the neighbouring card. For (300,200,50) it is (400,200,50).
+                    tempList.Add(new Vector3(prevSlideTouch.x + 2.0f * prevSlideTouch.z, prevSlideTouch.y, prevSlideTouch.z));
                     currentSlide.setInteractionAreas(tempList);
                 }
 
