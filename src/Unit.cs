@@ -432,13 +432,15 @@ public class Unit
 	{
 		if (bOrganic && !isRegenerating()) {
 			disengage();
+			// These penalties are paired exactly with endStun. They are applied only when the unit
+			// is not already stunned, since endStun reverses them only once.
+			if (!stunned) {
+				defence -= 3f;
+				projectileDefence -= 5;
+				attack -= 3f;
+			}
 			stunned = true;
 			stunTime = time;
-			// These penalties are paired exactly with endStun. Calling stun again while already
-			// stunned applies them a second time, while endStun reverses them only once.
-			defence -= 3f;
-			projectileDefence -= 5;
-			attack -= 3f;
 			animController.playAnimation(AnimationController.AnimState.ANIM_IDLE, stunTime, AnimationController.AnimState.ANIM_NONE);
 		}
 	}
@@ -805,7 +807,7 @@ public class Unit
 				upgrades[i] = true;
 			}
 		}
-        if ((player == WindowGame.Players.PLAYER && Global.player.getAbility(35) == 1) || (player == WindowGame.Players.ENEMY && Global.window_game.getAI().getAIAbility(35) == 1))
+        if ((player == WindowGame.Players.PLAYER && Global.player.getAbility(35) == 1) || (player == WindowGame.Players.ENEMY && Global.window_game.getAI().getAIAbility(35) == 1) || Global.currentChapter.getGameType() == WindowGame.GameMode.BATTLE)
         {
             if (upgrades[1] && upgrades[2] && upgrades[3])
             {
