@@ -168,10 +168,11 @@ public class UnitTower : UnitRanged
 			currentrepairTime = repairTime;
 		}
 
+		bool wasManned = manned;
 		manned = true;
 
 		// In battle mode an enemy-manned tower counts as one more enemy the AI must see defeated.
-		if(Global.currentChapter.getGameType()==WindowGame.GameMode.BATTLE && player == WindowGame.Players.ENEMY)
+		if(!wasManned && Global.currentChapter.getGameType()==WindowGame.GameMode.BATTLE && player == WindowGame.Players.ENEMY)
 		{
 			Global.window_game.getAI().increaseRemainingEnemies();
 		}
