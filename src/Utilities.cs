@@ -11,11 +11,11 @@ public class Utilities
 	public static float map(float value, float range1_start, float range1_end, float range2_start, float range2_end)
 	{
 		float scaled;
-		// For a reversed input range the start value is not subtracted first, so the result only
-		// matches a linear map when range1_start is 0 or value is measured from it.
+		// For a reversed input range the value is measured from range1_end before the flip below,
+		// so the result matches a linear map.
 		if(range1_end<range1_start)
 		{
-			scaled = value / (range1_end - range1_start);
+			scaled = (value - range1_end) / (range1_end - range1_start);
 			scaled *= -1f;
 			scaled = 1f - scaled;
 		}
@@ -104,7 +104,7 @@ public class Utilities
 		v2.Normalize();
 
 		float result = 0;
-		float buffer = Mathf.Acos(Vector2.Dot(v1,v2));
+		float buffer = Mathf.Acos(Mathf.Clamp(Vector2.Dot(v1,v2), -1f, 1f));
 		result = buffer * 180f / 3.14159f;
 
 		return result;
