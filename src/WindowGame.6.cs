@@ -542,7 +542,7 @@ public partial class WindowGame
 	 *******************************************************************/
 	private void renderBuildings() {
 		
-		if ( gameType != GameMode.BATTLE ) {
+		if ( gameType != GameMode.SURVIVAL ) {
 			bBuildIcon = false;
 			// Rows are drawn from 4 down to 0, so later rows are painted over earlier ones. Both
 			// first-index sides are drawn per row.
