@@ -115,7 +115,7 @@ namespace GameHost
                 Debug.LogWarning("No resources folder found (set GAME_RESOURCES); text data will be missing");
         }
 
-        /// <summary>The scene of the game: the objects NOTES.md §1 lists, built before any Awake.</summary>
+        /// <summary>The scene of the game: the cameras and controllers the scripts find, built before any Awake.</summary>
         private void BuildScene()
         {
             MonoBehaviour.HostDefersAwake = true;

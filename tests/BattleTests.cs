@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The battle's jobs (issue 6), each from the start command through the host: a profile is written
+/// The battle's jobs, each from the start command through the host: a profile is written
 /// in the game's own save format, the campaign's PLAY starts its current level, then the script
 /// plays. Battle grid at 1280x720: building column x 0..128, hand cards y 0..80 (slot = x / 128),
 /// lanes 120 high from y 80, top bar above y 640.

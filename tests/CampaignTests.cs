@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The campaign map's jobs (issue 4), each from the start command through the host, then the rules
+/// The campaign map's jobs, each from the start command through the host, then the rules
 /// they rest on. Every run starts from a saved profile: Play, Play on the used profile opens the map
 /// with its current chapter selected; a tap on empty map deselects it and the camera settles with
 /// LAST_STAND a quarter screen left of centre. Level taps below are for that framing at zoom 1

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The main menu's jobs (issue 3), each from the start command through the host, then the save rules
+/// The main menu's jobs, each from the start command through the host, then the save rules
 /// they rest on. Taps are on the 800x450 design grid scaled by 1.6 to the 1280x720 screen.
 /// </summary>
 public class MainMenuTests

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// Sound groups, achievements, social networks, analytics and the demo-lock listener (issue 8), each
+/// Sound groups, achievements, social networks, analytics and the demo-lock listener, each
 /// from the start command through the host. The SDK stand-ins write each call to the log as
 /// "SDK Class.method(args) -> outcome"; the audio controller logs group and listener volume changes.
 /// </summary>

@@ -3,7 +3,7 @@ using System.Linq;
 using Xunit;
 
 /// <summary>
-/// The skill tree's jobs (issue 5), each from the start command through the host: a profile is
+/// The skill tree's jobs, each from the start command through the host: a profile is
 /// written in the game's own save format, Play twice opens its campaign, and the campaign's skills
 /// button opens the tree. At 1280x720 and zoom 1 the tree origin is the screen centre, so a skill at
 /// (x, y) on the design grid sits at (640 + 1.6x, 360 + 1.6y); the top bar is above y 640.

@@ -4,7 +4,7 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// The battle spells (issue 7), each cast in a battle started from the start command: a profile save
+/// The battle spells, each cast in a battle started from the start command: a profile save
 /// written first, Play, Play on the profile, Play on the level's summary, the countdown skipped.
 /// Screen 1280x720: lanes 0-4 have their centres at y 140, 260, 380, 500, 620; hand slot n is at
 /// x 64 + 128 n, y 40. Enemy waves walk in from the right, about 40 pixels a second.
