@@ -1,4 +1,4 @@
-// Stand-ins for the SDK namespaces that WindowGame.7.cs imports without using any of their members:
+// Stand-ins for the SDK namespaces that WindowGame.ProcessingAndRendering.cs imports without using any of their members:
 // Glu, RestApi_CS_Source, api_callback_status, RestKit_CS_Source and playnomics. A namespace only
 // exists in an assembly through a type, so each holds one empty marker class and nothing else.
 
