@@ -43,7 +43,7 @@ public abstract class AICardSolver
     /// The cover mask is per instance, so each solver fills its own mask once per turn after
     /// init().
     /// </summary>
-    protected bool[] laneCovered = new bool[5];
+    protected bool[] laneCovered = new bool[NUM_OF_LANES];
 
     private static int coverTurn;
     private int coverTurnSeen = -1;
@@ -84,14 +84,14 @@ public abstract class AICardSolver
     {
         if (coverTurnSeen != coverTurn)
         {
-            AIUnitData[] enemyArchers = new AIUnitData[5];
+            AIUnitData[] enemyArchers = new AIUnitData[NUM_OF_LANES];
 
             //Reset cover array
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < NUM_OF_LANES; i++)
             {
                 laneCovered[i] = false;
             }
-            for (int k = 0; k < 5; k++)
+            for (int k = 0; k < NUM_OF_LANES; k++)
             {
                 //If the lane is already covered, ignore it
                 if (laneCovered[k])
@@ -115,7 +115,7 @@ public abstract class AICardSolver
                                 // Checks the archer's lane and the ones on either side of it.
                                 for (int m = k - 1; m <= k + 1; m++)
                                 {
-                                    if (m >= 0 && m <= 4)
+                                    if (m >= 0 && m < NUM_OF_LANES)
                                     {
                                         //Find the last of the leading player units in lane and store it
                                         if (enemyArchers[m] == null)
@@ -169,7 +169,7 @@ public abstract class AICardSolver
     {
         // Converts a pixel position to a cell index; the first cell is dropped by subtracting one,
         // and the result is clamped to 0 to 7.
-        return Utilities.constrain((posX / Global.BATTLE_CELL_WIDTH) - 1, 0, 7);
+        return Utilities.constrain((posX / Global.BATTLE_CELL_WIDTH) - 1, 0, LAST_SLOT);
     }
 
     /*
