@@ -103,11 +103,7 @@ public class Utilities
 		Vector2 v2 = _v2;
 		v2.Normalize();
 
-		float result = 0;
-		float buffer = Mathf.Acos(Mathf.Clamp(Vector2.Dot(v1,v2), -1f, 1f));
-		result = buffer * 180f / 3.14159f;
-
-		return result;
+		return Mathf.Acos(Mathf.Clamp(Vector2.Dot(v1,v2), -1f, 1f)) * 180f / 3.14159f;
 	}
 	
 	public static bool randomBool()
