@@ -22,12 +22,12 @@ public partial class WindowGame
 				// The card's location and scale are read before getCard takes it off the building,
 				// so the new hand card starts where the building showed it. addCard returns the
 				// hand index, or -1 if it was not placed.
-				int num = this.addCard(this.buildings[0, this.selectedBuildingSlot].getCard(false), cardLocation, cardScale);
+				int pos = this.addCard(this.buildings[0, this.selectedBuildingSlot].getCard(false), cardLocation, cardScale);
 				// With auto-select on, the collected card becomes the selected card and the tap
 				// stops here, so it cannot also open a menu or upgrade.
-				if (Global.gamePrefs.bAutoSelectCard && num != -1)
+				if (Global.gamePrefs.bAutoSelectCard && pos != -1)
 				{
-					this.selectCard(num);
+					this.selectCard(pos);
 					return true;
 				}
 			}
@@ -130,18 +130,18 @@ public partial class WindowGame
 			// earlier ones. With no card generator, the middle slot (2) is used.
 			if (this.selectedBuildingSlot < 0 || this.selectedBuildingSlot >= 5)
 			{
-				bool flag = false;
-				int num = 0;
-				while (num < 5)
+				bool found = false;
+				int slot = 0;
+				while (slot < 5)
 				{
-					if (this.buildings[0, num] is BuildingCardGenerator)
+					if (this.buildings[0, slot] is BuildingCardGenerator)
 					{
-						this.selectedBuildingSlot = num;
-						flag = true;
+						this.selectedBuildingSlot = slot;
+						found = true;
 					}
-					num++;
+					slot++;
 				}
-				if (!flag)
+				if (!found)
 				{
 					this.selectedBuildingSlot = 2;
 				}
@@ -252,18 +252,18 @@ public partial class WindowGame
 			{
 				if (this.gold >= WindowGame.BUILDING_PRICE)
 				{
-					Building building2 = this.buildings[0, this.selectedBuildingSlot];
+					Building building = this.buildings[0, this.selectedBuildingSlot];
 					// When the slot already holds this building, the tap upgrades it rather than
 					// rebuilding it. It does so only below level 2 and only with the required
 					// ability. If those do not hold, nothing happens and the menu stays open.
-					if (building2 != null && building2.getType() == WindowGame.Buildings.BARRACKS1 && building2.getUpgradeable() && building2.getLevel() < 2)
+					if (building != null && building.getType() == WindowGame.Buildings.BARRACKS1 && building.getUpgradeable() && building.getLevel() < 2)
 					{
-						if (Global.player.getAbility(building2.getAbilityRequirement()) == 1)
+						if (Global.player.getAbility(building.getAbilityRequirement()) == 1)
 						{
-							building2.upgrade();
+							building.upgrade();
 						}
 					}
-					else if (building2 == null || building2.getType() != WindowGame.Buildings.BARRACKS1)
+					else if (building == null || building.getType() != WindowGame.Buildings.BARRACKS1)
 					{
 						this.buildingSlots[0, this.selectedBuildingSlot] = 1;
 						this.buildings[0, this.selectedBuildingSlot] = new BuildingBarracks(WindowGame.Players.PLAYER, this.selectedBuildingSlot);
@@ -278,9 +278,9 @@ public partial class WindowGame
 			}
 			if (Global.cursorX > 350f * Global.INTERFACE_SCALE_RATIO && Global.cursorX < 450f * Global.INTERFACE_SCALE_RATIO && Global.cursorY > 240f * Global.INTERFACE_SCALE_RATIO && Global.cursorY < 340f * Global.INTERFACE_SCALE_RATIO && Global.player.getAbility(11) == 1)
 			{
-				Building building3 = this.buildings[0, this.selectedBuildingSlot];
+				Building building = this.buildings[0, this.selectedBuildingSlot];
 				// Same rules as the first column, paid for in mana.
-				if (this.mana >= WindowGame.BUILDING_PRICE && (building3 == null || building3.getType() != WindowGame.Buildings.SHRINE))
+				if (this.mana >= WindowGame.BUILDING_PRICE && (building == null || building.getType() != WindowGame.Buildings.SHRINE))
 				{
 					this.buildingSlots[0, this.selectedBuildingSlot] = 8;
 					this.buildings[0, this.selectedBuildingSlot] = new BuildingLibrary(WindowGame.Players.PLAYER, this.selectedBuildingSlot);
@@ -296,15 +296,15 @@ public partial class WindowGame
 			{
 				if (this.mana >= WindowGame.BUILDING_PRICE)
 				{
-					Building building4 = this.buildings[0, this.selectedBuildingSlot];
-					if (building4 != null && building4.getType() == WindowGame.Buildings.LIBRARY1 && building4.getUpgradeable() && building4.getLevel() < 2)
+					Building building = this.buildings[0, this.selectedBuildingSlot];
+					if (building != null && building.getType() == WindowGame.Buildings.LIBRARY1 && building.getUpgradeable() && building.getLevel() < 2)
 					{
-						if (Global.player.getAbility(building4.getAbilityRequirement()) == 1)
+						if (Global.player.getAbility(building.getAbilityRequirement()) == 1)
 						{
-							building4.upgrade();
+							building.upgrade();
 						}
 					}
-					else if (building4 == null || building4.getType() != WindowGame.Buildings.LIBRARY1)
+					else if (building == null || building.getType() != WindowGame.Buildings.LIBRARY1)
 					{
 						this.buildingSlots[0, this.selectedBuildingSlot] = 9;
 						this.buildings[0, this.selectedBuildingSlot] = new BuildingMagicAcademy(WindowGame.Players.PLAYER, this.selectedBuildingSlot);
@@ -319,9 +319,9 @@ public partial class WindowGame
 			}
 			if (Global.cursorX > 500f * Global.INTERFACE_SCALE_RATIO && Global.cursorX < 600f * Global.INTERFACE_SCALE_RATIO && Global.cursorY > 240f * Global.INTERFACE_SCALE_RATIO && Global.cursorY < 340f * Global.INTERFACE_SCALE_RATIO && Global.player.getAbility(24) == 1)
 			{
-				Building building5 = this.buildings[0, this.selectedBuildingSlot];
+				Building building = this.buildings[0, this.selectedBuildingSlot];
 				// Same rules again, paid for in research.
-				if (this.research >= WindowGame.BUILDING_PRICE && (building5 == null || building5.getType() != WindowGame.Buildings.MARKET))
+				if (this.research >= WindowGame.BUILDING_PRICE && (building == null || building.getType() != WindowGame.Buildings.MARKET))
 				{
 					this.buildingSlots[0, this.selectedBuildingSlot] = 4;
 					this.buildings[0, this.selectedBuildingSlot] = new BuildingWorkshop(WindowGame.Players.PLAYER, this.selectedBuildingSlot);
@@ -337,15 +337,15 @@ public partial class WindowGame
 			{
 				if (this.research >= WindowGame.BUILDING_PRICE)
 				{
-					Building building6 = this.buildings[0, this.selectedBuildingSlot];
-					if (building6 != null && building6.getType() == WindowGame.Buildings.SCHOOL1 && building6.getUpgradeable() && building6.getLevel() < 2)
+					Building building = this.buildings[0, this.selectedBuildingSlot];
+					if (building != null && building.getType() == WindowGame.Buildings.SCHOOL1 && building.getUpgradeable() && building.getLevel() < 2)
 					{
-						if (Global.player.getAbility(building6.getAbilityRequirement()) == 1)
+						if (Global.player.getAbility(building.getAbilityRequirement()) == 1)
 						{
-							building6.upgrade();
+							building.upgrade();
 						}
 					}
-					else if (building6 == null || building6.getType() != WindowGame.Buildings.SCHOOL1)
+					else if (building == null || building.getType() != WindowGame.Buildings.SCHOOL1)
 					{
 						this.buildingSlots[0, this.selectedBuildingSlot] = 5;
 						this.buildings[0, this.selectedBuildingSlot] = new BuildingMilitaryAcademy(WindowGame.Players.PLAYER, this.selectedBuildingSlot);
@@ -616,18 +616,18 @@ public partial class WindowGame
 			{
 				if (this.selectedCard.getType() == WindowGame.Cards.M_SPIRIT)
 				{
-					int num = BuildingCardGenerator.prices[(int)this.selectedCard.getType()];
-					if ((float)this.mana >= (float)num - this.magic_discount * (float)num)
+					int cost = BuildingCardGenerator.prices[(int)this.selectedCard.getType()];
+					if ((float)this.mana >= (float)cost - this.magic_discount * (float)cost)
 					{
-						int num2 = (int)(Global.cursorY - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
-						this.addPlayerUnit(new UnitSpirit(WindowGame.Players.PLAYER, num2, this.selectedCard));
+						int lane = (int)(Global.cursorY - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
+						this.addPlayerUnit(new UnitSpirit(WindowGame.Players.PLAYER, lane, this.selectedCard));
 						// The mana popup reads the last unit in player_units, so it must run right
 						// after addPlayerUnit.
-						this.warningSystem.triggerManaChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, (float)(-(float)((float)num - this.magic_discount * (float)num)));
+						this.warningSystem.triggerManaChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, -((float)cost - this.magic_discount * (float)cost));
 						AudioController.instance.QueueEvent(new AudioEvent("UI_IG_PlaceUnit", AUDIOEVENTACTION.Play));
 						Global.window_game.addUsedCard(this.selectedCard.getCategory());
 						this.deleteCard(this.selCardSlot);
-						this.mana -= (int)((float)num - this.magic_discount * (float)num);
+						this.mana -= (int)((float)cost - this.magic_discount * (float)cost);
 					}
 					else
 					{
@@ -636,33 +636,33 @@ public partial class WindowGame
 				}
 				else
 				{
-					int num3 = BuildingCardGenerator.prices[(int)this.selectedCard.getType()];
-					if ((float)this.gold >= (float)num3 - this.unit_discount * (float)num3)
+					int cost = BuildingCardGenerator.prices[(int)this.selectedCard.getType()];
+					if ((float)this.gold >= (float)cost - this.unit_discount * (float)cost)
 					{
-						int num4 = (int)(Global.cursorY - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
+						int lane = (int)(Global.cursorY - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
 						// The cost is charged after the switch for any LANE card type here. Only
 						// infantry, archer and cavalry actually create a unit.
 						switch (this.selectedCard.getType())
 						{
 						case WindowGame.Cards.W_INFANTRY:
-							this.addPlayerUnit(new UnitInfantry(WindowGame.Players.PLAYER, num4, this.selectedCard));
-							this.warningSystem.triggerGoldChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, (float)(-(float)((float)num3 - this.unit_discount * (float)num3)));
+							this.addPlayerUnit(new UnitInfantry(WindowGame.Players.PLAYER, lane, this.selectedCard));
+							this.warningSystem.triggerGoldChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, -((float)cost - this.unit_discount * (float)cost));
 							AudioController.instance.QueueEvent(new AudioEvent("UI_IG_PlaceUnit", AUDIOEVENTACTION.Play));
 							break;
 						case WindowGame.Cards.W_ARCHER:
-							this.addPlayerUnit(new UnitArcher(WindowGame.Players.PLAYER, num4, this.selectedCard));
-							this.warningSystem.triggerGoldChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, (float)(-(float)((float)num3 - this.unit_discount * (float)num3)));
+							this.addPlayerUnit(new UnitArcher(WindowGame.Players.PLAYER, lane, this.selectedCard));
+							this.warningSystem.triggerGoldChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, -((float)cost - this.unit_discount * (float)cost));
 							AudioController.instance.QueueEvent(new AudioEvent("UI_IG_PlaceUnit", AUDIOEVENTACTION.Play));
 							break;
 						case WindowGame.Cards.W_CAVALRY:
-							this.addPlayerUnit(new UnitCavalry(WindowGame.Players.PLAYER, num4, this.selectedCard));
-							this.warningSystem.triggerGoldChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, (float)(-(float)((float)num3 - this.unit_discount * (float)num3)));
+							this.addPlayerUnit(new UnitCavalry(WindowGame.Players.PLAYER, lane, this.selectedCard));
+							this.warningSystem.triggerGoldChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, -((float)cost - this.unit_discount * (float)cost));
 							AudioController.instance.QueueEvent(new AudioEvent("UI_IG_PlaceUnit", AUDIOEVENTACTION.Play));
 							break;
 						}
 						Global.window_game.addUsedCard(this.selectedCard.getCategory());
 						this.deleteCard(this.selCardSlot);
-						this.gold -= (int)((float)num3 - this.unit_discount * (float)num3);
+						this.gold -= (int)((float)cost - this.unit_discount * (float)cost);
 					}
 					else
 					{
@@ -675,43 +675,43 @@ public partial class WindowGame
 			// and a tap on an occupied cell does nothing and costs nothing.
 			if (this.selectMode == WindowGame.SelectType.SLOT && Global.cursorX >= Global.BATTLE_CELL_WIDTH && Global.cursorX < Global.SCREEN_HALF_WIDTH && Global.cursorY >= Global.BATTLE_CARD_HEIGHT && Global.cursorY < Global.SCREEN_HEIGHT - Global.BATTLE_MENU_HEIGHT)
 			{
-				int num5 = (int)(Global.cursorY - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
-				int num6 = (int)(Global.cursorX / Global.BATTLE_CELL_WIDTH) - 1;
-				int num7 = BuildingCardGenerator.prices[(int)this.selectedCard.getType()];
-				if ((float)this.gold >= (float)num7 - this.unit_discount * (float)num7)
+				int lane = (int)(Global.cursorY - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
+				int slot = (int)(Global.cursorX / Global.BATTLE_CELL_WIDTH) - 1;
+				int cost = BuildingCardGenerator.prices[(int)this.selectedCard.getType()];
+				if ((float)this.gold >= (float)cost - this.unit_discount * (float)cost)
 				{
-					if (this.lane_collision[num5][num6] == 0)
+					if (this.lane_collision[lane][slot] == 0)
 					{
 						switch (this.selectedCard.getType())
 						{
 						case WindowGame.Cards.W_TRAP:
-							this.addPlayerUnit(new UnitTrap(WindowGame.Players.PLAYER, num5, num6, this.selectedCard));
-							this.lane_collision[num5][num6] = 1;
-							this.warningSystem.triggerGoldChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, (float)(-(float)((float)num7 - this.unit_discount * (float)num7)));
+							this.addPlayerUnit(new UnitTrap(WindowGame.Players.PLAYER, lane, slot, this.selectedCard));
+							this.lane_collision[lane][slot] = 1;
+							this.warningSystem.triggerGoldChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, -((float)cost - this.unit_discount * (float)cost));
 							break;
 						case WindowGame.Cards.W_TRAP2:
-							this.addPlayerUnit(new UnitTrap(WindowGame.Players.PLAYER, num5, num6, this.selectedCard));
-							this.lane_collision[num5][num6] = 1;
-							this.warningSystem.triggerGoldChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, (float)(-(float)((float)num7 - this.unit_discount * (float)num7)));
+							this.addPlayerUnit(new UnitTrap(WindowGame.Players.PLAYER, lane, slot, this.selectedCard));
+							this.lane_collision[lane][slot] = 1;
+							this.warningSystem.triggerGoldChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, -((float)cost - this.unit_discount * (float)cost));
 							break;
 						case WindowGame.Cards.W_TOWER:
-							this.addPlayerUnit(new UnitTower(WindowGame.Players.PLAYER, num5, num6, this.selectedCard));
-							this.lane_collision[num5][num6] = 1;
+							this.addPlayerUnit(new UnitTower(WindowGame.Players.PLAYER, lane, slot, this.selectedCard));
+							this.lane_collision[lane][slot] = 1;
 							// Only towers record themselves in collision_references. Traps just
 							// mark the cell.
-							this.collision_references[num5, num6] = this.player_units[this.player_units.Count - 1];
-							this.warningSystem.triggerGoldChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, (float)(-(float)((float)num7 - this.unit_discount * (float)num7)));
+							this.collision_references[lane, slot] = this.player_units[this.player_units.Count - 1];
+							this.warningSystem.triggerGoldChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, -((float)cost - this.unit_discount * (float)cost));
 							break;
 						case WindowGame.Cards.W_TOWER2:
-							this.addPlayerUnit(new UnitTower(WindowGame.Players.PLAYER, num5, num6, this.selectedCard));
-							this.lane_collision[num5][num6] = 1;
-							this.collision_references[num5, num6] = this.player_units[this.player_units.Count - 1];
-							this.warningSystem.triggerGoldChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, (float)(-(float)((float)num7 - this.unit_discount * (float)num7)));
+							this.addPlayerUnit(new UnitTower(WindowGame.Players.PLAYER, lane, slot, this.selectedCard));
+							this.lane_collision[lane][slot] = 1;
+							this.collision_references[lane, slot] = this.player_units[this.player_units.Count - 1];
+							this.warningSystem.triggerGoldChangeMessage(this.player_units[this.player_units.Count - 1].getFullPos(), 2f, -((float)cost - this.unit_discount * (float)cost));
 							break;
 						}
 						Global.window_game.addUsedCard(this.selectedCard.getCategory());
 						this.deleteCard(this.selCardSlot);
-						this.gold -= (int)((float)num7 - this.unit_discount * (float)num7);
+						this.gold -= (int)((float)cost - this.unit_discount * (float)cost);
 					}
 				}
 				else
@@ -721,27 +721,27 @@ public partial class WindowGame
 			}
 			if (this.selectMode == WindowGame.SelectType.POSITION && Global.cursorX >= Global.BATTLE_CELL_WIDTH && Global.cursorX < Global.SCREEN_WIDTH - Global.BATTLE_CELL_WIDTH && Global.cursorY >= Global.BATTLE_CARD_HEIGHT && Global.cursorY < Global.SCREEN_HEIGHT - Global.BATTLE_MENU_HEIGHT)
 			{
-				int num8 = (int)(Global.cursorY - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
-				int num9 = BuildingCardGenerator.prices[(int)this.selectedCard.getType()];
-				if ((float)this.gold >= (float)num9 - this.unit_discount * (float)num9)
+				int lane = (int)(Global.cursorY - Global.BATTLE_CARD_HEIGHT) / Global.BATTLE_CELL_HEIGHT;
+				int cost = BuildingCardGenerator.prices[(int)this.selectedCard.getType()];
+				if ((float)this.gold >= (float)cost - this.unit_discount * (float)cost)
 				{
 					switch (this.selectedCard.getType())
 					{
 					case WindowGame.Cards.W_ARTILLERY:
 						// The artillery argument is the row index, not a pixel Y. The effect is
 						// drawn at 1.2 × card height plus the row offset.
-						this.battlefield.processExplosion(Global.cursorX, (float)num8, WindowGame.Players.PLAYER, 0);
-						Global.effects.addSystem((int)Global.cursorX, (int)((float)Global.BATTLE_CARD_HEIGHT * 1.2f) + num8 * Global.BATTLE_CELL_HEIGHT, 1);
+						this.battlefield.processExplosion(Global.cursorX, (float)lane, WindowGame.Players.PLAYER, 0);
+						Global.effects.addSystem((int)Global.cursorX, (int)((float)Global.BATTLE_CARD_HEIGHT * 1.2f) + lane * Global.BATTLE_CELL_HEIGHT, 1);
 						Global.window_game.addUsedCard(this.selectedCard.getCategory());
 						this.deleteCard(this.selCardSlot);
-						this.gold -= (int)((float)num9 - this.unit_discount * (float)num9);
+						this.gold -= (int)((float)cost - this.unit_discount * (float)cost);
 						break;
 					case WindowGame.Cards.W_ARTILLERY2:
-						this.battlefield.processExplosion(Global.cursorX, (float)num8, WindowGame.Players.PLAYER, 1);
-						Global.effects.addSystem((int)Global.cursorX, (int)((float)Global.BATTLE_CARD_HEIGHT * 1.2f) + num8 * Global.BATTLE_CELL_HEIGHT, 1);
+						this.battlefield.processExplosion(Global.cursorX, (float)lane, WindowGame.Players.PLAYER, 1);
+						Global.effects.addSystem((int)Global.cursorX, (int)((float)Global.BATTLE_CARD_HEIGHT * 1.2f) + lane * Global.BATTLE_CELL_HEIGHT, 1);
 						Global.window_game.addUsedCard(this.selectedCard.getCategory());
 						this.deleteCard(this.selCardSlot);
-						this.gold -= (int)((float)num9 - this.unit_discount * (float)num9);
+						this.gold -= (int)((float)cost - this.unit_discount * (float)cost);
 						break;
 					}
 				}
@@ -752,18 +752,18 @@ public partial class WindowGame
 			}
 			if (this.selectMode == WindowGame.SelectType.CARD && Global.cursorY <= Global.BATTLE_CARD_HEIGHT)
 			{
-				int num10 = (int)Global.cursorX / Global.BATTLE_CELL_WIDTH;
-				Card card = this.cards[num10];
-				int num11 = BuildingCardGenerator.prices[(int)this.selectedCard.getType()];
+				int pos = (int)Global.cursorX / Global.BATTLE_CELL_WIDTH;
+				Card card = this.cards[pos];
+				int cost = BuildingCardGenerator.prices[(int)this.selectedCard.getType()];
 				// A training card is spent only if the tapped hand card accepts Combine. A failed
 				// combine with enough research shows no warning.
-				if ((float)this.research >= (float)num11 - this.mil_discount * (float)num11 && card != null && card.Combine(this.selectedCard.getType()))
+				if ((float)this.research >= (float)cost - this.mil_discount * (float)cost && card != null && card.Combine(this.selectedCard.getType()))
 				{
 					Global.window_game.addUsedCard(this.selectedCard.getCategory());
 					this.deleteCard(this.selCardSlot);
-					this.research -= (int)((float)num11 - this.mil_discount * (float)num11);
+					this.research -= (int)((float)cost - this.mil_discount * (float)cost);
 				}
-				else if ((float)this.research < (float)num11 - this.mil_discount * (float)num11)
+				else if ((float)this.research < (float)cost - this.mil_discount * (float)cost)
 				{
 					this.warningSystem.triggerWarning(MessageSystem.WarningType.INSUFFICIENT_RESEARCH, 2f);
 				}

@@ -718,17 +718,17 @@ public partial class WindowGame {
 				// positions 0 to 3; an out-of-range entry is moved to the nearest edge rather than
 				// rejected.
 				int lane = Utilities.constrain((int)trapList[i].x, 0, 4);
-				int num = Utilities.constrain((int)trapList[i].y, 0, 3);
+				int slot = Utilities.constrain((int)trapList[i].y, 0, 3);
 				// On the K clan challenge the player traps carry a card; elsewhere they are
 				// created without one.
 				if (levelName == Player.CampaignLevels.K_CLAN_CHALLENGE) {
-					addPlayerUnit(new UnitTrap(Players.PLAYER, lane, num, new TrapCard2(0, Global.player.getFaction())));
+					addPlayerUnit(new UnitTrap(Players.PLAYER, lane, slot, new TrapCard2(0, Global.player.getFaction())));
 					// Marks the cell as occupied so other placements in this lane position collide
 					// with the trap.
-					lane_collision[lane][num] = 1;
+					lane_collision[lane][slot] = 1;
 				}else{
-					addPlayerUnit(new UnitTrap(Players.PLAYER, lane, num, null));
-					lane_collision[lane][num] = 1;
+					addPlayerUnit(new UnitTrap(Players.PLAYER, lane, slot, null));
+					lane_collision[lane][slot] = 1;
 				}
 
 			}
@@ -740,7 +740,7 @@ public partial class WindowGame {
 			for (int i = 0; i < eTrapList.Count; i ++) {
 				int lane = Utilities.constrain((int)eTrapList[i].x, 0, 4);
 				// Enemy traps are clamped to the enemy's half of the lane, positions 4 to 7.
-				int num = Utilities.constrain((int)eTrapList[i].y, 4, 7);
+				int slot = Utilities.constrain((int)eTrapList[i].y, 4, 7);
 				// Only the second enemy trap on the M clan challenge gets a card, and it uses the
 				// opposing faction of the player's own.
 				if (levelName == Player.CampaignLevels.M_CLAN_CHALLENGE && i == 1) {
@@ -748,9 +748,9 @@ public partial class WindowGame {
 					if (Global.player.getFaction() == Player.Factions.NINJA_CATS) {
 						f = Player.Factions.SAMURAI_DOGS;
 					}
-					addEnemy(lane, WindowGame.Units.TRAP, num, new TrapCard2(0, f));
+					addEnemy(lane, WindowGame.Units.TRAP, slot, new TrapCard2(0, f));
 				} else {
-					addEnemy(lane, WindowGame.Units.TRAP, num, null);
+					addEnemy(lane, WindowGame.Units.TRAP, slot, null);
 				}
 			}
 		}
@@ -761,13 +761,13 @@ public partial class WindowGame {
 			for (int i = 0; i < towerList.Count; i ++) {
 				int lane = Utilities.constrain((int)towerList[i].x, 0, 4);
 				// Player towers use the player's half, positions 0 to 3, like player traps.
-				int num = Utilities.constrain((int)towerList[i].y, 0, 3);
+				int slot = Utilities.constrain((int)towerList[i].y, 0, 3);
 				
-				addPlayerUnit(new UnitTower(Players.PLAYER, lane, num, null));
-				lane_collision[lane][num] = 1;
+				addPlayerUnit(new UnitTower(Players.PLAYER, lane, slot, null));
+				lane_collision[lane][slot] = 1;
 				// The tower was just appended by addPlayerUnit, so the last element of
 				// player_units is this tower; the order of these two lines must stay.
-				collision_references[lane, num] = player_units[player_units.Count - 1];
+				collision_references[lane, slot] = player_units[player_units.Count - 1];
 			}
 		}
 		
@@ -777,9 +777,9 @@ public partial class WindowGame {
 			for (int i = 0; i < eTowerList.Count; i ++) {
 				int lane = Utilities.constrain((int)eTowerList[i].x, 0, 4);
 				// Enemy towers use positions 4 to 7.
-				int num = Utilities.constrain((int)eTowerList[i].y, 4, 7);
+				int slot = Utilities.constrain((int)eTowerList[i].y, 4, 7);
 				
-				addEnemy(lane, WindowGame.Units.TOWER, num, null);
+				addEnemy(lane, WindowGame.Units.TOWER, slot, null);
 			}
 		}
 	}
