@@ -102,41 +102,41 @@ public class AICardSolver_Regeneration : AICardSolver
 				Unit refUnit = AICardSolver.unitData[i][j].getRef();
 				int section = this.getSection((int)refUnit.getPosX());
 				float sectionPercentage = this.getSectionPercentage((int)refUnit.getPosX());
-				float num = 0f;
-				float num2 = 0f;
-				float num3 = 0f;
+				float mod = 0f;
+				float diff = 0f;
+				float bonusEfficiency = 0f;
 				int proximity = AICardSolver.unitData[i][j].getProximity();
 				switch (refUnit.getType())
 				{
 				case Units.INFANTRY:
-					num = this.baseModifier[0][section];
+					mod = this.baseModifier[0][section];
 					// In the last section there is no next entry, so the section's own value is
 					// used as the slope.
 					if (section == this.baseModifier[0].Length - 1)
 					{
-						num2 = num;
+						diff = mod;
 					}
 					else
 					{
-						num2 = this.baseModifier[0][section + 1] - this.baseModifier[0][section];
+						diff = this.baseModifier[0][section + 1] - this.baseModifier[0][section];
 					}
 					if (refUnit.getPlayer() == Players.ENEMY)
 					{
 						// This is integer division, so the result is 1 at full health (or above)
 						// and 0 for any damaged unit. Only a damaged unit gets the +100 bonus. For
 						// example, in section 2 at 0.5 progress: 20 + 0.5*(10-20) + 100 = 115.
-						int num4 = refUnit.getHealth() / refUnit.maxHealth;
-						if (num4 < 1)
+						int infantryHealthRatio = refUnit.getHealth() / refUnit.maxHealth;
+						if (infantryHealthRatio < 1)
 						{
-							num3 = num;
-							num3 += sectionPercentage * num2;
-							num3 += (float)(100 * (1 - num4));
+							bonusEfficiency = mod;
+							bonusEfficiency += sectionPercentage * diff;
+							bonusEfficiency += (float)(100 * (1 - infantryHealthRatio));
 						}
 						// The comparison is >=, so among equal scores the unit seen later in the
 						// list sets the target position.
-						if (num3 >= this.testEfficiency[i])
+						if (bonusEfficiency >= this.testEfficiency[i])
 						{
-							this.testEfficiency[i] = num3;
+							this.testEfficiency[i] = bonusEfficiency;
 							this.lanePos[i] = (int)refUnit.getPosX();
 						}
 						this.ai_pop[i]++;
@@ -147,27 +147,27 @@ public class AICardSolver_Regeneration : AICardSolver
 					}
 					break;
 				case Units.SPIRIT:
-					num = this.baseModifier[0][section];
+					mod = this.baseModifier[0][section];
 					if (section == this.baseModifier[0].Length - 1)
 					{
-						num2 = num;
+						diff = mod;
 					}
 					else
 					{
-						num2 = this.baseModifier[0][section + 1] - this.baseModifier[0][section];
+						diff = this.baseModifier[0][section + 1] - this.baseModifier[0][section];
 					}
 					if (refUnit.getPlayer() == Players.ENEMY)
 					{
-						int num5 = refUnit.getHealth() / refUnit.maxHealth;
-						if (num5 < 1)
+						int spiritHealthRatio = refUnit.getHealth() / refUnit.maxHealth;
+						if (spiritHealthRatio < 1)
 						{
-							num3 = num;
-							num3 += sectionPercentage * num2;
-							num3 += (float)(100 * (1 - num5));
+							bonusEfficiency = mod;
+							bonusEfficiency += sectionPercentage * diff;
+							bonusEfficiency += (float)(100 * (1 - spiritHealthRatio));
 						}
-						if (num3 >= this.testEfficiency[i])
+						if (bonusEfficiency >= this.testEfficiency[i])
 						{
-							this.testEfficiency[i] = num3;
+							this.testEfficiency[i] = bonusEfficiency;
 							this.lanePos[i] = (int)refUnit.getPosX();
 						}
 						this.ai_pop[i]++;
@@ -178,27 +178,27 @@ public class AICardSolver_Regeneration : AICardSolver
 					}
 					break;
 				case Units.ARCHER:
-					num = this.baseModifier[1][section];
+					mod = this.baseModifier[1][section];
 					if (section == this.baseModifier[1].Length - 1)
 					{
-						num2 = num;
+						diff = mod;
 					}
 					else
 					{
-						num2 = this.baseModifier[1][section + 1] - this.baseModifier[1][section];
+						diff = this.baseModifier[1][section + 1] - this.baseModifier[1][section];
 					}
 					if (refUnit.getPlayer() == Players.ENEMY)
 					{
-						int num6 = refUnit.getHealth() / refUnit.maxHealth;
-						if (num6 < 1)
+						int archerHealthRatio = refUnit.getHealth() / refUnit.maxHealth;
+						if (archerHealthRatio < 1)
 						{
-							num3 = num;
-							num3 += sectionPercentage * num2;
-							num3 += (float)(100 * (1 - num6));
+							bonusEfficiency = mod;
+							bonusEfficiency += sectionPercentage * diff;
+							bonusEfficiency += (float)(100 * (1 - archerHealthRatio));
 						}
-						if (num3 >= this.testEfficiency[i])
+						if (bonusEfficiency >= this.testEfficiency[i])
 						{
-							this.testEfficiency[i] = num3;
+							this.testEfficiency[i] = bonusEfficiency;
 							this.lanePos[i] = (int)refUnit.getPosX();
 						}
 						this.ai_pop[i]++;
@@ -209,27 +209,27 @@ public class AICardSolver_Regeneration : AICardSolver
 					}
 					break;
 				case Units.CAVALRY:
-					num = this.baseModifier[2][section];
+					mod = this.baseModifier[2][section];
 					if (section == this.baseModifier[2].Length - 1)
 					{
-						num2 = num;
+						diff = mod;
 					}
 					else
 					{
-						num2 = this.baseModifier[2][section + 1] - this.baseModifier[2][section];
+						diff = this.baseModifier[2][section + 1] - this.baseModifier[2][section];
 					}
 					if (refUnit.getPlayer() == Players.ENEMY)
 					{
-						int num7 = refUnit.getHealth() / refUnit.maxHealth;
-						if (num7 < 1)
+						int cavalryHealthRatio = refUnit.getHealth() / refUnit.maxHealth;
+						if (cavalryHealthRatio < 1)
 						{
-							num3 = num;
-							num3 += sectionPercentage * num2;
-							num3 += (float)(100 * (1 - num7));
+							bonusEfficiency = mod;
+							bonusEfficiency += sectionPercentage * diff;
+							bonusEfficiency += (float)(100 * (1 - cavalryHealthRatio));
 						}
-						if (num3 >= this.testEfficiency[i])
+						if (bonusEfficiency >= this.testEfficiency[i])
 						{
-							this.testEfficiency[i] = num3;
+							this.testEfficiency[i] = bonusEfficiency;
 							this.lanePos[i] = (int)refUnit.getPosX();
 						}
 						this.ai_pop[i]++;
@@ -251,8 +251,8 @@ public class AICardSolver_Regeneration : AICardSolver
 				int availableCards = this.AIReference.getAvailableCards((int)this.card);
 				// Clamped to between 5 and 10. For example, 2 of these cards out of 4 held gives 5
 				// + 5*0.5 = 7.5.
-				float num8 = Utilities.constrain(5f + 5f * ((float)availableCards / (float)this.AIReference.cardCount), 5f, 10f);
-				this.laneEfficiency[i] *= num8;
+				float rating = Utilities.constrain(5f + 5f * ((float)availableCards / (float)this.AIReference.cardCount), 5f, 10f);
+				this.laneEfficiency[i] *= rating;
 			}
 			// A building in slot code 12 damps the rating. The AI-side check only applies when the
 			// player-side slot is not 12.
@@ -282,10 +282,10 @@ public class AICardSolver_Regeneration : AICardSolver
 				this.selPos = this.lanePos[i];
 			}
 		}
-		int num = BuildingCardGenerator.prices[(int)this.card];
+		int cost = BuildingCardGenerator.prices[(int)this.card];
 		// If the discounted mana price cannot be afforded, the rating drops to 0 so that this card
 		// is not chosen.
-		if ((float)this.AIReference.getMana() < (float)num - this.AIReference.getMagicDiscount() * (float)num)
+		if ((float)this.AIReference.getMana() < (float)cost - this.AIReference.getMagicDiscount() * (float)cost)
 		{
 			this.rating = 0f;
 		}

@@ -92,35 +92,35 @@ public class AICardSolver_Spirit : AICardSolver
 				Unit refUnit = AICardSolver.unitData[i][j].getRef();
 				int section = this.getSection((int)refUnit.getPosX());
 				float sectionPercentage = this.getSectionPercentage((int)refUnit.getPosX());
-				float num = 0f;
-				float num2 = 0f;
+				float mod = 0f;
+				float bonusEfficiency = 0f;
 				switch (refUnit.getType())
 				{
 				case Units.INFANTRY:
 				{
-					num = this.baseModifier[0][section];
-					float num3;
+					mod = this.baseModifier[0][section];
+					float diff;
 					if (section == this.baseModifier[0].Length - 1)
 					{
-						num3 = num;
+						diff = mod;
 					}
 					else
 					{
-						num3 = this.baseModifier[0][section + 1] - this.baseModifier[0][section];
+						diff = this.baseModifier[0][section + 1] - this.baseModifier[0][section];
 					}
 					if (refUnit.getPlayer() == Players.PLAYER)
 					{
-						num2 = num;
-						num2 += sectionPercentage * num3;
+						bonusEfficiency = mod;
+						bonusEfficiency += sectionPercentage * diff;
 						if (this.laneCovered[i])
 						{
 							// Covered lanes reduce the threat. Player units that are already
 							// fighting a non-wall opponent are cut to a quarter.
-							num2 *= 0.4f;
+							bonusEfficiency *= 0.4f;
 						}
 						if (refUnit.getBattleStatus() && refUnit.getOpponents()[0].getType() != Units.WALL)
 						{
-							num2 *= 0.25f;
+							bonusEfficiency *= 0.25f;
 						}
 						this.player_pop[i]++;
 					}
@@ -132,27 +132,27 @@ public class AICardSolver_Spirit : AICardSolver
 				}
 				case Units.SPIRIT:
 				{
-					num = this.baseModifier[0][section];
-					float num3;
+					mod = this.baseModifier[0][section];
+					float diff;
 					if (section == this.baseModifier[0].Length - 1)
 					{
-						num3 = num;
+						diff = mod;
 					}
 					else
 					{
-						num3 = this.baseModifier[0][section + 1] - this.baseModifier[0][section];
+						diff = this.baseModifier[0][section + 1] - this.baseModifier[0][section];
 					}
 					if (refUnit.getPlayer() == Players.PLAYER)
 					{
-						num2 = num;
-						num2 += sectionPercentage * num3;
+						bonusEfficiency = mod;
+						bonusEfficiency += sectionPercentage * diff;
 						if (this.laneCovered[i])
 						{
-							num2 *= 0.4f;
+							bonusEfficiency *= 0.4f;
 						}
 						if (refUnit.getBattleStatus() && refUnit.getOpponents()[0].getType() != Units.WALL)
 						{
-							num2 *= 0.25f;
+							bonusEfficiency *= 0.25f;
 						}
 						this.player_pop[i]++;
 					}
@@ -164,33 +164,33 @@ public class AICardSolver_Spirit : AICardSolver
 				}
 				case Units.ARCHER:
 				{
-					num = this.baseModifier[1][section];
-					float num3;
+					mod = this.baseModifier[1][section];
+					float diff;
 					if (section == this.baseModifier[1].Length - 1)
 					{
-						num3 = num;
+						diff = mod;
 					}
 					else
 					{
-						num3 = this.baseModifier[1][section + 1] - this.baseModifier[1][section];
+						diff = this.baseModifier[1][section + 1] - this.baseModifier[1][section];
 					}
 					if (refUnit.getPlayer() == Players.PLAYER)
 					{
-						num2 = num;
-						num2 += sectionPercentage * num3;
+						bonusEfficiency = mod;
+						bonusEfficiency += sectionPercentage * diff;
 						if (this.laneCovered[i])
 						{
-							num2 *= 0.8f;
+							bonusEfficiency *= 0.8f;
 						}
 						else
 						{
 							// An uncovered archer weighs 2.3 times more. For example, at section 3
 							// with 0.5 progress: (35 + 0.5*15) * 2.3 = 97.75.
-							num2 *= 2.3f;
+							bonusEfficiency *= 2.3f;
 						}
 						if (refUnit.getBattleStatus() && refUnit.getOpponents()[0].getType() != Units.WALL)
 						{
-							num2 *= 0.25f;
+							bonusEfficiency *= 0.25f;
 						}
 						this.player_pop[i]++;
 					}
@@ -198,33 +198,33 @@ public class AICardSolver_Spirit : AICardSolver
 					{
 						this.ai_pop[i]++;
 						// AI archers in the lane add a flat 15.
-						num2 += 15f;
+						bonusEfficiency += 15f;
 					}
 					break;
 				}
 				case Units.CAVALRY:
 				{
-					num = this.baseModifier[2][section];
-					float num3;
+					mod = this.baseModifier[2][section];
+					float diff;
 					if (section == this.baseModifier[2].Length - 1)
 					{
-						num3 = num;
+						diff = mod;
 					}
 					else
 					{
-						num3 = this.baseModifier[2][section + 1] - this.baseModifier[2][section];
+						diff = this.baseModifier[2][section + 1] - this.baseModifier[2][section];
 					}
 					if (refUnit.getPlayer() == Players.PLAYER)
 					{
-						num2 = num;
-						num2 += sectionPercentage * num3;
+						bonusEfficiency = mod;
+						bonusEfficiency += sectionPercentage * diff;
 						if (this.laneCovered[i])
 						{
-							num2 *= 0.5f;
+							bonusEfficiency *= 0.5f;
 						}
 						if (refUnit.getBattleStatus() && refUnit.getOpponents()[0].getType() != Units.WALL)
 						{
-							num2 *= 0.25f;
+							bonusEfficiency *= 0.25f;
 						}
 						this.player_pop[i]++;
 					}
@@ -238,16 +238,16 @@ public class AICardSolver_Spirit : AICardSolver
 					if (refUnit.getPlayer() == Players.PLAYER)
 					{
 						// Each player tower subtracts 25 from the lane rating.
-						num2 -= 25f;
+						bonusEfficiency -= 25f;
 					}
 					break;
 				}
-				this.laneEfficiency[i] += num2;
+				this.laneEfficiency[i] += bonusEfficiency;
 			}
 		}
 		// Lower difficulty adds more noise, applied equally to every lane. At difficulty 0.5 this
 		// gives 15 + Range(0, 24), so 15 to 38, because the int upper bound is exclusive.
-		float num4 = (1f - this.AIReference.AIDifficulty) * 30f + (float)UnityEngine.Random.Range(0, (int)((1f - this.AIReference.AIDifficulty) * 50f) - 1);
+		float randomModifier = (1f - this.AIReference.AIDifficulty) * 30f + (float)UnityEngine.Random.Range(0, (int)((1f - this.AIReference.AIDifficulty) * 50f) - 1);
 		for (int i = 0; i < 5; i++)
 		{
 			// When the last unit in the lane list belongs to the AI and the player does not
@@ -257,12 +257,12 @@ public class AICardSolver_Spirit : AICardSolver
 			{
 				if (AICardSolver.unitData[i][AICardSolver.unitData[i].Count - 1].getPlayer() == Players.ENEMY)
 				{
-					float num5 = 2f;
+					float harmfulness = 2f;
 					if (this.ai_pop[i] > 0)
 					{
-						num5 = (float)this.player_pop[i] / (float)this.ai_pop[i];
+						harmfulness = (float)this.player_pop[i] / (float)this.ai_pop[i];
 					}
-					if (num5 <= 1f)
+					if (harmfulness <= 1f)
 					{
 						this.laneEfficiency[i] *= 0.25f;
 					}
@@ -285,8 +285,8 @@ public class AICardSolver_Spirit : AICardSolver
 			int availableCards = this.AIReference.getAvailableCards((int)this.card);
 			if (this.AIReference.pendingCard)
 			{
-				float num6 = Utilities.constrain(5f + 5f * ((float)availableCards / (float)this.AIReference.cardCount), 5f, 10f);
-				this.laneEfficiency[i] *= num6;
+				float rating = Utilities.constrain(5f + 5f * ((float)availableCards / (float)this.AIReference.cardCount), 5f, 10f);
+				this.laneEfficiency[i] *= rating;
 			}
 			if (Global.window_game.getBuildingSlot(i) == 12)
 			{
@@ -297,7 +297,7 @@ public class AICardSolver_Spirit : AICardSolver
 				this.laneEfficiency[i] *= 1.1f;
 			}
 			// The noise is added after all multipliers, so it is not scaled by them.
-			this.laneEfficiency[i] += num4;
+			this.laneEfficiency[i] += randomModifier;
 		}
 	}
 
@@ -315,9 +315,9 @@ public class AICardSolver_Spirit : AICardSolver
 				this.selLane = i;
 			}
 		}
-		int num = BuildingCardGenerator.prices[(int)this.card];
+		int cost = BuildingCardGenerator.prices[(int)this.card];
 		// The affordability check uses mana with the magic discount, matching what applyCard charges.
-		if ((float)this.AIReference.getMana() < (float)num - this.AIReference.getMagicDiscount() * (float)num)
+		if ((float)this.AIReference.getMana() < (float)cost - this.AIReference.getMagicDiscount() * (float)cost)
 		{
 			this.rating = 0f;
 		}
@@ -333,8 +333,8 @@ public class AICardSolver_Spirit : AICardSolver
 				this.AIReference.cards[i] = new EmptyCard(i, this.AIReference.getFaction());
 				this.AIReference.cardCount--;
 				this.AIReference.modifyAvailableCards((int)this.card, -1);
-				int num = BuildingCardGenerator.prices[(int)this.card];
-				this.AIReference.decreaseMana((int)((float)num - this.AIReference.getMagicDiscount() * (float)num));
+				int cost = BuildingCardGenerator.prices[(int)this.card];
+				this.AIReference.decreaseMana((int)((float)cost - this.AIReference.getMagicDiscount() * (float)cost));
 				this.AIReference.setActionDelay(0.5f + Utilities.constrain(UnityEngine.Random.value, 0f, 0.5f));
 				break;
 			}

@@ -101,33 +101,33 @@ public class AICardSolver_Tower : AICardSolver
 				Unit refUnit = AICardSolver.unitData[i][j].getRef();
 				int section = this.getSection((int)refUnit.getPosX());
 				float sectionPercentage = this.getSectionPercentage((int)refUnit.getPosX());
-				float num = 0f;
-				float num2 = 0f;
+				float mod = 0f;
+				float bonusEfficiency = 0f;
 				switch (refUnit.getType())
 				{
 				case Units.INFANTRY:
 				{
-					num = this.baseModifier[0][section];
-					float num3;
+					mod = this.baseModifier[0][section];
+					float diff;
 					if (section == this.baseModifier[0].Length - 1)
 					{
-						num3 = num;
+						diff = mod;
 					}
 					else
 					{
-						num3 = this.baseModifier[0][section + 1] - this.baseModifier[0][section];
+						diff = this.baseModifier[0][section + 1] - this.baseModifier[0][section];
 					}
 					if (refUnit.getPlayer() == Players.PLAYER)
 					{
-						num2 = num;
-						num2 += sectionPercentage * num3;
+						bonusEfficiency = mod;
+						bonusEfficiency += sectionPercentage * diff;
 						if (refUnit.getBattleStatus())
 						{
-							num2 *= 0.25f;
+							bonusEfficiency *= 0.25f;
 						}
 						// Integer division: health under 5 gives 0, so the factor is clamped up to
 						// 0.5. For example, health 3 halves the score.
-						num2 *= Utilities.constrain((float)(refUnit.getHealth() / 5), 0.5f, 1f);
+						bonusEfficiency *= Utilities.constrain((float)(refUnit.getHealth() / 5), 0.5f, 1f);
 						// The last player unit in list order decides the lane's slot.
 						this.laneSlot[i] = section;
 						this.player_pop[i]++;
@@ -140,25 +140,25 @@ public class AICardSolver_Tower : AICardSolver
 				}
 				case Units.SPIRIT:
 				{
-					num = this.baseModifier[0][section];
-					float num3;
+					mod = this.baseModifier[0][section];
+					float diff;
 					if (section == this.baseModifier[0].Length - 1)
 					{
-						num3 = num;
+						diff = mod;
 					}
 					else
 					{
-						num3 = this.baseModifier[0][section + 1] - this.baseModifier[0][section];
+						diff = this.baseModifier[0][section + 1] - this.baseModifier[0][section];
 					}
 					if (refUnit.getPlayer() == Players.PLAYER)
 					{
-						num2 = num;
-						num2 += sectionPercentage * num3;
+						bonusEfficiency = mod;
+						bonusEfficiency += sectionPercentage * diff;
 						if (refUnit.getBattleStatus())
 						{
-							num2 *= 0.25f;
+							bonusEfficiency *= 0.25f;
 						}
-						num2 *= Utilities.constrain((float)(refUnit.getHealth() / 5), 0.5f, 1f);
+						bonusEfficiency *= Utilities.constrain((float)(refUnit.getHealth() / 5), 0.5f, 1f);
 						this.laneSlot[i] = section;
 						this.player_pop[i]++;
 					}
@@ -170,25 +170,25 @@ public class AICardSolver_Tower : AICardSolver
 				}
 				case Units.ARCHER:
 				{
-					num = this.baseModifier[1][section];
-					float num3;
+					mod = this.baseModifier[1][section];
+					float diff;
 					if (section == this.baseModifier[1].Length - 1)
 					{
-						num3 = num;
+						diff = mod;
 					}
 					else
 					{
-						num3 = this.baseModifier[1][section + 1] - this.baseModifier[1][section];
+						diff = this.baseModifier[1][section + 1] - this.baseModifier[1][section];
 					}
 					if (refUnit.getPlayer() == Players.PLAYER)
 					{
-						num2 = num;
-						num2 += sectionPercentage * num3;
+						bonusEfficiency = mod;
+						bonusEfficiency += sectionPercentage * diff;
 						if (refUnit.getBattleStatus())
 						{
-							num2 *= 0.25f;
+							bonusEfficiency *= 0.25f;
 						}
-						num2 *= Utilities.constrain((float)(refUnit.getHealth() / 5), 0.5f, 1f);
+						bonusEfficiency *= Utilities.constrain((float)(refUnit.getHealth() / 5), 0.5f, 1f);
 						this.laneSlot[i] = section;
 						this.player_pop[i]++;
 					}
@@ -200,26 +200,26 @@ public class AICardSolver_Tower : AICardSolver
 				}
 				case Units.CAVALRY:
 				{
-					num = this.baseModifier[2][section];
-					float num3;
+					mod = this.baseModifier[2][section];
+					float diff;
 					if (section == this.baseModifier[2].Length - 1)
 					{
-						num3 = num;
+						diff = mod;
 					}
 					else
 					{
-						num3 = this.baseModifier[2][section + 1] - this.baseModifier[2][section];
+						diff = this.baseModifier[2][section + 1] - this.baseModifier[2][section];
 					}
 					if (refUnit.getPlayer() == Players.PLAYER)
 					{
-						num2 = num;
-						num2 += sectionPercentage * num3;
+						bonusEfficiency = mod;
+						bonusEfficiency += sectionPercentage * diff;
 						if (refUnit.getBattleStatus())
 						{
-							num2 *= 0.25f;
+							bonusEfficiency *= 0.25f;
 						}
 						// Cavalry use 8 as the health divisor instead of 5.
-						num2 *= Utilities.constrain((float)(refUnit.getHealth() / 8), 0.5f, 1f);
+						bonusEfficiency *= Utilities.constrain((float)(refUnit.getHealth() / 8), 0.5f, 1f);
 						this.laneSlot[i] = section;
 						this.player_pop[i]++;
 					}
@@ -230,7 +230,7 @@ public class AICardSolver_Tower : AICardSolver
 					break;
 				}
 				}
-				this.laneEfficiency[i] += num2;
+				this.laneEfficiency[i] += bonusEfficiency;
 			}
 		}
 		for (int i = 0; i < 5; i++)
@@ -248,8 +248,8 @@ public class AICardSolver_Tower : AICardSolver
 			if (this.AIReference.pendingCard)
 			{
 				int availableCards = this.AIReference.getAvailableCards((int)this.card);
-				float num4 = Utilities.constrain(5f + 5f * ((float)availableCards / (float)this.AIReference.cardCount), 5f, 10f);
-				this.laneEfficiency[i] *= num4;
+				float rating = Utilities.constrain(5f + 5f * ((float)availableCards / (float)this.AIReference.cardCount), 5f, 10f);
+				this.laneEfficiency[i] *= rating;
 			}
 			if (Global.window_game.getBuildingSlot(i) == 12)
 			{
@@ -280,13 +280,13 @@ public class AICardSolver_Tower : AICardSolver
 			// An idle AI archer at or past the slot triples the rating once.
 			for (int k = AICardSolver.unitData[i].Count - 1; k >= 0; k--)
 			{
-				Unit refUnit2 = AICardSolver.unitData[i][k].getRef();
-				int section2 = this.getSection((int)refUnit2.getPosX());
-				if (section2 < this.laneSlot[i])
+				Unit refUnit = AICardSolver.unitData[i][k].getRef();
+				int section = this.getSection((int)refUnit.getPosX());
+				if (section < this.laneSlot[i])
 				{
 					break;
 				}
-				if (refUnit2.getType() == Units.ARCHER && !refUnit2.getBattleStatus())
+				if (refUnit.getType() == Units.ARCHER && !refUnit.getBattleStatus())
 				{
 					this.laneEfficiency[i] *= 3f;
 					break;
@@ -316,8 +316,8 @@ public class AICardSolver_Tower : AICardSolver
 				this.selSlot = this.laneSlot[i];
 			}
 		}
-		int num = BuildingCardGenerator.prices[(int)this.card];
-		if ((float)this.AIReference.getGold() < (float)num - this.AIReference.getUnitDiscount() * (float)num)
+		int cost = BuildingCardGenerator.prices[(int)this.card];
+		if ((float)this.AIReference.getGold() < (float)cost - this.AIReference.getUnitDiscount() * (float)cost)
 		{
 			this.rating = 0f;
 		}
@@ -333,10 +333,10 @@ public class AICardSolver_Tower : AICardSolver
 				this.AIReference.cards[i] = new EmptyCard(i, this.AIReference.getFaction());
 				this.AIReference.cardCount--;
 				this.AIReference.modifyAvailableCards((int)this.card, -1);
-				int num = BuildingCardGenerator.prices[(int)this.card];
+				int cost = BuildingCardGenerator.prices[(int)this.card];
 				// The tower is paid in gold with the unit discount, the same figure that aggregate
 				// checked.
-				this.AIReference.decreaseGold((int)((float)num - this.AIReference.getUnitDiscount() * (float)num));
+				this.AIReference.decreaseGold((int)((float)cost - this.AIReference.getUnitDiscount() * (float)cost));
 				this.AIReference.setActionDelay(0.5f + Utilities.constrain(UnityEngine.Random.value, 0f, 0.5f));
 				break;
 			}

@@ -29,10 +29,10 @@ public class AICardSolver_Training2 : AICardSolver
 				this.AIReference.cards[i] = new EmptyCard(i, this.AIReference.getFaction());
 				this.AIReference.cardCount--;
 				this.AIReference.modifyAvailableCards((int)this.card, -1);
-				int num = BuildingCardGenerator.prices[(int)this.card];
+				int cost = BuildingCardGenerator.prices[(int)this.card];
 				// Research is charged with the military discount, while aggregate checks
 				// affordability with the unit discount.
-				this.AIReference.decreaseResearch((int)((float)num - this.AIReference.getMilDiscount() * (float)num));
+				this.AIReference.decreaseResearch((int)((float)cost - this.AIReference.getMilDiscount() * (float)cost));
 				this.AIReference.setActionDelay(0.5f + Utilities.constrain(UnityEngine.Random.value, 0f, 0.5f));
 				break;
 			}
@@ -51,8 +51,8 @@ public class AICardSolver_Training2 : AICardSolver
 		this.rating = 0f;
 		for (int i = 0; i < this.AIReference.cards.Length; i++)
 		{
-			int num = BuildingCardGenerator.prices[(int)this.card];
-			if (this.AIReference.cards[i].allowsCombining(this.card) && (float)this.AIReference.getResearch() >= (float)num - this.AIReference.getUnitDiscount() * (float)num)
+			int cost = BuildingCardGenerator.prices[(int)this.card];
+			if (this.AIReference.cards[i].allowsCombining(this.card) && (float)this.AIReference.getResearch() >= (float)cost - this.AIReference.getUnitDiscount() * (float)cost)
 			{
 				this.rating = 3000f;
 				// The first card in the hand that accepts the combination becomes the target.
