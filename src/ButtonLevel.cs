@@ -92,8 +92,8 @@ public partial class ButtonLevel
 			// Converts the screen cursor into map space: offset from screen centre, divided by
 			// zoom, minus the pan. For an 800-wide screen, cursor 500, zoom 2 and tx 10: (500 -
 			// 400) * 0.5 - 10 = 40.
-			float num = (Global.cursorX - Global.SCREEN_WIDTH / 2f) * (1f / zoom) - tx;
-			float num2 = (Global.cursorY - Global.SCREEN_HEIGHT / 2f) * (1f / zoom) - ty;
+			float tX = (Global.cursorX - Global.SCREEN_WIDTH / 2f) * (1f / zoom) - tx;
+			float tY = (Global.cursorY - Global.SCREEN_HEIGHT / 2f) * (1f / zoom) - ty;
 			if (zoom <= 1f)
 			{
 				zoom = 1f;
@@ -102,7 +102,7 @@ public partial class ButtonLevel
 			// by zoom. Because zoom was clamped to at least 1 after the cursor conversion, zooming
 			// out never shrinks the box below its unzoomed size. Zooming in widens it in map
 			// units, though it keeps the same size on screen.
-			if (num > this.touchArea.x - this.touchArea.z * zoom && num < this.touchArea.x + this.touchArea.z * zoom && num2 > this.touchArea.y - this.touchArea.z * zoom && num2 < this.touchArea.y + this.touchArea.z * zoom)
+			if (tX > this.touchArea.x - this.touchArea.z * zoom && tX < this.touchArea.x + this.touchArea.z * zoom && tY > this.touchArea.y - this.touchArea.z * zoom && tY < this.touchArea.y + this.touchArea.z * zoom)
 			{
 				if (Global.singleTap || Global.doubleTap)
 				{
@@ -158,23 +158,23 @@ public partial class ButtonLevel
 	{
 		this.bStoryTime = false;
 		this.movieController.clear();
-		List<Vector2> list = new List<Vector2>();
-		List<float> list2 = new List<float>();
-		list.Add(new Vector2(140f, 40f));
-		list2.Add(0.3f);
-		list.Add(new Vector2(120f, 40f));
-		list2.Add(0.1f);
+		List<Vector2> destList = new List<Vector2>();
+		List<float> timeList = new List<float>();
+		destList.Add(new Vector2(140f, 40f));
+		timeList.Add(0.3f);
+		destList.Add(new Vector2(120f, 40f));
+		timeList.Add(0.1f);
 		// The back button slides from off-screen left (-100) past its rest point to 140, then
 		// settles at 120 over 0.3 + 0.1 seconds. The play button does the mirror move, from 900
 		// through 660 to 680.
-		this.movieController.addMoveAnimation(new Vector2(-100f, 40f), list, list2, "window_button_small", 100f, 1f, 0f, 0f, true);
-		list = new List<Vector2>();
-		list2 = new List<float>();
-		list.Add(new Vector2(660f, 40f));
-		list2.Add(0.3f);
-		list.Add(new Vector2(680f, 40f));
-		list2.Add(0.1f);
-		this.movieController.addMoveAnimation(new Vector2(900f, 40f), list, list2, "window_button_small", 100f, 1f, 0f, 0f, true);
+		this.movieController.addMoveAnimation(new Vector2(-100f, 40f), destList, timeList, "window_button_small", 100f, 1f, 0f, 0f, true);
+		destList = new List<Vector2>();
+		timeList = new List<float>();
+		destList.Add(new Vector2(660f, 40f));
+		timeList.Add(0.3f);
+		destList.Add(new Vector2(680f, 40f));
+		timeList.Add(0.1f);
+		this.movieController.addMoveAnimation(new Vector2(900f, 40f), destList, timeList, "window_button_small", 100f, 1f, 0f, 0f, true);
 	}
 
 	public void closeStoryWindow()
@@ -202,27 +202,27 @@ public partial class ButtonLevel
 				Global.input_processed = true;
 				return true;
 			}
-			float num;
-			float num2;
+			float panelLeft;
+			float panelRight;
 			// The summary panel appears on the side of the screen opposite the icon. Levels left
 			// of x 1250 scaled units get a panel spanning 420 to 780, and others get one spanning
 			// 20 to 380.
 			if (this.posX < 1250f * Global.INTERFACE_SCALE_RATIO)
 			{
-				num = 420f * Global.INTERFACE_SCALE_RATIO;
-				num2 = 780f * Global.INTERFACE_SCALE_RATIO;
+				panelLeft = 420f * Global.INTERFACE_SCALE_RATIO;
+				panelRight = 780f * Global.INTERFACE_SCALE_RATIO;
 			}
 			else
 			{
-				num = 20f * Global.INTERFACE_SCALE_RATIO;
-				num2 = 380f * Global.INTERFACE_SCALE_RATIO;
+				panelLeft = 20f * Global.INTERFACE_SCALE_RATIO;
+				panelRight = 380f * Global.INTERFACE_SCALE_RATIO;
 			}
-			if (Global.cursorX > num && Global.cursorX < num2 && Global.cursorY > 100f * Global.INTERFACE_SCALE_RATIO && Global.cursorY < Global.SCREEN_HEIGHT - 90f * Global.INTERFACE_SCALE_RATIO)
+			if (Global.cursorX > panelLeft && Global.cursorX < panelRight && Global.cursorY > 100f * Global.INTERFACE_SCALE_RATIO && Global.cursorY < Global.SCREEN_HEIGHT - 90f * Global.INTERFACE_SCALE_RATIO)
 			{
 				// The play button is the panel strip inset 80 units from each side, between y 110
 				// and 175. Both branches start the same battle; they differ only in whether the
 				// sound is queued before or after the window change.
-				if (Global.cursorX >= num + 80f * Global.INTERFACE_SCALE_RATIO && Global.cursorX <= num2 - 80f * Global.INTERFACE_SCALE_RATIO && Global.cursorY >= 110f * Global.INTERFACE_SCALE_RATIO && Global.cursorY <= 175f * Global.INTERFACE_SCALE_RATIO)
+				if (Global.cursorX >= panelLeft + 80f * Global.INTERFACE_SCALE_RATIO && Global.cursorX <= panelRight - 80f * Global.INTERFACE_SCALE_RATIO && Global.cursorY >= 110f * Global.INTERFACE_SCALE_RATIO && Global.cursorY <= 175f * Global.INTERFACE_SCALE_RATIO)
 				{
 					if (this.briefing != null)
 					{
@@ -238,7 +238,7 @@ public partial class ButtonLevel
 					}
 				}
 				// The medal info button is a 60 by 50 area near the panel's left edge.
-				if (Global.cursorX >= num + 30f * Global.INTERFACE_SCALE_RATIO && Global.cursorX <= num + 90f * Global.INTERFACE_SCALE_RATIO && Global.cursorY >= 190f * Global.INTERFACE_SCALE_RATIO && Global.cursorY <= 240f * Global.INTERFACE_SCALE_RATIO)
+				if (Global.cursorX >= panelLeft + 30f * Global.INTERFACE_SCALE_RATIO && Global.cursorX <= panelLeft + 90f * Global.INTERFACE_SCALE_RATIO && Global.cursorY >= 190f * Global.INTERFACE_SCALE_RATIO && Global.cursorY <= 240f * Global.INTERFACE_SCALE_RATIO)
 				{
 					Global.window_campaign.openMedalWindow();
 				}
@@ -266,24 +266,24 @@ public partial class ButtonLevel
 		// Ends story mode first so that the back and play buttons slide in whenever the layout is
 		// recalculated.
 		this.endStoryTime();
-		float num = 0f;
+		float maxY = 0f;
 		if (this.briefingLines.Count > 0)
 		{
 			// The top line starts half a font height above screen centre for each extra line,
 			// which centres short briefings. Beyond 10 lines, the extra half-heights allow
 			// scrolling. For example, 12 lines, font 20 and half-height 240 give 240 + 10 * 11 +
 			// 10 * 2 = 370.
-			num = Global.SCREEN_HALF_HEIGHT + TextController.instance.getFontSize() * 0.5f * (float)(this.briefingLines.Count - 1);
+			maxY = Global.SCREEN_HALF_HEIGHT + TextController.instance.getFontSize() * 0.5f * (float)(this.briefingLines.Count - 1);
 			if (this.briefingLines.Count > 10)
 			{
-				num += TextController.instance.getFontSize() * 0.5f * (float)(this.briefingLines.Count - 10);
+				maxY += TextController.instance.getFontSize() * 0.5f * (float)(this.briefingLines.Count - 10);
 			}
 		}
 		else
 		{
-			num = 0f;
+			maxY = 0f;
 		}
-		this.textMaxY = num;
+		this.textMaxY = maxY;
 		// Ten lines or fewer makes min equal to max, so dragging cannot scroll. Longer text
 		// scrolls from 370 scaled units up to textMaxY, and min is clamped so that it never
 		// exceeds max.
@@ -428,20 +428,20 @@ public partial class ButtonLevel
 			if (this.selectAttempt <= 0f || Global.release)
 			{
 				this.selectAttempt = 0f;
-				bool flag = false;
+				bool bPurchaseStarted = false;
 				// For a demo-locked level, the tap opens the purchase flow instead of selecting
 				// the chapter. It selects only once the full game reports PLS_PURCHASED.
 				if (this.bFeatureLock)
 				{
-					WindowCampaign.PurchasedLevelStatus_e purchasedLevelStatus_e = Global.window_campaign.FullGamePurchaseStatus();
-					if (purchasedLevelStatus_e != WindowCampaign.PurchasedLevelStatus_e.PLS_PURCHASED)
+					WindowCampaign.PurchasedLevelStatus_e purchaseStatus = Global.window_campaign.FullGamePurchaseStatus();
+					if (purchaseStatus != WindowCampaign.PurchasedLevelStatus_e.PLS_PURCHASED)
 					{
 						Global.window_campaign.triggerUnlockScreen(this);
 						Global.window_campaign.purchaseGame();
-						flag = true;
+						bPurchaseStarted = true;
 					}
 				}
-				if (!flag)
+				if (!bPurchaseStarted)
 				{
 					this.selectChapter();
 				}
@@ -452,8 +452,8 @@ public partial class ButtonLevel
 			}
 			else if (Global.dragging)
 			{
-				double num = (double)Mathf.Sqrt((Global.cursorX - Global.initialCursorX) * (Global.cursorX - Global.initialCursorX) + (Global.cursorY - Global.initialCursorY) * (Global.cursorY - Global.initialCursorY));
-				if (num > 15.0 * (double)Global.INTERFACE_SCALE_RATIO)
+				double d = (double)Mathf.Sqrt((Global.cursorX - Global.initialCursorX) * (Global.cursorX - Global.initialCursorX) + (Global.cursorY - Global.initialCursorY) * (Global.cursorY - Global.initialCursorY));
+				if (d > 15.0 * (double)Global.INTERFACE_SCALE_RATIO)
 				{
 					this.selectAttempt = 0f;
 				}
@@ -493,24 +493,24 @@ public partial class ButtonLevel
 		}
 		for (int i = 0; i < this.briefingLines.Count; i++)
 		{
-			float num = this.textY - TextController.instance.getFontSize() * (float)i;
-			float a = 1f;
+			float lineY = this.textY - TextController.instance.getFontSize() * (float)i;
+			float alpha = 1f;
 			// Lines fade over two font heights at each end of the visible band from 80 to 380
 			// scaled units, and are fully hidden outside it. For example, with font 20, a line at
 			// 370 gets an alpha of (380 - 370) / 40 = 0.25.
-			if (num < 380f * Global.INTERFACE_SCALE_RATIO && 380f * Global.INTERFACE_SCALE_RATIO - num < TextController.instance.getFontSize() * 2f)
+			if (lineY < 380f * Global.INTERFACE_SCALE_RATIO && 380f * Global.INTERFACE_SCALE_RATIO - lineY < TextController.instance.getFontSize() * 2f)
 			{
-				a = (380f * Global.INTERFACE_SCALE_RATIO - num) / (TextController.instance.getFontSize() * 2f);
+				alpha = (380f * Global.INTERFACE_SCALE_RATIO - lineY) / (TextController.instance.getFontSize() * 2f);
 			}
-			if (num > 80f * Global.INTERFACE_SCALE_RATIO && num - 80f * Global.INTERFACE_SCALE_RATIO < TextController.instance.getFontSize() * 2f)
+			if (lineY > 80f * Global.INTERFACE_SCALE_RATIO && lineY - 80f * Global.INTERFACE_SCALE_RATIO < TextController.instance.getFontSize() * 2f)
 			{
-				a = (num - 80f * Global.INTERFACE_SCALE_RATIO) / (TextController.instance.getFontSize() * 2f);
+				alpha = (lineY - 80f * Global.INTERFACE_SCALE_RATIO) / (TextController.instance.getFontSize() * 2f);
 			}
-			if (num <= 80f * Global.INTERFACE_SCALE_RATIO || num >= 380f * Global.INTERFACE_SCALE_RATIO)
+			if (lineY <= 80f * Global.INTERFACE_SCALE_RATIO || lineY >= 380f * Global.INTERFACE_SCALE_RATIO)
 			{
-				a = 0f;
+				alpha = 0f;
 			}
-			TextController.instance.enableCustomColor(0f, 0f, 0f, a);
+			TextController.instance.enableCustomColor(0f, 0f, 0f, alpha);
 			TextController.instance.centerAlignment();
 			TextController.instance.print(Global.SCREEN_HALF_WIDTH, this.textY - TextController.instance.getFontSize() * (float)i, this.briefingLines[i]);
 			TextController.instance.resetProperties();
@@ -550,24 +550,24 @@ public partial class ButtonLevel
 		}
 		this.medalWindow.adjustPosition(windowPosition);
 		this.medalWindow.render();
-		float num = 1f;
+		float alpha = 1f;
 		// The description text fades with the window's horizontal position. Alpha is 0 at or
 		// beyond 10% and 80% of the screen width, ramps up between 10% and 25%, and ramps down
 		// between 75% and 80%.
 		if (windowPosition.x <= 0.1f * Global.SCREEN_WIDTH || windowPosition.x >= 0.8f * Global.SCREEN_WIDTH)
 		{
-			num = 0f;
+			alpha = 0f;
 		}
 		else if (windowPosition.x <= 0.25f * Global.SCREEN_WIDTH)
 		{
-			num = Utilities.map(windowPosition.x, 0.1f * Global.SCREEN_WIDTH, 0.25f * Global.SCREEN_WIDTH, 0f, 1f);
+			alpha = Utilities.map(windowPosition.x, 0.1f * Global.SCREEN_WIDTH, 0.25f * Global.SCREEN_WIDTH, 0f, 1f);
 		}
 		else if (windowPosition.x >= 0.75f * Global.SCREEN_WIDTH)
 		{
-			num = Utilities.map(windowPosition.x, 0.75f * Global.SCREEN_WIDTH, 0.8f * Global.SCREEN_WIDTH, 1f, 0f);
+			alpha = Utilities.map(windowPosition.x, 0.75f * Global.SCREEN_WIDTH, 0.8f * Global.SCREEN_WIDTH, 1f, 0f);
 		}
 		TextController.instance.centerAlignment();
-		TextController.instance.enableCustomColor(1f, 1f, 1f, num);
+		TextController.instance.enableCustomColor(1f, 1f, 1f, alpha);
 		TextController.instance.enableCustomScale(0.75f);
 		// Versus levels list four medals, while other modes list only first try and survivor.
 		// Russian text uses two-line explanations, so each block is spaced for that.

@@ -117,60 +117,60 @@ public class HelpSystem
 		if (this.cardRef.getType() == WindowGame.Cards.W_TOWER2)
 		{
 			term = "CARD_" + WindowGame.Cards.W_TOWER + "_UPGRADE";
-			List<string> description2 = Global.helpText.getText(term).getDescription();
-			if (description2 != null && description2.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int j = 0; j < description2.Count; j++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description2[j]);
+					list.Add(description[i]);
 				}
 			}
 		}
 		if (this.cardRef.getType() == WindowGame.Cards.W_ARTILLERY2)
 		{
 			term = "CARD_" + WindowGame.Cards.W_ARTILLERY + "_UPGRADE";
-			List<string> description3 = Global.helpText.getText(term).getDescription();
-			if (description3 != null && description3.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int k = 0; k < description3.Count; k++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description3[k]);
+					list.Add(description[i]);
 				}
 			}
 		}
 		if (this.cardRef.getType() == WindowGame.Cards.M_ABSORPTION2)
 		{
 			term = "CARD_" + WindowGame.Cards.M_ABSORPTION + "_UPGRADE";
-			List<string> description4 = Global.helpText.getText(term).getDescription();
-			if (description4 != null && description4.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int l = 0; l < description4.Count; l++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description4[l]);
+					list.Add(description[i]);
 				}
 			}
 		}
 		if (this.cardRef.getType() == WindowGame.Cards.M_LIGHTNING2)
 		{
 			term = "CARD_" + WindowGame.Cards.M_LIGHTNING + "_UPGRADE";
-			List<string> description5 = Global.helpText.getText(term).getDescription();
-			if (description5 != null && description5.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int m = 0; m < description5.Count; m++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description5[m]);
+					list.Add(description[i]);
 				}
 			}
 		}
 		if (this.cardRef.getType() == WindowGame.Cards.M_HEAL2)
 		{
 			term = "CARD_" + WindowGame.Cards.M_HEAL + "_UPGRADE";
-			List<string> description6 = Global.helpText.getText(term).getDescription();
-			if (description6 != null && description6.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int n = 0; n < description6.Count; n++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description6[n]);
+					list.Add(description[i]);
 				}
 			}
 		}
@@ -179,12 +179,12 @@ public class HelpSystem
 		if (this.cardRef.getType() == WindowGame.Cards.K_ATTACK || this.cardRef.getType() == WindowGame.Cards.K_DEFENSE || this.cardRef.getType() == WindowGame.Cards.K_SPEED)
 		{
 			term = "CARD_" + this.cardRef.getType() + "_COMBINATIONS";
-			List<string> description7 = Global.helpText.getText(term).getDescription();
-			if (description7 != null && description7.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int num = 0; num < description7.Count; num++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description7[num]);
+					list.Add(description[i]);
 				}
 			}
 		}
@@ -193,48 +193,48 @@ public class HelpSystem
 		if (this.cardRef.upgrade[0])
 		{
 			term = "CARD_" + this.cardRef.getType() + "_ABILITY";
-			List<string> description8 = Global.helpText.getText(term).getDescription();
-			if (description8 != null && description8.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int num2 = 0; num2 < description8.Count; num2++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description8[num2]);
+					list.Add(description[i]);
 				}
 			}
 		}
 		if (this.cardRef.upgrade[1])
 		{
 			term = "CARD_" + this.cardRef.getType() + "_ATTACK";
-			List<string> description9 = Global.helpText.getText(term).getDescription();
-			if (description9 != null && description9.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int num3 = 0; num3 < description9.Count; num3++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description9[num3]);
+					list.Add(description[i]);
 				}
 			}
 		}
 		if (this.cardRef.upgrade[2])
 		{
 			term = "CARD_" + this.cardRef.getType() + "_DEFENSE";
-			List<string> description10 = Global.helpText.getText(term).getDescription();
-			if (description10 != null && description10.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int num4 = 0; num4 < description10.Count; num4++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description10[num4]);
+					list.Add(description[i]);
 				}
 			}
 		}
 		if (this.cardRef.upgrade[3])
 		{
 			term = "CARD_" + this.cardRef.getType() + "_AGILITY";
-			List<string> description11 = Global.helpText.getText(term).getDescription();
-			if (description11 != null && description11.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int num5 = 0; num5 < description11.Count; num5++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description11[num5]);
+					list.Add(description[i]);
 				}
 			}
 		}
@@ -246,12 +246,12 @@ public class HelpSystem
 			if (this.cardRef.upgrade[1] && this.cardRef.upgrade[2] && this.cardRef.upgrade[3])
 			{
 				term = "CARD_" + this.cardRef.getType() + "_HERO";
-				List<string> description12 = Global.helpText.getText(term).getDescription();
-				if (description12 != null && description12.Count >= 1)
+				List<string> description = Global.helpText.getText(term).getDescription();
+				if (description != null && description.Count >= 1)
 				{
-					for (int num6 = 0; num6 < description12.Count; num6++)
+					for (int i = 0; i < description.Count; i++)
 					{
-						list.Add(description12[num6]);
+						list.Add(description[i]);
 					}
 				}
 			}
@@ -299,24 +299,24 @@ public class HelpSystem
 			if (unitTower.maxHealth == 8)
 			{
 				term = "UNIT_" + this.unitRef.getType() + "_UPGRADE";
-				List<string> description2 = Global.helpText.getText(term).getDescription();
-				if (description2 != null && description2.Count >= 1)
+				List<string> description = Global.helpText.getText(term).getDescription();
+				if (description != null && description.Count >= 1)
 				{
-					for (int j = 0; j < description2.Count; j++)
+					for (int i = 0; i < description.Count; i++)
 					{
-						list.Add(description2[j]);
+						list.Add(description[i]);
 					}
 				}
 			}
 			if (unitTower.isManned())
 			{
 				term = "UNIT_" + this.unitRef.getType() + "_MANNED";
-				List<string> description3 = Global.helpText.getText(term).getDescription();
-				if (description3 != null && description3.Count >= 1)
+				List<string> description = Global.helpText.getText(term).getDescription();
+				if (description != null && description.Count >= 1)
 				{
-					for (int k = 0; k < description3.Count; k++)
+					for (int i = 0; i < description.Count; i++)
 					{
-						list.Add(description3[k]);
+						list.Add(description[i]);
 					}
 				}
 			}
@@ -326,72 +326,72 @@ public class HelpSystem
 		if (this.unitRef.upgrades[0])
 		{
 			term = "UNIT_" + this.unitRef.getType() + "_ABILITY";
-			List<string> description4 = Global.helpText.getText(term).getDescription();
-			if (description4 != null && description4.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int l = 0; l < description4.Count; l++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description4[l]);
+					list.Add(description[i]);
 				}
 			}
 		}
 		if (this.unitRef.upgrades[1])
 		{
 			term = "UNIT_" + this.unitRef.getType() + "_ATTACK";
-			List<string> description5 = Global.helpText.getText(term).getDescription();
-			if (description5 != null && description5.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int m = 0; m < description5.Count; m++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description5[m]);
+					list.Add(description[i]);
 				}
 			}
 		}
 		if (this.unitRef.upgrades[2])
 		{
 			term = "UNIT_" + this.unitRef.getType() + "_DEFENSE";
-			List<string> description6 = Global.helpText.getText(term).getDescription();
-			if (description6 != null && description6.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int n = 0; n < description6.Count; n++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description6[n]);
+					list.Add(description[i]);
 				}
 			}
 		}
 		if (this.unitRef.upgrades[3])
 		{
 			term = "UNIT_" + this.unitRef.getType() + "_AGILITY";
-			List<string> description7 = Global.helpText.getText(term).getDescription();
-			if (description7 != null && description7.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int num = 0; num < description7.Count; num++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description7[num]);
+					list.Add(description[i]);
 				}
 			}
 		}
 		if (this.unitRef.bUltimate)
 		{
 			term = "UNIT_" + this.unitRef.getType() + "_HERO";
-			List<string> description8 = Global.helpText.getText(term).getDescription();
-			if (description8 != null && description8.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int num2 = 0; num2 < description8.Count; num2++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description8[num2]);
+					list.Add(description[i]);
 				}
 			}
 		}
 		if (this.unitRef.getStunned())
 		{
 			term = "UNIT_EFFECT_STUN";
-			List<string> description9 = Global.helpText.getText(term).getDescription();
-			if (description9 != null && description9.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int num3 = 0; num3 < description9.Count; num3++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description9[num3]);
+					list.Add(description[i]);
 				}
 			}
 			// The remaining time is rounded to whole seconds with Mathf.RoundToInt, so 2.5 shows
@@ -403,50 +403,50 @@ public class HelpSystem
 		if (this.unitRef.getImmolated())
 		{
 			term = "UNIT_EFFECT_FEAR";
-			List<string> description10 = Global.helpText.getText(term).getDescription();
-			if (description10 != null && description10.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int num4 = 0; num4 < description10.Count; num4++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description10[num4]);
+					list.Add(description[i]);
 				}
 			}
-			string text2 = Global.miscText["remaining_time"] + ": " + Mathf.RoundToInt(this.unitRef.getImmolatedTime()) + "s";
-			list.Add(text2);
+			string text = Global.miscText["remaining_time"] + ": " + Mathf.RoundToInt(this.unitRef.getImmolatedTime()) + "s";
+			list.Add(text);
 		}
 		if (this.unitRef.isRegenerating())
 		{
 			term = "UNIT_EFFECT_REGENERATING";
-			List<string> description11 = Global.helpText.getText(term).getDescription();
-			if (description11 != null && description11.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int num5 = 0; num5 < description11.Count; num5++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description11[num5]);
+					list.Add(description[i]);
 				}
 			}
 		}
 		if (this.unitRef.bFlying)
 		{
 			term = "UNIT_EFFECT_FLYING";
-			List<string> description12 = Global.helpText.getText(term).getDescription();
-			if (description12 != null && description12.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int num6 = 0; num6 < description12.Count; num6++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description12[num6]);
+					list.Add(description[i]);
 				}
 			}
 		}
 		if (this.unitRef.capturing())
 		{
 			term = "UNIT_EFFECT_CONVERTING";
-			List<string> description13 = Global.helpText.getText(term).getDescription();
-			if (description13 != null && description13.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int num7 = 0; num7 < description13.Count; num7++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description13[num7]);
+					list.Add(description[i]);
 				}
 			}
 		}
@@ -455,16 +455,16 @@ public class HelpSystem
 		if (this.unitRef.morale != 0)
 		{
 			term = "UNIT_EFFECT_MORALE";
-			List<string> description14 = Global.helpText.getText(term).getDescription();
-			if (description14 != null && description14.Count >= 1)
+			List<string> description = Global.helpText.getText(term).getDescription();
+			if (description != null && description.Count >= 1)
 			{
-				for (int num8 = 0; num8 < description14.Count; num8++)
+				for (int i = 0; i < description.Count; i++)
 				{
-					list.Add(description14[num8]);
+					list.Add(description[i]);
 				}
 			}
-			string text3 = Global.miscText["morale"] + ": " + this.unitRef.morale;
-			list.Add(text3);
+			string text = Global.miscText["morale"] + ": " + this.unitRef.morale;
+			list.Add(text);
 		}
 		// Every line for upgrades and effects goes into a single list, in this order, and is
 		// linked to one frame below the description.

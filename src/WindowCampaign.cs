@@ -847,16 +847,16 @@ public class WindowCampaign
 		{
 			this.createForumsWindow();
 		}
-		string a = this.forumsWindow.processInput();
-		if (a == Global.miscText["accept_help"])
+		string text = this.forumsWindow.processInput();
+		if (text == Global.miscText["accept_help"])
 		{
 			Application.OpenURL("http://forums.example/forums/240-Ninja-Cats-Vs-Samurai-Dogs/");
 			this.bForumsWindow = false;
 			return;
 		}
-		if (!(a == Global.miscText["dog_decline_help"]))
+		if (!(text == Global.miscText["dog_decline_help"]))
 		{
-			if (!(a == Global.miscText["cat_decline_help"]))
+			if (!(text == Global.miscText["cat_decline_help"]))
 			{
 				return;
 			}
@@ -964,10 +964,10 @@ public class WindowCampaign
 		// Fill length is experience out of 1000 scaled to 115 units; e.g. 500 exp gives 57.5. The
 		// centre shifts by the same amount the fill scales, so the bar grows to the right from x
 		// 535.
-		float num = Global.player.getExperience() / 1000f * 115f;
+		float currentBarWidth = Global.player.getExperience() / 1000f * 115f;
 		OpenGLUtils.push();
-		OpenGLUtils.translate((535f + num) * Global.INTERFACE_SCALE_RATIO, Global.SCREEN_HEIGHT - (23f * Global.INTERFACE_SCALE_RATIO), 0f);
-		OpenGLUtils.scale(num * Global.INTERFACE_SCALE_RATIO, 118f * Global.INTERFACE_SCALE_RATIO, 1f);
+		OpenGLUtils.translate((535f + currentBarWidth) * Global.INTERFACE_SCALE_RATIO, Global.SCREEN_HEIGHT - (23f * Global.INTERFACE_SCALE_RATIO), 0f);
+		OpenGLUtils.scale(currentBarWidth * Global.INTERFACE_SCALE_RATIO, 118f * Global.INTERFACE_SCALE_RATIO, 1f);
 		Global.graphics.renderObject("bar_full");
 		OpenGLUtils.pop();
 		OpenGLUtils.push();
@@ -1342,24 +1342,24 @@ public class WindowCampaign
 	{
 		if (this.animDirection != 0)
 		{
-			Vector2 a;
-			float num;
+			Vector2 dir;
+			float dist;
 			if (this.animDirection == -1 * this.windowSide)
 			{
-				a = this.finalPosition - this.currentPosition;
-				num = (this.finalPosition - this.currentPosition).magnitude;
+				dir = this.finalPosition - this.currentPosition;
+				dist = (this.finalPosition - this.currentPosition).magnitude;
 			}
 			else
 			{
-				a = this.hiddenPosition - this.currentPosition;
-				num = (this.hiddenPosition - this.currentPosition).magnitude;
+				dir = this.hiddenPosition - this.currentPosition;
+				dist = (this.hiddenPosition - this.currentPosition).magnitude;
 			}
-			a.Normalize();
-			float num2 = 0.08f * num;
-			num2 = ((num2 > 0.5f) ? num2 : 0.5f);
-			this.currentPosition.x = this.currentPosition.x + a.x * num2;
-			this.currentPosition.y = this.currentPosition.y + a.y * num2;
-			if (num <= 1f)
+			dir.Normalize();
+			float distProp = 0.08f * dist;
+			distProp = ((distProp > 0.5f) ? distProp : 0.5f);
+			this.currentPosition.x = this.currentPosition.x + dir.x * distProp;
+			this.currentPosition.y = this.currentPosition.y + dir.y * distProp;
+			if (dist <= 1f)
 			{
 				this.animDirection = 0;
 			}
@@ -1373,24 +1373,24 @@ public class WindowCampaign
 	{
 		if (this.animDirection2 != 0)
 		{
-			Vector2 a;
-			float num;
+			Vector2 dir;
+			float dist;
 			if (this.animDirection2 == 1 * this.windowSide)
 			{
-				a = this.finalPosition2 - this.currentPosition2;
-				num = (this.finalPosition2 - this.currentPosition2).magnitude;
+				dir = this.finalPosition2 - this.currentPosition2;
+				dist = (this.finalPosition2 - this.currentPosition2).magnitude;
 			}
 			else
 			{
-				a = this.hiddenPosition2 - this.currentPosition2;
-				num = (this.hiddenPosition2 - this.currentPosition2).magnitude;
+				dir = this.hiddenPosition2 - this.currentPosition2;
+				dist = (this.hiddenPosition2 - this.currentPosition2).magnitude;
 			}
-			a.Normalize();
-			float num2 = 0.08f * num;
-			num2 = ((num2 > 0.5f) ? num2 : 0.5f);
-			this.currentPosition2.x = this.currentPosition2.x + a.x * num2;
-			this.currentPosition2.y = this.currentPosition2.y + a.y * num2;
-			if (num <= 1f)
+			dir.Normalize();
+			float distProp = 0.08f * dist;
+			distProp = ((distProp > 0.5f) ? distProp : 0.5f);
+			this.currentPosition2.x = this.currentPosition2.x + dir.x * distProp;
+			this.currentPosition2.y = this.currentPosition2.y + dir.y * distProp;
+			if (dist <= 1f)
 			{
 				this.animDirection2 = 0;
 			}

@@ -485,43 +485,43 @@ public class WindowSkills
 	{
 		OpenGLUtils.push();
 		// Top bar is placed 31 scaled units below the top edge; its items sit 22 units down.
-		OpenGLUtils.translate((float)Global.SCREEN_WIDTH / 2f, (float)Global.SCREEN_HEIGHT - 31f * Global.INTERFACE_SCALE_RATIO, 0f);
+		OpenGLUtils.translate(Global.SCREEN_WIDTH / 2f, Global.SCREEN_HEIGHT - 31f * Global.INTERFACE_SCALE_RATIO, 0f);
 		OpenGLUtils.scale(Global.FULLSCREEN_SCALE, Global.FULLSCREEN_SCALE, 1f);
 		Global.graphics.renderObject("top_menu_bar");
 		OpenGLUtils.pop();
 		OpenGLUtils.push();
-		OpenGLUtils.translate(27f * Global.INTERFACE_SCALE_RATIO, (float)Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, 0f);
+		OpenGLUtils.translate(27f * Global.INTERFACE_SCALE_RATIO, Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, 0f);
 		OpenGLUtils.scale(24f * Global.INTERFACE_SCALE_RATIO, 24f * Global.INTERFACE_SCALE_RATIO, 1f);
 		Global.graphics.renderObject("icon_back");
 		OpenGLUtils.pop();
 		OpenGLUtils.push();
-		OpenGLUtils.translate(130f * Global.INTERFACE_SCALE_RATIO, (float)Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, 0f);
+		OpenGLUtils.translate(130f * Global.INTERFACE_SCALE_RATIO, Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, 0f);
 		OpenGLUtils.scale(25f * Global.INTERFACE_SCALE_RATIO, 25f * Global.INTERFACE_SCALE_RATIO, 1f);
 		Global.graphics.renderObject("skill_point");
 		OpenGLUtils.pop();
 		TextController.instance.setFont(TextController.FontType.MEDIUM_FONT);
 		TextController.instance.centerAlignment();
-		TextController.instance.print(170f * Global.INTERFACE_SCALE_RATIO, (float)Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, string.Empty + Global.player.getSkillPoints());
+		TextController.instance.print(170f * Global.INTERFACE_SCALE_RATIO, Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, string.Empty + Global.player.getSkillPoints());
 		OpenGLUtils.push();
-		OpenGLUtils.translate(500f * Global.INTERFACE_SCALE_RATIO, (float)Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, 0f);
+		OpenGLUtils.translate(500f * Global.INTERFACE_SCALE_RATIO, Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, 0f);
 		OpenGLUtils.scale(20f * Global.INTERFACE_SCALE_RATIO, 20f * Global.INTERFACE_SCALE_RATIO, 1f);
 		Global.graphics.renderObject("orb_martial");
 		OpenGLUtils.pop();
 		// The martial orb icon shows the knowledge orb count; the reset window charges the same
 		// orb for a martial payment.
-		TextController.instance.print(540f * Global.INTERFACE_SCALE_RATIO, (float)Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, string.Empty + Global.player.getKnowledgeOrbs());
+		TextController.instance.print(540f * Global.INTERFACE_SCALE_RATIO, Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, string.Empty + Global.player.getKnowledgeOrbs());
 		OpenGLUtils.push();
-		OpenGLUtils.translate(600f * Global.INTERFACE_SCALE_RATIO, (float)Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, 0f);
+		OpenGLUtils.translate(600f * Global.INTERFACE_SCALE_RATIO, Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, 0f);
 		OpenGLUtils.scale(20f * Global.INTERFACE_SCALE_RATIO, 20f * Global.INTERFACE_SCALE_RATIO, 1f);
 		Global.graphics.renderObject("orb_might");
 		OpenGLUtils.pop();
-		TextController.instance.print(640f * Global.INTERFACE_SCALE_RATIO, (float)Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, string.Empty + Global.player.getMightOrbs());
+		TextController.instance.print(640f * Global.INTERFACE_SCALE_RATIO, Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, string.Empty + Global.player.getMightOrbs());
 		OpenGLUtils.push();
-		OpenGLUtils.translate(700f * Global.INTERFACE_SCALE_RATIO, (float)Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, 0f);
+		OpenGLUtils.translate(700f * Global.INTERFACE_SCALE_RATIO, Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, 0f);
 		OpenGLUtils.scale(20f * Global.INTERFACE_SCALE_RATIO, 20f * Global.INTERFACE_SCALE_RATIO, 1f);
 		Global.graphics.renderObject("orb_magic");
 		OpenGLUtils.pop();
-		TextController.instance.print(740f * Global.INTERFACE_SCALE_RATIO, (float)Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, string.Empty + Global.player.getMagicOrbs());
+		TextController.instance.print(740f * Global.INTERFACE_SCALE_RATIO, Global.SCREEN_HEIGHT - 22f * Global.INTERFACE_SCALE_RATIO, string.Empty + Global.player.getMagicOrbs());
 		TextController.instance.resetProperties();
 		renderRetainerButton();
 	}
@@ -681,7 +681,7 @@ public class WindowSkills
 		OpenGLUtils.push();
 		// The retainer image sits left of the forums window, 80 scaled units beyond its width from
 		// the screen centre.
-		OpenGLUtils.translate((float)Global.SCREEN_HALF_WIDTH - forumsWindow.getWindowSize().x - 80f * Global.INTERFACE_SCALE_RATIO, Global.SCREEN_HALF_HEIGHT, 0f);
+		OpenGLUtils.translate(Global.SCREEN_HALF_WIDTH - forumsWindow.getWindowSize().x - 80f * Global.INTERFACE_SCALE_RATIO, Global.SCREEN_HALF_HEIGHT, 0f);
 		OpenGLUtils.scale(110f * Global.INTERFACE_SCALE_RATIO, 110f * Global.INTERFACE_SCALE_RATIO, 1f);
 		Global.graphics.renderObject(Global.factionPrefix + "retainer");
 		OpenGLUtils.pop();
@@ -703,30 +703,30 @@ public class WindowSkills
 		TextController.instance.enableCustomColor(1f, 1f, 1f, 1f);
 		TextController.instance.enableCustomScale(0.75f);
 		Vector2 position = descriptionsWindow.getPosition();
-		int num = -180;
+		int iconOffsetX = -180;
 		OpenGLUtils.push();
-		OpenGLUtils.translate(position.x + (float)num * Global.INTERFACE_SCALE_RATIO, position.y + 70f * Global.INTERFACE_SCALE_RATIO, 0f);
+		OpenGLUtils.translate(position.x + (float)iconOffsetX * Global.INTERFACE_SCALE_RATIO, position.y + 70f * Global.INTERFACE_SCALE_RATIO, 0f);
 		OpenGLUtils.scale(25f * Global.INTERFACE_SCALE_RATIO, 25f * Global.INTERFACE_SCALE_RATIO, 1f);
 		Global.graphics.renderObject("skill_point");
 		OpenGLUtils.pop();
 		TextController.instance.print(position.x + descriptionsWindow.getWindowSize().x * 0.2f, position.y + 80f * Global.INTERFACE_SCALE_RATIO, Global.miscText["skill_points"]);
 		TextController.instance.print(position.x + descriptionsWindow.getWindowSize().x * 0.2f, position.y + 60f * Global.INTERFACE_SCALE_RATIO, Global.miscText["sp_description"]);
 		OpenGLUtils.push();
-		OpenGLUtils.translate(position.x + (float)num * Global.INTERFACE_SCALE_RATIO, position.y + 20f * Global.INTERFACE_SCALE_RATIO, 0f);
+		OpenGLUtils.translate(position.x + (float)iconOffsetX * Global.INTERFACE_SCALE_RATIO, position.y + 20f * Global.INTERFACE_SCALE_RATIO, 0f);
 		OpenGLUtils.scale(25f * Global.INTERFACE_SCALE_RATIO, 25f * Global.INTERFACE_SCALE_RATIO, 1f);
 		Global.graphics.renderObject("orb_might");
 		OpenGLUtils.pop();
 		TextController.instance.print(position.x + descriptionsWindow.getWindowSize().x * 0.2f, position.y + 30f * Global.INTERFACE_SCALE_RATIO, Global.miscText["might_orbs"]);
 		TextController.instance.print(position.x + descriptionsWindow.getWindowSize().x * 0.2f, position.y + 10f * Global.INTERFACE_SCALE_RATIO, Global.miscText["might_orbs_description"]);
 		OpenGLUtils.push();
-		OpenGLUtils.translate(position.x + (float)num * Global.INTERFACE_SCALE_RATIO, position.y - 30f * Global.INTERFACE_SCALE_RATIO, 0f);
+		OpenGLUtils.translate(position.x + (float)iconOffsetX * Global.INTERFACE_SCALE_RATIO, position.y - 30f * Global.INTERFACE_SCALE_RATIO, 0f);
 		OpenGLUtils.scale(25f * Global.INTERFACE_SCALE_RATIO, 25f * Global.INTERFACE_SCALE_RATIO, 1f);
 		Global.graphics.renderObject("orb_magic");
 		OpenGLUtils.pop();
 		TextController.instance.print(position.x + descriptionsWindow.getWindowSize().x * 0.2f, position.y - 20f * Global.INTERFACE_SCALE_RATIO, Global.miscText["magic_orbs"]);
 		TextController.instance.print(position.x + descriptionsWindow.getWindowSize().x * 0.2f, position.y - 40f * Global.INTERFACE_SCALE_RATIO, Global.miscText["magic_orbs_description"]);
 		OpenGLUtils.push();
-		OpenGLUtils.translate(position.x + (float)num * Global.INTERFACE_SCALE_RATIO, position.y - 80f * Global.INTERFACE_SCALE_RATIO, 0f);
+		OpenGLUtils.translate(position.x + (float)iconOffsetX * Global.INTERFACE_SCALE_RATIO, position.y - 80f * Global.INTERFACE_SCALE_RATIO, 0f);
 		OpenGLUtils.scale(25f * Global.INTERFACE_SCALE_RATIO, 25f * Global.INTERFACE_SCALE_RATIO, 1f);
 		Global.graphics.renderObject("orb_martial");
 		OpenGLUtils.pop();
@@ -780,10 +780,10 @@ public class WindowSkills
 	/// </summary>
 	private void createForumsWindow()
 	{
-		ChapterTextContainer @event = Global.campaignText.getEvent("Event_Hint_Forums");
-		if (@event != null)
+		ChapterTextContainer storyEvent = Global.campaignText.getEvent("Event_Hint_Forums");
+		if (storyEvent != null)
 		{
-			TextContainer content = new TextContainer(@event.getID(), @event.getDescription());
+			TextContainer content = new TextContainer(storyEvent.getID(), storyEvent.getDescription());
 			forumsWindow = WindowUtilities.createForumsWindow(content);
 		}
 		else
@@ -821,7 +821,7 @@ public class WindowSkills
 			return;
 		}
 		// Debug builds only: a tap in the top-right corner adds 10 of each orb kind.
-		if (Global.DEBUG_VERSION && !Global.input_processed && (Global.singleTap || Global.doubleTap) && Global.cursorX >= 750f * Global.INTERFACE_SCALE_RATIO && Global.cursorX < (float)Global.SCREEN_WIDTH && Global.cursorY >= 400f * Global.INTERFACE_SCALE_RATIO && Global.cursorY < (float)Global.SCREEN_HEIGHT)
+		if (Global.DEBUG_VERSION && !Global.input_processed && (Global.singleTap || Global.doubleTap) && Global.cursorX >= 750f * Global.INTERFACE_SCALE_RATIO && Global.cursorX < Global.SCREEN_WIDTH && Global.cursorY >= 400f * Global.INTERFACE_SCALE_RATIO && Global.cursorY < Global.SCREEN_HEIGHT)
 		{
 			Global.player.addMightOrbs(10);
 			Global.player.addMagicOrbs(10);
