@@ -31,7 +31,7 @@ public class Beam {
         Vector2 horizontalVector = new Vector2(1, 0);
         // Acos only returns 0 to 180 degrees, so for downward directions it is mirrored to cover
         // the full circle.
-        rotation = Mathf.Acos(Mathf.Clamp(Vector2.Dot(horizontalVector, direction), -1f, 1f)) * (180.0f / 3.14159f);
+        rotation = Utilities.getAngle(horizontalVector, direction);
         if (direction.y < 0)
             rotation = 360 - rotation;
     }
