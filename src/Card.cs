@@ -98,7 +98,7 @@ public abstract class Card{
     {
         // The category depends on the enum order of WindowGame.Cards. Anything outside these two
         // ranges is treated as magic.
-        if(cardType >= WindowGame.Cards.W_INFANTRY && cardType < WindowGame.Cards.W_TOWER){
+        if(cardType >= WindowGame.Cards.W_INFANTRY && cardType < WindowGame.Cards.K_TRAINING_INFANTRY){
             return "card_might";
         }
         else if(cardType >= WindowGame.Cards.K_TRAINING_INFANTRY && cardType < WindowGame.Cards.M_ABSORPTION){

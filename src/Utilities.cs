@@ -113,9 +113,8 @@ public class Utilities
 	
 	public static void Shuffle<T>(ref List<T> list)
 	{
-	    // Seeding from the whole seconds of game time means calls within the same second shuffle
-	    // in the same order.
-	    System.Random rand = new System.Random((int)Time.time);
+	    // Seeding from the game's shared generator gives each call its own order.
+	    System.Random rand = new System.Random(UnityEngine.Random.Range(0, int.MaxValue));
 	    int n = list.Count;
 	    while (n > 1)
 		{

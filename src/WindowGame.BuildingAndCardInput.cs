@@ -585,14 +585,14 @@ public partial class WindowGame
 				return true;
 			}
 			// The alchemy button sits just above the sell button and needs ability 39. The card is
-			// removed, converted, then added back, and the selection is re-applied to the same
-			// hand slot.
+			// removed, converted, then added back, and the selection moves to the hand slot the new
+			// card fills.
 			if (this.selectMode > WindowGame.SelectType.NONE && Global.player.getAbility(39) == 1 && Global.cursorX >= Global.SCREEN_WIDTH - Global.BATTLE_CELL_WIDTH && Global.cursorY >= Global.BATTLE_CARD_HEIGHT + Global.BATTLE_CELL_HEIGHT * 2.5f - 60f * Global.INTERFACE_SCALE_RATIO && Global.cursorY < Global.BATTLE_CARD_HEIGHT + Global.BATTLE_CELL_HEIGHT * 2.5f)
 			{
 				Card origCard = this.selectedCard;
 				this.deleteCard(this.selCardSlot);
 				int pos = this.addCard(this.processAlchemy(origCard));
-				this.selectCard(this.selCardSlot);
+				this.selectCard(pos);
 				Global.input_processed = true;
 				return true;
 			}

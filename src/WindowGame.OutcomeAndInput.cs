@@ -804,9 +804,9 @@ public partial class WindowGame
                         Global.cursorY >= Global.BATTLE_CARD_HEIGHT &&
                         Global.cursorY < Global.SCREEN_HEIGHT - Global.BATTLE_MENU_HEIGHT)
                     {
-                        // Touching the building column drops any selected card before handling the
-                        // building.
-                        if (selectedCard != null)
+                        // A tap on the building column drops any selected card before handling the
+                        // building; the lift of the tap that auto-selected a card keeps it.
+                        if (selectedCard != null && (Global.singleTap || Global.doubleTap))
                         {
                             selectMode = SelectType.NONE;
                             selectedCard = null;

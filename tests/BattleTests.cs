@@ -287,6 +287,54 @@ public class BattleTests
     }
 
     const string Transmute = "tap 1216 330", Recycle = "tap 1216 420", Speed = "tap 1000 700";
+
+    [Fact]
+    public void TransmuteSelectsTheNewCardInTheSlotItFills()
+    {
+        // Two cards are taken and the first is sold, so the transmuted second card fills the first
+        // slot; a seed on which the second card is not made by then is tried again
+        string[] lines = { SkipCountdown, "wait 1", Slot2, "wait 0.5", BuildBarracks, "wait 20", Slot2, "wait 35", Slot2, "wait 0.3",
+            FirstCard, "wait 0.3", Recycle, "wait 0.3", "tap 192 40", "wait 0.3", Transmute, "wait 0.3", "screen" };
+        GameScript.Until(() => LastStand(Enumerable.Range(0, 41).ToArray()), g => Play(g, lines),
+            (g, screens) => g.Log.Split('\n').Count(l => l.StartsWith("Tracking Event: Category - TEC_GAMEPLAY_OTHER Action - LAST_STAND")) == 2, out List<string> s);
+
+        Assert.Contains("label 640 160 Tap ", s[0]);          // the new card is selected
+    }
+
+    [Fact]
+    public void AutoSelectKeepsTheCollectedCardSelected()
+    {
+        // Auto-select is set in the options; the second card taken stays selected and is sold,
+        // then the first: 45 gold each. A try that does not sell both (on some seeds the second
+        // card is not made by then) starts again
+        string[] lines = new[] { "wait 5", "tap 640 80", "wait 1", "tap 984 296", "tap 640 80" }.Concat(GameScript.ToCurrentLevel).Concat(new[] {
+            SkipCountdown, "wait 1", Slot2, "wait 0.5", BuildBarracks, "wait 20", Slot2, "wait 35", Slot2, "wait 0.3",
+            Recycle, "wait 0.3", FirstCard, "wait 0.3", Recycle, "wait 0.3", "screen" }).ToArray();
+        GameScript.Until(() => LastStand(Enumerable.Range(0, 41).ToArray()), g => g.Run(lines),
+            (g, screens) => screens[0].Contains("label 112 696 790"), out List<string> s);
+
+        Assert.Contains("label 112 696 790", s[0]);
+    }
+
+    [Fact]
+    public void TheOpponentsCardInProductionShowsItsBranch()
+    {
+        Assert.Equal("card_might", Card.getTextureCategory(WindowGame.Cards.W_TOWER));
+        Assert.Equal("card_martial", Card.getTextureCategory(WindowGame.Cards.K_ATTACK));
+        Assert.Equal("card_magic", Card.getTextureCategory(WindowGame.Cards.M_HEAL));
+    }
+
+    [Fact]
+    public void TwoShufflesAtTheSameGameTimeTakeTheirOwnOrders()
+    {
+        // The AI shuffles its building slots and target lanes, often twice in one second
+        List<int> first = Enumerable.Range(0, 20).ToList(), second = Enumerable.Range(0, 20).ToList();
+        Utilities.Shuffle(ref first);
+        Utilities.Shuffle(ref second);
+
+        Assert.NotEqual(first, second);
+    }
+
     const string SwipeSlot2 = "drag 64 380 400 380", QueueCavalry = "tap 527 288", CloseTactics = "tap 925 136", Destroy = "tap 288 128", ResetBuild = "drag 656 360 656 460";
 
     [Fact]
