@@ -113,13 +113,12 @@ public class Utilities
 	
 	public static void Shuffle<T>(ref List<T> list)
 	{
-	    // Seeding from the game's shared generator gives each call its own order.
-	    System.Random rand = new System.Random(UnityEngine.Random.Range(0, int.MaxValue));
+	    // Draws from the game's shared generator, so each call shuffles in its own order.
 	    int n = list.Count;
 	    while (n > 1)
 		{
 	        n--;
-	        int k = rand.Next(n + 1);
+	        int k = UnityEngine.Random.Range(0, n + 1);
 	        T value = list[k];
 	        list[k] = list[n];
 	        list[n] = value;

@@ -288,13 +288,15 @@ public class BattleTests
 
     const string Transmute = "tap 1216 330", Recycle = "tap 1216 420", Speed = "tap 1000 700";
 
+    /// <summary>A barracks in slot 2 and the first two cards it makes taken into the hand (slots 0 and 1).</summary>
+    static readonly string[] TwoCards = { SkipCountdown, "wait 1", Slot2, "wait 0.5", BuildBarracks, "wait 20", Slot2, "wait 35", Slot2, "wait 0.3" };
+
     [Fact]
     public void TransmuteSelectsTheNewCardInTheSlotItFills()
     {
         // Two cards are taken and the first is sold, so the transmuted second card fills the first
         // slot; a seed on which the second card is not made by then is tried again
-        string[] lines = { SkipCountdown, "wait 1", Slot2, "wait 0.5", BuildBarracks, "wait 20", Slot2, "wait 35", Slot2, "wait 0.3",
-            FirstCard, "wait 0.3", Recycle, "wait 0.3", "tap 192 40", "wait 0.3", Transmute, "wait 0.3", "screen" };
+        string[] lines = TwoCards.Concat(new[] { FirstCard, "wait 0.3", Recycle, "wait 0.3", "tap 192 40", "wait 0.3", Transmute, "wait 0.3", "screen" }).ToArray();
         GameScript.Until(() => LastStand(Enumerable.Range(0, 41).ToArray()), g => Play(g, lines),
             (g, screens) => g.Log.Split('\n').Count(l => l.StartsWith("Tracking Event: Category - TEC_GAMEPLAY_OTHER Action - LAST_STAND")) == 2, out List<string> s);
 
@@ -307,9 +309,8 @@ public class BattleTests
         // Auto-select is set in the options; the second card taken stays selected and is sold,
         // then the first: 45 gold each. A try that does not sell both (on some seeds the second
         // card is not made by then) starts again
-        string[] lines = new[] { "wait 5", "tap 640 80", "wait 1", "tap 984 296", "tap 640 80" }.Concat(GameScript.ToCurrentLevel).Concat(new[] {
-            SkipCountdown, "wait 1", Slot2, "wait 0.5", BuildBarracks, "wait 20", Slot2, "wait 35", Slot2, "wait 0.3",
-            Recycle, "wait 0.3", FirstCard, "wait 0.3", Recycle, "wait 0.3", "screen" }).ToArray();
+        string[] lines = new[] { "wait 5", "tap 640 80", "wait 1", "tap 984 296", "tap 640 80" }.Concat(GameScript.ToCurrentLevel).Concat(TwoCards)
+            .Concat(new[] { Recycle, "wait 0.3", FirstCard, "wait 0.3", Recycle, "wait 0.3", "screen" }).ToArray();
         GameScript.Until(() => LastStand(Enumerable.Range(0, 41).ToArray()), g => g.Run(lines),
             (g, screens) => screens[0].Contains("label 112 696 790"), out List<string> s);
 
